@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace VoxelBusters.Utility
+{
+    public enum eInspectorButtonPosition
+    {
+        TOP,
+        BOTTOM
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VoxelBusters.NativePlugins.Internal
+{
+    public enum eSocialServiceType
+    {
+        TWITTER,
+        FB,
+        ALL
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GGoogleAnalyticsSetting : MonoBehaviour
+{
+    public Object GAv4;
+    
+    public void Awake()
+    {
+    }
+}

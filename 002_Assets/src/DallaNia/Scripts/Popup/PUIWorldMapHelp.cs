@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class PUIWorldMapHelp : PUIBase
+{
+	public void OnTweenEndAnimation()
+	{
+		Destroy(gameObject);
+	}
+}

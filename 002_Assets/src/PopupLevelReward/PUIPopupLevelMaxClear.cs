@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PUIPopupLevelMaxClear : PUIBase {
+	//--------------------------------------------------------
+	public void OnConfirm() {
+		gameObject.SetActive(false);
+	}
+	//--------------------------------------------------------
+}

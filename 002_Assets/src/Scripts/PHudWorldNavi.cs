@@ -1,0 +1,7 @@
+using UnityEngine;
+public class PHudWorldNavi : PUIBase {
+	// event handlers
+	public void OnClick() {
+		GSingletonMono<PWorldMapUIManager>.Inst.uiPopupWorldNavi.gameObject.SetActive(true);
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PAnimationEvent : PUIBase {
+
+	public System.Action cbEnd = null;
+
+	public void OnEndOfAnimation() {
+		if (cbEnd == null) {
+			return;
+		}
+
+		cbEnd();
+	}
+}
