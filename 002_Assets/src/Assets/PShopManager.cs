@@ -12,7 +12,7 @@ public class PShopManager : GSingletonMono<PShopManager>
     #region 유료 상점
     public List<PVipItem> listVip = new List<PVipItem>();
     private List<PVipStatus> m_listVipStatus = new List<PVipStatus>();
-    public List<PVipStatus> listVipStatus { get { while (m_listVipStatus.Count < listVip.Count) m_listVipStatus.Add(new PVipStatus(listVip[m_listVipStatus.Count].prefabName)); return m_listVipStatus; } }
+    public List<PVipStatus> listVipStatus { get { while (m_listVipStatus.Count < listVip.Count) m_listVipStatus.Add(new PVipStatus(listVip[m_listVipStatus.Count].prefabName, string.Empty)); return m_listVipStatus; } }
     #endregion
 
     #region 할인 구매 여부

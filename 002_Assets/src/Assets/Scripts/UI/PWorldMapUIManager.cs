@@ -1137,7 +1137,7 @@ public class PWorldMapUIManager : GSingletonMono<PWorldMapUIManager>
 		return go;
 	}
 
-	public void SetClickEvent(UIEventTrigger trigger, EventDelegate dele, object value, object value2 = null)
+	public void SetClickEvent(UIEventTrigger trigger, EventDelegate dele, object value = null, object value2 = null)
 	{
 		if (value != null)
 		{

@@ -228,7 +228,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 	private void _AddSpecialData(int x, int y, PBlockItem.E_SPECIAL eSpecial, int nValue, List<PBlockSlot> listMatch, int nOffset)
 	{
-		if(PBlockItem.E_SPECIAL.None == eSpecial || PBlockItem.E_SPECIAL.Total == eSpecial)	{ return; }
+		if(PBlockItem.E_SPECIAL.Normal == eSpecial || PBlockItem.E_SPECIAL.Total == eSpecial)	{ return; }
 
 		PPlayManager.S_Special special							= new PPlayManager.S_Special();
 		special.eSpecial										= eSpecial;

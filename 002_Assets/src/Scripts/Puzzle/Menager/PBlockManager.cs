@@ -1026,7 +1026,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
                 continue;
             }
 
-            if (PBlockSlot.E_MOVING.NONE != m_slots[i].UpdateSlotMovingItem(false))
+            if (PBlockSlot.E_STATE.None != m_slots[i].UpdateSlotMovingItem(false))
             {
                 if (false == listCheck.Contains(m_slots[i]))
                 {
@@ -1045,7 +1045,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
                 continue;
             }
 
-            if (PBlockSlot.E_MOVING.NONE != m_slots[i].UpdateSlotMovingItem(true))
+            if (PBlockSlot.E_STATE.None != m_slots[i].UpdateSlotMovingItem(true))
             {
                 if (false == listCheck.Contains(m_slots[i]))
                 {

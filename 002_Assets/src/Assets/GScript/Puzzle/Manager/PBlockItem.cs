@@ -726,7 +726,7 @@ public class PBlockItem : MonoBehaviour
 	/// <summary>
 	/// Item 생성
 	/// </summary>
-	public static PBlockItem Create(PBlockSlot slot, PMapData.E_TYPE eType, Vector3 vPos, int nValue) {
+	public static PBlockItem Create(PBlockSlot slot, PMapData.E_TYPE eType, Vector3 vPos, int nValue = 0) {
 
 		if(null == slot) { return null; }
 

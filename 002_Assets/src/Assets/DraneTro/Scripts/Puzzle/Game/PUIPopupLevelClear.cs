@@ -76,7 +76,7 @@ public class PUIPopupLevelClear : PUIBase
 		if (GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated)
 		{
 			int totalScore = score + (grade * 1000);
-			GSingletonMono<VELROBEXGameServicesManager>.Inst.ReportScoreWithGlobalID ("Leardboard", totalScore);
+			GSingletonMono<VELROBEXGameServicesManager>.Inst.ReportScoreWithGlobalID ("Leardboard", totalScore, VELROBEXGameServicesManager.OnReportScoresCB);
 		}
 	}
 
