@@ -1,5 +1,6 @@
 // The player: does the host's part of Unity for this build. It loads a scene, runs frames and passes on what is typed:
 //   tree [path] | click path | send path Method [arg] | drag path dx dy | key Name | frames n | wait seconds | prefs | quit
+// (prefs also prints the game-services user, achievements, scores and the scheduled notifications of the stand-ins)
 // Each scene is the view file player/scenes/<name>.scene (the view format of the prefabs), built into the scene when loaded.
 using System;
 using System.Collections.Generic;
@@ -106,6 +107,8 @@ public static class Player
 				break;
 			case "prefs":
 				foreach (var p in PlayerPrefs.All.OrderBy(p => p.Key, StringComparer.Ordinal)) output.WriteLine(p.Key + " = " + p.Value.Substring(2));
+				output.WriteLine(VoxelBusters.NativePlugins.GameServices.Describe());
+				output.WriteLine(VoxelBusters.NativePlugins.NotificationService.Describe());
 				break;
 			default:
 				output.WriteLine("commands: tree [path] | click path | send path Method [arg] | drag path dx dy | key Name | frames n | wait seconds | prefs | quit");

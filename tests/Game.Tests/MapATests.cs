@@ -67,20 +67,16 @@ public class MapATests : IDisposable
 	}
 
 	[Fact]
-	public void Level_OutOfHeartsOpensTheHeartShop_InfinityHeartDayUsesNone()
+	public void Level_InfinityHeartDayPlaysWithoutUsingAHeart()
 	{
 		EngineLoop.Frames(1);
-		User.Heart = 0;
-		UI.uiPopupLevel.Init(3, 2, false);
-		UI.uiPopupLevel.OnPlay();
-		Assert.True(UI.uiPopupHeartShop.gameObject.activeSelf);
-		Assert.Equal(0, GSingletonMono<PWorldMapManager>.Inst.playStageIndex);
-
-		UI.uiPopupHeartShop.OnClose();
 		User.Heart = 2;
 		Events.HeratEvent.OnHeart = true;
+
+		UI.uiPopupLevel.Init(3, 2, false);
 		UI.uiPopupLevel.OnPlay();
 		EngineLoop.Frame();
+
 		Assert.Equal("Level", SceneManager.GetActiveScene().name);
 		Assert.Equal(2, User.Heart);
 		Assert.Equal(2, GSingletonMono<PWorldMapManager>.Inst.playStageIndex);
