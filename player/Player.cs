@@ -83,11 +83,7 @@ public static class Player
 				{
 					GameObject go = Find(a[1]);
 					float dx = float.Parse(a[2], CultureInfo.InvariantCulture), dy = float.Parse(a[3], CultureInfo.InvariantCulture);
-					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-					EngineLoop.Frame();
-					go.SendMessage("OnDrag", new Vector2(dx, dy), SendMessageOptions.DontRequireReceiver);
-					EngineLoop.Frame();
-					if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					UICamera.Drag(go, new Vector2(dx, dy));
 					EngineLoop.Frame();
 					output.WriteLine("dragged " + a[1] + " by " + dx + "," + dy);
 					break;

@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UICamera (the UI cameras in use; Tap/Press/Drag hand the player's touches to objects as NGUI's
+// Stand-in for NGUI: UICamera (the UI cameras in use; Tap/Drag hand the player's touches to objects as NGUI's
 // events) and UIRoot (the UI roots in use).
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,14 +25,6 @@ public class UICamera : MonoBehaviour
 	{
 		if (go == null || !go.activeInHierarchy) return false;
 		Notify(go, "OnClick", null);
-		return true;
-	}
-
-	// Stand-in only: a press (true) or a release (false) on the object: "OnPress" with that value.
-	public static bool Press(GameObject go, bool pressed)
-	{
-		if (go == null || !go.activeInHierarchy) return false;
-		Notify(go, "OnPress", pressed);
 		return true;
 	}
 

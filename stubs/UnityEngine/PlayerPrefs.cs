@@ -39,7 +39,7 @@ namespace UnityEngine
 			}
 			return d;
 		}
-		internal static void WriteFile(string path, Dictionary<string, string> d)
+		internal static void WriteFile(string path, IEnumerable<KeyValuePair<string, string>> d)
 		{
 			var sb = new StringBuilder();
 			foreach (var p in d) sb.Append(Encode(p.Key)).Append('\t').Append(Encode(p.Value)).Append('\n');

@@ -1,7 +1,7 @@
 // Stand-in for VoxelBusters Native Plugins' cloud key/value store (iCloud / Google cloud save): the cloud is a local
 // file, cloud.txt beside the PlayerPrefs file. Values set are held until Synchronise, which (on the next frame)
 // writes them to the file, reads the file back and answers through KeyValueStoreDidSynchroniseEvent.
-// CloudServices.Describe() prints the stored keys and values. Nothing reaches a network.
+// Nothing reaches a network.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,19 +97,6 @@ namespace VoxelBusters.NativePlugins
 
 			if (null != KeyValueStoreDidSynchroniseEvent)
 				KeyValueStoreDidSynchroniseEvent(success);
-		}
-
-		// what the player can print: the keys the cloud file holds
-		public static string Describe()
-		{
-			Dictionary<string, string> values = StandInFile.Read(StandInFile.PathOf(FILE_NAME));
-			var keys = new List<string>(values.Keys);
-			keys.Sort(StringComparer.Ordinal);
-			var sb = new StringBuilder();
-			sb.Append("cloud: ").Append(keys.Count).Append(" keys");
-			foreach (string key in keys)
-				sb.Append("\n  ").Append(key).Append(" = ").Append(values[key]);
-			return sb.ToString();
 		}
 
 		static Dictionary<string, string> Values

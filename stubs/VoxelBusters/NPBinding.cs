@@ -108,7 +108,7 @@ namespace VoxelBusters.NativePlugins
 
 namespace VoxelBusters.NativePlugins.Internal
 {
-	// a small key/value text file in the PlayerPrefs folder (Application.persistentDataPath), one "key<TAB>value" a line
+	// the stand-ins' files: one key/value file each, beside PlayerPrefs' and in its format
 	internal static class StandInFile
 	{
 		public static string PathOf(string fileName)
@@ -118,48 +118,12 @@ namespace VoxelBusters.NativePlugins.Internal
 
 		public static Dictionary<string, string> Read(string path)
 		{
-			var values = new Dictionary<string, string>();
-			if (!File.Exists(path))
-				return values;
-
-			foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
-			{
-				int tab = line.IndexOf('\t');
-				if (tab < 0)
-					continue;
-				values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
-			}
-			return values;
+			return UnityEngine.PlayerPrefs.ReadFile(path);
 		}
 
 		public static void Write(string path, IEnumerable<KeyValuePair<string, string>> values)
 		{
-			var sb = new StringBuilder();
-			foreach (var pair in values)
-				sb.Append(Escape(pair.Key)).Append('\t').Append(Escape(pair.Value)).Append('\n');
-			File.WriteAllText(path, sb.ToString(), Encoding.UTF8);
-		}
-
-		static string Escape(string s)
-		{
-			return (s ?? string.Empty).Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
-		static string Unescape(string s)
-		{
-			var sb = new StringBuilder(s.Length);
-			for (int i = 0; i < s.Length; ++i)
-			{
-				char c = s[i];
-				if (c != '\\' || i + 1 >= s.Length)
-				{
-					sb.Append(c);
-					continue;
-				}
-				char e = s[++i];
-				sb.Append(e == 't' ? '\t' : e == 'n' ? '\n' : e == 'r' ? '\r' : e);
-			}
-			return sb.ToString();
+			UnityEngine.PlayerPrefs.WriteFile(path, values);
 		}
 	}
 }

@@ -152,19 +152,7 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
 
     public void SetList(string key, IList list)
     {
-        StringBuilder sb = new StringBuilder();
-        sb.Append('[');
-        if (null != list)
-        {
-            for (int i = 0; i < list.Count; ++i)
-            {
-                if (0 < i)
-                    sb.Append(',');
-                _WriteJsonString(sb, _ToText(list[i]));
-            }
-        }
-        sb.Append(']');
-        _SetRaw(key, sb.ToString());
+        _SetRaw(key, GCryptPlayerPrefs.List2Text(list));
     }
 
     // 문자열 리스트, 키가 없으면 null
@@ -176,25 +164,7 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
 
         try
         {
-            int pos = 0;
-            List<object> list = new List<object>();
-            _Expect(str, ref pos, '[');
-            _SkipSpace(str, ref pos);
-            if (pos < str.Length && ']' == str[pos])
-                return list;
-
-            while (true)
-            {
-                list.Add(_ReadJsonString(str, ref pos));
-                _SkipSpace(str, ref pos);
-                if (pos < str.Length && ',' == str[pos])
-                {
-                    ++pos;
-                    continue;
-                }
-                _Expect(str, ref pos, ']');
-                return list;
-            }
+            return GCryptPlayerPrefs.Text2List(str);
         }
         catch (FormatException e)
         {
@@ -205,22 +175,7 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
 
     public void SetDictionary(string key, IDictionary dic)
     {
-        StringBuilder sb = new StringBuilder();
-        sb.Append('{');
-        if (null != dic)
-        {
-            int nCount = 0;
-            foreach (DictionaryEntry entry in dic)
-            {
-                if (0 < nCount++)
-                    sb.Append(',');
-                _WriteJsonString(sb, _ToText(entry.Key));
-                sb.Append(':');
-                _WriteJsonString(sb, _ToText(entry.Value));
-            }
-        }
-        sb.Append('}');
-        _SetRaw(key, sb.ToString());
+        _SetRaw(key, GCryptPlayerPrefs.Dic2Text(dic));
     }
 
     // Dictionary<string, object> (값은 문자열), 키가 없으면 null
@@ -232,27 +187,7 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
 
         try
         {
-            int pos = 0;
-            Dictionary<string, object> dic = new Dictionary<string, object>();
-            _Expect(str, ref pos, '{');
-            _SkipSpace(str, ref pos);
-            if (pos < str.Length && '}' == str[pos])
-                return dic;
-
-            while (true)
-            {
-                string k = _ReadJsonString(str, ref pos);
-                _Expect(str, ref pos, ':');
-                dic[k ?? string.Empty] = _ReadJsonString(str, ref pos);
-                _SkipSpace(str, ref pos);
-                if (pos < str.Length && ',' == str[pos])
-                {
-                    ++pos;
-                    continue;
-                }
-                _Expect(str, ref pos, '}');
-                return dic;
-            }
+            return GCryptPlayerPrefs.Text2Dic(str);
         }
         catch (FormatException e)
         {
@@ -304,106 +239,5 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
         }
 
         return NPBinding.CloudServices.GetString(key);
-    }
-
-    static string _ToText(object obj)
-    {
-        if (null == obj)
-            return null;
-
-        return Convert.ToString(obj, CultureInfo.InvariantCulture);
-    }
-
-    // ---- JSON 문자열 ----
-    static void _WriteJsonString(StringBuilder sb, string str)
-    {
-        if (null == str)
-        {
-            sb.Append("null");
-            return;
-        }
-
-        sb.Append('"');
-        for (int i = 0; i < str.Length; ++i)
-        {
-            char c = str[i];
-            switch (c)
-            {
-                case '"': sb.Append("\\\""); break;
-                case '\\': sb.Append("\\\\"); break;
-                case '\n': sb.Append("\\n"); break;
-                case '\r': sb.Append("\\r"); break;
-                case '\t': sb.Append("\\t"); break;
-                default:
-                    if (c < 0x20)
-                        sb.AppendFormat("\\u{0:x4}", (int)c);
-                    else
-                        sb.Append(c);
-                    break;
-            }
-        }
-        sb.Append('"');
-    }
-
-    static void _SkipSpace(string str, ref int pos)
-    {
-        while (pos < str.Length && char.IsWhiteSpace(str[pos]))
-            ++pos;
-    }
-
-    static void _Expect(string str, ref int pos, char c)
-    {
-        _SkipSpace(str, ref pos);
-        if (pos >= str.Length || str[pos] != c)
-            throw new FormatException(string.Format("'{0}' expected at {1}", c, pos));
-        ++pos;
-    }
-
-    static string _ReadJsonString(string str, ref int pos)
-    {
-        _SkipSpace(str, ref pos);
-        if (pos + 4 <= str.Length && string.CompareOrdinal(str, pos, "null", 0, 4) == 0)
-        {
-            pos += 4;
-            return null;
-        }
-
-        _Expect(str, ref pos, '"');
-        StringBuilder sb = new StringBuilder();
-        while (true)
-        {
-            if (pos >= str.Length)
-                throw new FormatException("unterminated string");
-
-            char c = str[pos++];
-            if ('"' == c)
-                return sb.ToString();
-
-            if ('\\' != c)
-            {
-                sb.Append(c);
-                continue;
-            }
-
-            if (pos >= str.Length)
-                throw new FormatException("bad escape");
-
-            char e = str[pos++];
-            switch (e)
-            {
-                case 'n': sb.Append('\n'); break;
-                case 'r': sb.Append('\r'); break;
-                case 't': sb.Append('\t'); break;
-                case 'b': sb.Append('\b'); break;
-                case 'f': sb.Append('\f'); break;
-                case 'u':
-                    if (pos + 4 > str.Length)
-                        throw new FormatException("bad escape");
-                    sb.Append((char)int.Parse(str.Substring(pos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
-                    pos += 4;
-                    break;
-                default: sb.Append(e); break;
-            }
-        }
     }
 }

@@ -79,6 +79,29 @@ public class GCryptPlayerPrefs
 	// list of strings (each item is written as its text); null when the key is missing
 	public static void SetList(string key, IList list)
 	{
+		_SetRaw(key, List2Text(list));
+	}
+
+	public static IList GetList(string key)
+	{
+		string str = _GetRaw(key);
+		if (null == str)
+			return null;
+
+		try
+		{
+			return Text2List(str);
+		}
+		catch (FormatException e)
+		{
+			Debug.LogWarning(string.Format("GCryptPlayerPrefs.GetList({0}) bad data: {1}", key, e.Message));
+			return null;
+		}
+	}
+
+	// the text a list is kept as (also the cloud's)
+	public static string List2Text(IList list)
+	{
 		StringBuilder sb = new StringBuilder();
 		sb.Append('[');
 		if (null != list)
@@ -91,10 +114,40 @@ public class GCryptPlayerPrefs
 			}
 		}
 		sb.Append(']');
-		_SetRaw(key, sb.ToString());
+		return sb.ToString();
 	}
 
-	public static IList GetList(string key)
+	public static IList Text2List(string str)
+	{
+		int pos = 0;
+		List<object> list = new List<object>();
+		_SkipSpace(str, ref pos);
+		_Expect(str, ref pos, '[');
+		_SkipSpace(str, ref pos);
+		if (pos < str.Length && ']' == str[pos])
+			return list;
+
+		while (true)
+		{
+			list.Add(_ReadJsonString(str, ref pos));
+			_SkipSpace(str, ref pos);
+			if (pos < str.Length && ',' == str[pos])
+			{
+				++pos;
+				continue;
+			}
+			_Expect(str, ref pos, ']');
+			return list;
+		}
+	}
+
+	// dictionary whose keys and values are written as their text; read back as Dictionary<string, object> of strings, null when the key is missing
+	public static void SetDictionary(string key, IDictionary dic)
+	{
+		_SetRaw(key, Dic2Text(dic));
+	}
+
+	public static IDictionary GetDictionary(string key)
 	{
 		string str = _GetRaw(key);
 		if (null == str)
@@ -102,36 +155,17 @@ public class GCryptPlayerPrefs
 
 		try
 		{
-			int pos = 0;
-			List<object> list = new List<object>();
-			_SkipSpace(str, ref pos);
-			_Expect(str, ref pos, '[');
-			_SkipSpace(str, ref pos);
-			if (pos < str.Length && ']' == str[pos])
-				return list;
-
-			while (true)
-			{
-				list.Add(_ReadJsonString(str, ref pos));
-				_SkipSpace(str, ref pos);
-				if (pos < str.Length && ',' == str[pos])
-				{
-					++pos;
-					continue;
-				}
-				_Expect(str, ref pos, ']');
-				return list;
-			}
+			return Text2Dic(str);
 		}
 		catch (FormatException e)
 		{
-			Debug.LogWarning(string.Format("GCryptPlayerPrefs.GetList({0}) bad data: {1}", key, e.Message));
+			Debug.LogWarning(string.Format("GCryptPlayerPrefs.GetDictionary({0}) bad data: {1}", key, e.Message));
 			return null;
 		}
 	}
 
-	// dictionary whose keys and values are written as their text; read back as Dictionary<string, object> of strings, null when the key is missing
-	public static void SetDictionary(string key, IDictionary dic)
+	// the text a dictionary is kept as (also the cloud's)
+	public static string Dic2Text(IDictionary dic)
 	{
 		StringBuilder sb = new StringBuilder();
 		sb.Append('{');
@@ -148,46 +182,34 @@ public class GCryptPlayerPrefs
 			}
 		}
 		sb.Append('}');
-		_SetRaw(key, sb.ToString());
+		return sb.ToString();
 	}
 
-	public static IDictionary GetDictionary(string key)
+	public static IDictionary Text2Dic(string str)
 	{
-		string str = _GetRaw(key);
-		if (null == str)
-			return null;
+		int pos = 0;
+		Dictionary<string, object> dic = new Dictionary<string, object>();
+		_SkipSpace(str, ref pos);
+		_Expect(str, ref pos, '{');
+		_SkipSpace(str, ref pos);
+		if (pos < str.Length && '}' == str[pos])
+			return dic;
 
-		try
+		while (true)
 		{
-			int pos = 0;
-			Dictionary<string, object> dic = new Dictionary<string, object>();
 			_SkipSpace(str, ref pos);
-			_Expect(str, ref pos, '{');
+			string k = _ReadJsonString(str, ref pos);
 			_SkipSpace(str, ref pos);
-			if (pos < str.Length && '}' == str[pos])
-				return dic;
-
-			while (true)
+			_Expect(str, ref pos, ':');
+			dic[k ?? string.Empty] = _ReadJsonString(str, ref pos);
+			_SkipSpace(str, ref pos);
+			if (pos < str.Length && ',' == str[pos])
 			{
-				_SkipSpace(str, ref pos);
-				string k = _ReadJsonString(str, ref pos);
-				_SkipSpace(str, ref pos);
-				_Expect(str, ref pos, ':');
-				dic[k ?? string.Empty] = _ReadJsonString(str, ref pos);
-				_SkipSpace(str, ref pos);
-				if (pos < str.Length && ',' == str[pos])
-				{
-					++pos;
-					continue;
-				}
-				_Expect(str, ref pos, '}');
-				return dic;
+				++pos;
+				continue;
 			}
-		}
-		catch (FormatException e)
-		{
-			Debug.LogWarning(string.Format("GCryptPlayerPrefs.GetDictionary({0}) bad data: {1}", key, e.Message));
-			return null;
+			_Expect(str, ref pos, '}');
+			return dic;
 		}
 	}
 

@@ -88,6 +88,7 @@ public class PGameEventManager : GSingletonMono<PGameEventManager> {
 	public bool changed { get { return m_changed; } set { m_changed = value; } }
 	void Start()
 	{
+		if (this != GSingletonMono<PGameEventManager>.Inst) { Destroy(gameObject); return; } DontDestroyOnLoad(gameObject);	// 씬의 이벤트 데이터는 처음 것 하나만 씬을 넘어 유지
 		for(int i = 0; i < EL.Count; i++)
 		{
 			EL[i].StartTime = Convert.ToDateTime(EL[i].StartDate);
