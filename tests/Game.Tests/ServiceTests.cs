@@ -81,10 +81,10 @@ public class ServiceTests : IDisposable
 		Assert.True(storage.SaveCloud(ok => saved = ok));
 		EngineLoop.Frames(2);
 		Assert.True(saved);
-		string file = File.ReadAllText(Path.Combine(m_dir, "cloud.txt"));
+		var file = PlayerPrefs.ReadFile(Path.Combine(m_dir, "cloud.txt"));
 		foreach (string key in new[] { "pvz_usr_berry", "pvz_usr_m_nWorldmapID", "pvz_btz_activity", "pvz_item_m_nAmount", "pvz_lab_listStatus",
 			"pvz_quest_dic", "pvz_shop_listVipStatus", "pvz_mail_seq", "pvz_tutorial" })
-			Assert.Contains(key + "\t", file);
+			Assert.True(file.ContainsKey(key), key);
 
 		User.Berry = 5;
 		User.MyLanguage = "English";
