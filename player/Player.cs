@@ -72,20 +72,23 @@ public static class Player
 				}
 			case "send":
 				{
-					GameObject go = Find(a[1]);
-					object arg = a.Length > 3 ? (object)Rest(a, 3) : null;
-					go.SendMessage(a[2], arg, SendMessageOptions.RequireReceiver);
+					// the path may hold spaces: the longest start of the line that names an object
+					int m = a.Length - 1;
+					while (m > 2 && TryFind(string.Join(" ", a, 1, m - 1)) == null) m--;
+					GameObject go = Find(string.Join(" ", a, 1, m - 1));
+					object arg = a.Length > m + 1 ? (object)Rest(a, m + 1) : null;
+					go.SendMessage(a[m], arg, SendMessageOptions.RequireReceiver);
 					EngineLoop.Frame();
-					output.WriteLine("sent " + a[2] + " to " + go.transform.GetPath());
+					output.WriteLine("sent " + a[m] + " to " + go.transform.GetPath());
 					break;
 				}
 			case "drag":
 				{
-					GameObject go = Find(a[1]);
-					float dx = float.Parse(a[2], CultureInfo.InvariantCulture), dy = float.Parse(a[3], CultureInfo.InvariantCulture);
+					GameObject go = Find(string.Join(" ", a, 1, a.Length - 3));
+					float dx = float.Parse(a[a.Length - 2], CultureInfo.InvariantCulture), dy = float.Parse(a[a.Length - 1], CultureInfo.InvariantCulture);
 					UICamera.Drag(go, new Vector2(dx, dy));
 					EngineLoop.Frame();
-					output.WriteLine("dragged " + a[1] + " by " + dx + "," + dy);
+					output.WriteLine("dragged " + go.name + " by " + dx + "," + dy);
 					break;
 				}
 			case "key":
@@ -123,6 +126,13 @@ public static class Player
 	// An active object by its path (or its name), else any object whose full path is given.
 	public static GameObject Find(string path)
 	{
+		GameObject found = TryFind(path);
+		if (found == null) throw new Exception("no object " + path);
+		return found;
+	}
+
+	static GameObject TryFind(string path)
+	{
 		GameObject go = GameObject.Find(path);
 		if (go != null) return go;
 		foreach (GameObject root in EngineLoop.Roots)
@@ -134,7 +144,7 @@ public static class Player
 				if (t != null) return t.gameObject;
 			}
 		}
-		throw new Exception("no object " + path);
+		return null;
 	}
 
 	static void Tree(GameObject from)

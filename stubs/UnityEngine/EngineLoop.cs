@@ -232,28 +232,6 @@ namespace UnityEngine
 		internal float m_seconds;
 		public WaitForSeconds(float seconds) { m_seconds = seconds; }
 	}
-	public class WaitForSecondsRealtime : WaitForSeconds { public WaitForSecondsRealtime(float s) : base(s) { } }
-	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_f;
-		public WaitUntil(Func<bool> f) { m_f = f; }
-		public override bool keepWaiting { get { return !m_f(); } }
-	}
-	public class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_f;
-		public WaitWhile(Func<bool> f) { m_f = f; }
-		public override bool keepWaiting { get { return m_f(); } }
-	}
 
 	// A running coroutine: a stack of nested enumerators stepped once a frame.
 	public sealed class Coroutine : YieldInstruction

@@ -28,10 +28,6 @@ namespace UnityEngine
 		}
 		public GameObject() : this("New Game Object", true) { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
@@ -49,8 +45,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
 		public void SetActive(bool value)
 		{
@@ -60,7 +54,6 @@ namespace UnityEngine
 			if (!was && activeInHierarchy) EngineLoop.Activate(this);
 			else if (was && !activeInHierarchy) EngineLoop.Deactivate(this);
 		}
-		public void SetActiveRecursively(bool value) { SetActive(value); }
 
 		internal Component AddComponentRaw(Type type)
 		{
@@ -84,12 +77,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				if (c.GetType().Name == type && !c.m_destroyed) return c;
-			return null;
-		}
 		public Component[] GetComponents(Type type)
 		{
 			var list = new List<Component>();
@@ -100,22 +87,10 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_transform.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_transform.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_transform.GetComponentInParent<T>(); }
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			EngineLoop.SendMessage(this, methodName, value, options);
-		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Transform t in m_transform.SelfAndDescendants(false)) EngineLoop.SendMessage(t.m_gameObject, methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent) EngineLoop.SendMessage(t.m_gameObject, methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// Finds an active object by name, or by a path "a/b" (the last names of its hierarchy).
@@ -137,18 +112,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineLoop.AllObjects()) if (go.activeInHierarchy && go.tag == tag) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var l = new List<GameObject>();
-			foreach (GameObject go in EngineLoop.AllObjects()) if (go.activeInHierarchy && go.tag == tag) l.Add(go);
-			return l.ToArray();
-		}
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -160,21 +123,10 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
-
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.BroadcastMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
 
 		// Hooks for a stand-in component that holds state outside its serialized fields.
 		internal virtual void OnBeforeClone() { }
@@ -198,7 +150,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
 	}
 
 	public partial class MonoBehaviour : Behaviour
@@ -207,28 +158,12 @@ namespace UnityEngine
 		internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 		internal readonly List<KeyValuePair<string, float>> m_invokes = new List<KeyValuePair<string, float>>();
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			var co = new Coroutine(this, routine);
 			m_coroutines.Add(co);
 			co.Step();
 			return co;
-		}
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName);
-			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; m_coroutines.Remove(routine); } }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in m_coroutines.ToArray()) if (c.Holds(routine)) StopCoroutine(c);
-		}
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in m_coroutines.ToArray()) if (c.method == methodName) StopCoroutine(c);
 		}
 		public void StopAllCoroutines()
 		{
@@ -237,14 +172,9 @@ namespace UnityEngine
 		}
 
 		public void Invoke(string methodName, float time) { m_invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Invoke(methodName, time); m_repeat[methodName] = repeatRate; }
 		readonly Dictionary<string, float> m_repeat = new Dictionary<string, float>();
 		internal float RepeatRate(string methodName) { float r; return m_repeat.TryGetValue(methodName, out r) ? r : -1f; }
 		public void CancelInvoke() { m_invokes.Clear(); m_repeat.Clear(); }
 		public void CancelInvoke(string methodName) { m_invokes.RemoveAll(p => p.Key == methodName); m_repeat.Remove(methodName); }
-		public bool IsInvoking(string methodName) { return m_invokes.Exists(p => p.Key == methodName); }
-		public bool IsInvoking() { return m_invokes.Count > 0; }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

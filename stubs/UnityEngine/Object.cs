@@ -14,8 +14,6 @@ namespace UnityEngine
 		internal bool m_destroyed;
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool Alive(Object o) { return (object)o != null && !o.m_destroyed; }
@@ -35,7 +33,6 @@ namespace UnityEngine
 			if (!Alive(obj)) return;
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (Alive(obj)) EngineLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -63,7 +60,6 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
 		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -72,28 +68,8 @@ namespace UnityEngine
 			if (original is Component comp) return copy.m_components[src.m_components.IndexOf(comp)];
 			return copy;
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original, null, false);
-			GameObject go = o as GameObject ?? ((Component)o).gameObject;
-			go.transform.position = position;
-			go.transform.rotation = rotation;
-			return o;
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			Object o = Instantiate(original, parent, false);
-			GameObject go = o as GameObject ?? ((Component)o).gameObject;
-			go.transform.position = position;
-			go.transform.rotation = rotation;
-			return o;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 	}
-
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 
 	// Deep copy of an object tree as Unity's Instantiate does: serialized fields copied, references into the copy remapped.
 	static class Cloner

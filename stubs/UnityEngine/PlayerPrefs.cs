@@ -8,7 +8,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class PlayerPrefsException : Exception { public PlayerPrefsException(string m) : base(m) { } }
 
 	public static class PlayerPrefs
 	{
@@ -52,22 +51,7 @@ namespace UnityEngine
 		// Drops the keys held in memory and reads the file again (a fresh start of the program).
 		internal static void Reload() { s_values = null; }
 		internal static IEnumerable<KeyValuePair<string, string>> All { get { return Values; } }
-
-		public static void SetInt(string key, int value) { Values[key] = "i:" + value.ToString(CultureInfo.InvariantCulture); }
-		public static void SetFloat(string key, float value) { Values[key] = "f:" + value.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = "s:" + (value ?? ""); }
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			string v;
-			int r;
-			return Values.TryGetValue(key, out v) && v.StartsWith("i:") && int.TryParse(v.Substring(2), NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-		}
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			string v;
-			float r;
-			return Values.TryGetValue(key, out v) && v.StartsWith("f:") && float.TryParse(v.Substring(2), NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-		}
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string v;
@@ -75,7 +59,6 @@ namespace UnityEngine
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save() { WriteFile(FilePath, Values); }
 	}
 }

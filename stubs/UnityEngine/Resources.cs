@@ -10,13 +10,9 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] m_bytes;
-		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return m_bytes; } }
 	}
-
-	public class ResourceRequest : AsyncOperation { public Object asset; }
 
 	public static class Resources
 	{
@@ -89,17 +85,5 @@ namespace UnityEngine
 			if (o != null) s_cache[key] = o;
 			return o;
 		}
-
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path), isDone = true }; }
-		public static void UnloadUnusedAssets() { }
-		public static void UnloadAsset(Object o) { }
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -7,11 +7,9 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return name != null; } }
 	}
 
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single}
 
 	public static class SceneManager
 	{
@@ -24,11 +22,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
 			EngineLoop.AtEndOfFrame(() => LoadNow(sceneName));
-		}
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			LoadScene(sceneName);
-			return new AsyncOperation { isDone = true };
 		}
 
 		// Loads the scene at once (the player's start).

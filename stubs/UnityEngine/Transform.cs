@@ -31,18 +31,6 @@ namespace UnityEngine
 			}
 		}
 		public Vector3 lossyScale { get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); } }
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 up { get { return Vector3.up; } }
-		public Vector3 right { get { return Vector3.right; } }
-		public Vector3 forward { get { return Vector3.forward; } }
-
-		public void Translate(Vector3 v) { localPosition += v; }
-		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
-		public void Rotate(Vector3 euler) { localRotation = Quaternion.Euler(localRotation.eulerAngles + euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void LookAt(Transform target) { }
 		public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
@@ -58,7 +46,6 @@ namespace UnityEngine
 			if (p != null) p.m_children.Add(this);
 			else EngineLoop.AddRoot(m_gameObject);
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_parent) return;
@@ -70,17 +57,6 @@ namespace UnityEngine
 			if (!was && now) EngineLoop.Activate(m_gameObject);
 			else if (was && !now) EngineLoop.Deactivate(m_gameObject);
 		}
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.SetParent(null); }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-		public void SetSiblingIndex(int i)
-		{
-			if (m_parent == null) return;
-			m_parent.m_children.Remove(this);
-			m_parent.m_children.Insert(Mathf.Clamp(i, 0, m_parent.m_children.Count), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
 		// Relative path through children, inactive ones included.
 		public Transform Find(string path)
@@ -97,7 +73,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 
 		internal IEnumerable<Transform> SelfAndDescendants(bool includeInactive)
 		{

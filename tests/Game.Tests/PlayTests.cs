@@ -24,7 +24,9 @@ public class PlayTests : IDisposable
 		Resources.Root = ResourcesDir();
 		EngineLoop.Reset();
 		Debug.output = m_log;
-		UnityEngine.Random.InitState(7);
+		UnityEngine.Random.InitState(1);
+		// PMapData reads level files with BinaryFormatter (the game's build allows it; the test host is another program)
+		AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
 	}
 
 	public void Dispose()
@@ -109,23 +111,28 @@ public class PlayTests : IDisposable
 	public void Level1_PlayedFromItsMapFileToClear_StoresTheClearedStageAndItsStars()
 	{
 		// the world map's level popup has chosen the first stage (PUIPopupLevel.ChangeLevelScene)
-		GSingletonMono<PGameEventManager>.Inst.CheckStrawBerryLevel = false;
+		PGameEventManager events = GSingletonMono<PGameEventManager>.Inst;
+		events.CheckStrawBerryLevel = false;
+		events.HeratEvent = new InfinityHeart { StartDate = "2000-01-01", EndDate = "2000-01-31" };	// no infinity-heart day
+		events.HeratEvent.TargetDays.AddRange(new[] { 1, 2, 3 });
 		WorldMap.enabled = false;		// no world map in this scene
 		WorldMap.playStageIndex = 0;
 		WorldMap.nowStageIndex = 0;
 		int stageID = WorldMap.GetStageID(WorldMap.playStageIndex);
+		Assert.Equal(1, stageID);
 		int clover = GSingletonMono<PUserManager>.Inst.Clover;
 
 		Player.output = TextWriter.Null;
 		Player.Start("Level");
 		Assert.Equal("Level", SceneManager.GetActiveScene().name);
 
-		// the board is built from Map/1.txt: a 7x7 board of 4 pets, 20 moves, 6 pets of kind 1 to clear
+		// the board is built from Map/1.txt: a 7x7 board of 5 pets, 20 moves, 10 pets of kind 1 to clear
 		Assert.Equal(7, Board.map.width);
 		Assert.Equal(20, Play.moveLimit);
+		Assert.Equal(5, Board.map.petCount);
 		Assert.Equal(EMission.PET1, Board.map.missionType[0]);
 		Assert.Equal("20", GSingletonMono<PUIManager>.Inst.hudMoves.lbMoves.text);
-		Assert.Equal("6", GSingletonMono<PUIManager>.Inst.hudMission.lbCount[0].text);
+		Assert.Equal("10", GSingletonMono<PUIManager>.Inst.hudMission.lbCount[0].text);
 
 		RunUntilSettled();
 		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
@@ -152,7 +159,10 @@ public class PlayTests : IDisposable
 				Assert.Equal(moves - 1, Play.moveLimit);		// a swap that matched used a move
 		}
 
-		// the mission is done: the bonus ran and Level Clear shows the score and its stars
+		// the mission is done (its HUD count checked off): the bonus ran and Level Clear shows the score and its stars
+		Assert.True(GSingletonMono<PUIManager>.Inst.hudMission.isClearAll());
+		Assert.False(GSingletonMono<PUIManager>.Inst.hudMission.lbCount[0].enabled);
+		Assert.Equal(0, Play.moveLimit);		// the moves left became bonus blocks
 		PUIPopupLevelClear clear = GSingletonMono<PUIManager>.Inst.uiPopupLevelClear;
 		Assert.True(clear.gameObject.activeSelf, "Level Clear did not show after " + swaps + " swaps, state " + Play.state);
 		Assert.True(swaps < 20);

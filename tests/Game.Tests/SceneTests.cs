@@ -1,0 +1,133 @@
+// The scenes the player builds (player/scenes/*.scene): the intro loads to its buttons, Start opens the Map with the HUD
+// showing the user's hearts, strawberries and clovers, level 1's node opens its popup, whose play loads the Level scene;
+// what was spent is saved and read back by the next start.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class SceneTests : IDisposable
+{
+	readonly string m_dir;
+	readonly StringWriter m_log = new StringWriter();
+
+	const string START = "UI Root (2D)/Panel (Intro)/Buttons/Start";
+	const string HUD = "UI Root (2D)/Panel (HUD)/HUD/Top/";
+	const string LEVEL1 = "UI Root (2D)/Map-1(Clone)/Panel_LevelNode/Location/Theme1/Level-1";
+
+	public SceneTests()
+	{
+		m_dir = Path.Combine(Path.GetTempPath(), "scene-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(m_dir);
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", m_dir);
+		PlayerPrefs.Reload();
+		Resources.Root = ResourcesDir();
+		EngineLoop.Reset();
+		Debug.output = m_log;
+		Player.output = TextWriter.Null;
+		AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
+		NewProcess();
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		EngineLoop.sceneBuilder = null;
+		Debug.output = Console.Error;
+		Player.output = Console.Out;
+		try { Directory.Delete(m_dir, true); } catch (IOException) { }
+	}
+
+	static string ResourcesDir([CallerFilePath] string src = "")
+	{
+		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "002_Assets", "Resources"));
+	}
+
+	// as a new run of the game: the intro loads the tables and the saved data again
+	static void NewProcess()
+	{
+		typeof(PSceneIntro).GetField("g_IsLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+	}
+
+	static PUserManager User { get { return GSingletonMono<PUserManager>.Inst; } }
+
+	static GameObject Active(string path) { return GameObject.Find(path); }
+
+	static string Shown(string path) { return Active(path).GetComponent<UILabel>().text; }
+
+	// runs frames until the object shows (or the frames run out)
+	static GameObject RunUntilShown(string path, int maxFrames = 600)
+	{
+		for (int i = 0; i < maxFrames && null == Active(path); i++)
+			EngineLoop.Frame();
+		return Active(path);
+	}
+
+	// Intro → (Start) → Map; the user's values as given before the map opens
+	void IntroToMap(Action beforeStart = null)
+	{
+		Player.Start("Intro");
+		GameObject start = RunUntilShown(START);
+		Assert.NotNull(start);		// the intro's loading is done: its buttons show
+		Assert.Equal(1f, Active("UI Root (2D)/Panel (Intro)/Loading/Bar").GetComponent<UIProgressBar>().value);
+		if (null != beforeStart) beforeStart();
+
+		Assert.True(UICamera.Tap(start));
+		Assert.NotNull(RunUntilShown(LEVEL1, 10));
+		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+		EngineLoop.Frames(5);
+	}
+
+	[Fact]
+	public void Intro_Start_OpensTheMapWithTheUsersCounters_AndLevel1OpensItsPopup()
+	{
+		IntroToMap(() => { User.Heart = 3; User.Berry = 77; User.Clover = 12; });
+
+		Assert.Equal("[b]3[/b]", Shown(HUD + "Heart/Label (Count)"));
+		Assert.Equal("[b]77[b]", Shown(HUD + "Strawberry/Label (Count)"));
+		Assert.Equal("12", Shown(HUD + "Clover/Label (Count)"));
+		// the navi stands on the level to play, the map has its nodes numbered
+		Assert.NotNull(Active(LEVEL1 + "/Navi(Clone)"));
+		Assert.Equal("10", Shown("UI Root (2D)/Map-1(Clone)/Panel_LevelNode/Location/Theme1/Level-10/Label (Level)"));
+
+		Assert.True(UICamera.Tap(Active(LEVEL1)));
+		EngineLoop.Frame();
+		PUIPopupLevel popup = GSingletonMono<PWorldMapUIManager>.Inst.uiPopupLevel;
+		Assert.True(popup.gameObject.activeInHierarchy);
+		Assert.Equal(1, popup.stageID);
+		Assert.Equal(0, popup.stageIndex);
+		Assert.Same(popup.transform.parent, Active("UI Root (2D)/Panel (Popup)/Popup").transform);
+		Assert.DoesNotContain("Exception:", m_log.ToString());
+	}
+
+	[Fact]
+	public void PlayingLevel1_SpendsAHeart_AndTheNextStartShowsWhatWasSaved()
+	{
+		IntroToMap();
+		int hearts = User.Heart;
+		Assert.Equal("[b]" + hearts + "[/b]", Shown(HUD + "Heart/Label (Count)"));
+
+		UICamera.Tap(Active(LEVEL1));
+		EngineLoop.Frame();
+		GSingletonMono<PWorldMapUIManager>.Inst.uiPopupLevel.OnPlay();
+		EngineLoop.Frames(3);
+		Assert.Equal("Level", SceneManager.GetActiveScene().name);
+		Assert.Equal(hearts - 1, User.Heart);
+		// the event data crossed from the intro into the level: one manager, loaded from the saved data
+		Assert.Equal(5, GSingletonMono<PGameEventManager>.Inst.StrawberryClearList.Length);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<PGameEventManager>());
+
+		Application.Quit();			// saves
+		EngineLoop.Reset();
+		PlayerPrefs.Reload();
+		NewProcess();
+
+		IntroToMap();
+		Assert.Equal(hearts - 1, User.Heart);
+		Assert.Equal("[b]" + (hearts - 1) + "[/b]", Shown(HUD + "Heart/Label (Count)"));
+	}
+}
