@@ -13,9 +13,7 @@ namespace Facebook.Unity
 
 	public enum HttpMethod
 	{
-		GET,
-		POST,
-		DELETE
+		GET
 	}
 
 	public interface IResult
@@ -27,7 +25,6 @@ namespace Facebook.Unity
 
 	public interface ILoginResult : IResult
 	{
-		AccessToken AccessToken { get; }
 	}
 
 	public interface IGraphResult : IResult
@@ -98,11 +95,6 @@ namespace Facebook.Unity
 		public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			LogIn(permissions, callback);
-		}
-
-		public static void LogOut()
-		{
-			s_accessToken = null;
 		}
 
 		// "/me..." gives the local profile, "/me/friends..." an empty friend list

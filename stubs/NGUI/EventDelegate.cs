@@ -1,5 +1,5 @@
-// Stand-in for NGUI: EventDelegate, a serializable "call this method on that script" (target + method name + parameters),
-// or a callback made in code. Execute() calls it by reflection; the static helpers work on the lists widgets hold.
+// Stand-in for NGUI: EventDelegate, a serializable "call this method on that script" (target + method name + parameters).
+// Execute() calls it by reflection; the static helpers work on the lists widgets hold.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,8 +9,6 @@ using UnityEngine;
 [Serializable]
 public class EventDelegate
 {
-	public delegate void Callback();
-
 	// One argument of the method: a value set in code, or a field/property of an object (or the object itself).
 	[Serializable]
 	public class Parameter
@@ -22,8 +20,6 @@ public class EventDelegate
 		[NonSerialized] Type mExpectedType;
 
 		public Parameter() { }
-		public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
-		public Parameter(object val) { value = val; }
 
 		public Type expectedType { get { return mExpectedType ?? typeof(object); } set { mExpectedType = value; } }
 
@@ -46,8 +42,6 @@ public class EventDelegate
 			}
 			set { mValue = value; mHasValue = true; }
 		}
-
-		public Type type { get { object v = value; return v != null ? v.GetType() : expectedType; } }
 	}
 
 	[SerializeField] MonoBehaviour mTarget;
@@ -55,14 +49,8 @@ public class EventDelegate
 	[SerializeField] Parameter[] mParameters;
 	public bool oneShot;
 
-	[NonSerialized] Callback mCachedCallback;
-
 	public EventDelegate() { }
-	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
-
-	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCachedCallback = null; mParameters = null; } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; mCachedCallback = null; mParameters = null; } }
 
 	// The method's arguments, one per parameter of the target method (made when first asked).
 	public Parameter[] parameters
@@ -86,20 +74,7 @@ public class EventDelegate
 
 	public bool isValid
 	{
-		get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
-	}
-
-	void Set(Callback call)
-	{
-		Clear();
-		if (call == null) return;
-		mCachedCallback = call;
-		// A script's own named method is also kept as target + name, so a copied object keeps the call.
-		if (call.Target is MonoBehaviour mb && !call.Method.Name.Contains("<"))
-		{
-			mTarget = mb;
-			mMethodName = call.Method.Name;
-		}
+		get { return mTarget != null && !string.IsNullOrEmpty(mMethodName); }
 	}
 
 	public void Set(MonoBehaviour target, string methodName)
@@ -117,7 +92,6 @@ public class EventDelegate
 		mTarget = null;
 		mMethodName = null;
 		mParameters = null;
-		mCachedCallback = null;
 	}
 
 	MethodInfo FindMethod()
@@ -131,11 +105,6 @@ public class EventDelegate
 
 	public bool Execute()
 	{
-		if (mCachedCallback != null && (mCachedCallback.Target == null || !(mCachedCallback.Target is UnityEngine.Object) || (UnityEngine.Object)mCachedCallback.Target))
-		{
-			mCachedCallback();
-			return true;
-		}
 		if (!mTarget || string.IsNullOrEmpty(mMethodName)) return false;
 		MethodInfo m = FindMethod();
 		if (m == null)
@@ -161,12 +130,10 @@ public class EventDelegate
 	public override bool Equals(object obj)
 	{
 		if (obj == null) return false;
-		if (obj is Callback cb) return cb.Equals(mCachedCallback) || (cb.Target == (object)mTarget && cb.Method.Name == mMethodName);
 		if (obj is EventDelegate d)
 		{
 			if (ReferenceEquals(d, this)) return true;
-			if (mCachedCallback != null && d.mCachedCallback != null) return mCachedCallback.Equals(d.mCachedCallback);
-			return ReferenceEquals(mTarget, d.mTarget) && mMethodName == d.mMethodName && mCachedCallback == null && d.mCachedCallback == null;
+			return ReferenceEquals(mTarget, d.mTarget) && mMethodName == d.mMethodName;
 		}
 		return false;
 	}
@@ -175,7 +142,7 @@ public class EventDelegate
 	public override string ToString()
 	{
 		if (mTarget != null) return mTarget.GetType().Name + "/" + mMethodName;
-		return mCachedCallback != null ? "[delegate]" : "[none]";
+		return "[none]";
 	}
 
 	// Calls every delegate of the list; one-shot delegates are removed after their call.
@@ -196,37 +163,10 @@ public class EventDelegate
 			foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
 		return false;
 	}
-
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return null;
-		var del = new EventDelegate(callback);
-		list.Clear();
-		list.Add(del);
-		return del;
-	}
 	public static void Set(List<EventDelegate> list, EventDelegate del)
 	{
 		if (list == null) return;
 		list.Clear();
 		list.Add(del);
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-	{
-		if (list == null) return null;
-		foreach (EventDelegate d in list) if (d != null && d.Equals(callback)) return d;
-		var del = new EventDelegate(callback) { oneShot = oneShot };
-		list.Add(del);
-		return del;
-	}
-	public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-	{
-		if (list == null || ev == null) return;
-		foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
-		ev.oneShot = oneShot;
-		list.Add(ev);
 	}
 }

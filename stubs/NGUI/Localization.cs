@@ -17,16 +17,11 @@ public static class Localization
 	static readonly HashSet<string> s_warned = new HashSet<string>();
 	static string s_language = Fallback;
 
-	// The language names of the file's first row, in their order.
-	public static string[] knownLanguages { get { Load(); return s_languages; } }
-
 	public static string language
 	{
 		get { return s_language; }
 		set { s_language = string.IsNullOrEmpty(value) ? Fallback : value; }
 	}
-
-	public static bool Exists(string key) { Load(); return key != null && s_table.ContainsKey(key); }
 
 	public static string Get(string key) { return Get(key, true); }
 

@@ -37,7 +37,7 @@ public class UIButton : MonoBehaviour
 
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick, OnPress, OnRelease }
 
 	// The receiver: kept outside the serialized fields (a blank one is not wired in); copies point into the copy.
 	GameObject mTarget;
@@ -52,7 +52,6 @@ public class UIButtonMessage : MonoBehaviour
 	}
 
 	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
-	void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Send(); }
 	void OnPress(bool isPressed)
 	{
 		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send();

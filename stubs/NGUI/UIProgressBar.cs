@@ -8,7 +8,6 @@ public class UIProgressBar : MonoBehaviour
 	public static UIProgressBar current;
 
 	[SerializeField] protected float mValue = 1f;
-	[SerializeField] protected float mAlpha = 1f;
 	public int numberOfSteps;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -33,8 +32,6 @@ public class UIProgressBar : MonoBehaviour
 			}
 		}
 	}
-
-	public float alpha { get { return mAlpha; } set { mAlpha = value; } }
 }
 
 public class UISlider : UIProgressBar

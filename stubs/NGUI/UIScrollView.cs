@@ -8,15 +8,11 @@ public class UIPanel : MonoBehaviour
 	public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
 
 	[SerializeField] float mAlpha = 1f;
-	[SerializeField] int mDepth;
 	[SerializeField] Clipping mClipping = Clipping.None;
 	[SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
 
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
-	public Clipping clipping { get { return mClipping; } set { mClipping = value; } }
-	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
 
 	public GameObject cachedGameObject { get { return gameObject; } }

@@ -16,7 +16,6 @@ public abstract class UITweener : MonoBehaviour
 	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
-	public int tweenGroup;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public string callWhenFinished;
 
@@ -42,7 +41,6 @@ public abstract class UITweener : MonoBehaviour
 			return mAmountPerDelta < 0f ? -a : a;
 		}
 	}
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	static float Now(bool unscaled) { return unscaled ? Time.unscaledTime : Time.time; }
 
@@ -116,7 +114,6 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 	public void Play(bool forward)
 	{
 		mAmountPerDelta = Mathf.Abs(amountPerDelta);

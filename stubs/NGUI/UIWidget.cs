@@ -10,17 +10,9 @@ public class UIWidget : MonoBehaviour
 	[SerializeField] protected Pivot mPivot = Pivot.Center;
 	[SerializeField] protected int mWidth = 100;
 	[SerializeField] protected int mHeight = 100;
-	[SerializeField] protected int mDepth;
 
-	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
-	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
-	public int width { get { return mWidth; } set { mWidth = Math.Max(0, value); } }
 	public int height { get { return mHeight; } set { mHeight = Math.Max(0, value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
-
-	public GameObject cachedGameObject { get { return gameObject; } }
-	public Transform cachedTransform { get { return transform; } }
 
 	// Where the pivot sits inside the widget's rectangle: (0,0) bottom left, (1,1) top right.
 	public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
@@ -40,8 +32,8 @@ public class UIWidget : MonoBehaviour
 
 public abstract class UIBasicSprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+	public enum Type { Simple, Filled }
+	public enum FillDirection { Vertical, Radial360 }
 
 	[SerializeField] protected Type mType = Type.Simple;
 	[SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
@@ -62,8 +54,6 @@ public class UISprite : UIBasicSprite
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
-	[SerializeField] int mFontSize = 16;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
-	public int fontSize { get { return mFontSize; } set { mFontSize = Math.Max(0, value); } }
 }

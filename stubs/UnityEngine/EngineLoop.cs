@@ -189,8 +189,6 @@ namespace UnityEngine
 			{
 				if (inv.Value > Time.time) continue;
 				mb.m_invokes.Remove(inv);
-				float rate = mb.RepeatRate(inv.Key);
-				if (rate >= 0) mb.m_invokes.Add(new KeyValuePair<string, float>(inv.Key, Time.time + rate));
 				Call(mb, inv.Key);
 			}
 		}
@@ -201,7 +199,9 @@ namespace UnityEngine
 		// Destroys every object, kept ones too (a fresh start for a test).
 		public static void Reset()
 		{
-			foreach (GameObject go in s_roots.ToArray()) DestroyNow(go);
+			// what teardown itself creates (a singleton asked for in OnDisable) goes too
+			for (int i = 0; i < 4 && s_roots.Count > 0; i++)
+				foreach (GameObject go in s_roots.ToArray()) DestroyNow(go);
 			s_roots.Clear();
 			s_destroy.Clear();
 			s_endOfFrame.Clear();
@@ -236,24 +236,16 @@ namespace UnityEngine
 	// A running coroutine: a stack of nested enumerators stepped once a frame.
 	public sealed class Coroutine : YieldInstruction
 	{
-		readonly MonoBehaviour m_owner;
 		readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		float m_waitUntil = -1f;
 		Coroutine m_waitFor;
 		internal bool done;
-		internal string method;
 		internal int frame = Time.frameCount;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		internal Coroutine(IEnumerator routine)
 		{
-			m_owner = owner;
 			m_stack.Push(routine);
-			method = routine.GetType().Name;
-			int lt = method.IndexOf('<'), gt = method.IndexOf('>');
-			if (lt >= 0 && gt > lt) method = method.Substring(lt + 1, gt - lt - 1);
 		}
-
-		internal bool Holds(IEnumerator e) { return m_stack.Contains(e); }
 
 		internal void Step()
 		{

@@ -160,7 +160,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			var co = new Coroutine(this, routine);
+			var co = new Coroutine(routine);
 			m_coroutines.Add(co);
 			co.Step();
 			return co;
@@ -172,9 +172,7 @@ namespace UnityEngine
 		}
 
 		public void Invoke(string methodName, float time) { m_invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-		readonly Dictionary<string, float> m_repeat = new Dictionary<string, float>();
-		internal float RepeatRate(string methodName) { float r; return m_repeat.TryGetValue(methodName, out r) ? r : -1f; }
-		public void CancelInvoke() { m_invokes.Clear(); m_repeat.Clear(); }
-		public void CancelInvoke(string methodName) { m_invokes.RemoveAll(p => p.Key == methodName); m_repeat.Remove(methodName); }
+		public void CancelInvoke() { m_invokes.Clear(); }
+		public void CancelInvoke(string methodName) { m_invokes.RemoveAll(p => p.Key == methodName); }
 	}
 }

@@ -8,7 +8,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> s_values;
@@ -25,7 +24,7 @@ namespace UnityEngine
 		}
 		internal static string FilePath { get { return Path.Combine(Folder, "playerprefs.txt"); } }
 
-		// One line a key: the key and its typed value ("i:", "f:", "s:"), both base64 so any text survives.
+		// One line a key: the key and its typed value ("s:" and the text: the game keeps only strings), both base64 so any text survives.
 		internal static Dictionary<string, string> ReadFile(string path)
 		{
 			var d = new Dictionary<string, string>();

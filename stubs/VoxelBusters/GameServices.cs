@@ -180,7 +180,6 @@ namespace VoxelBusters.NativePlugins
 
 		public string GlobalIdentifier { get; private set; }
 		public double PercentageCompleted { get; internal set; }
-		public bool Completed { get { return PercentageCompleted >= 100.0; } }
 
 		internal Achievement(string _globalID, double _percentage)
 		{
@@ -199,8 +198,6 @@ namespace VoxelBusters.NativePlugins
 		public delegate void LoadAchievementDescriptionsCompletion(AchievementDescription[] _descriptions, string _error);
 
 		public string Identifier { get; private set; }
-		public string GlobalIdentifier { get { return Identifier; } }
-		public string Title { get { return Identifier; } }
 		public int NoOfSteps { get; private set; }
 
 		internal AchievementDescription(string _globalID, int _noOfSteps)

@@ -14,20 +14,12 @@ namespace VoxelBusters.NativePlugins
 	public enum NotificationType
 	{
 		None = 0,
-		Badge = 1,
-		Sound = 2,
 		Alert = 4
 	}
 
 	public enum eNotificationRepeatInterval
 	{
-		NONE,
-		MINUTE,
-		HOUR,
-		DAY,
-		WEEK,
-		MONTH,
-		YEAR
+		NONE
 	}
 
 	public class CrossPlatformNotification

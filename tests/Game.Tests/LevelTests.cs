@@ -14,6 +14,7 @@ public class LevelTests : IDisposable
 	readonly StringWriter m_log = new StringWriter();
 
 	const string HUD =
+		"Camera : Camera, UICamera\n" +
 		"Panel (Popup)/Popup :\n" +
 		"Panel (Popup upper)/Popup :\n" +
 		"Panel (HUD)/Anchor (Top)/Moves : PHudMoves\n" +
@@ -197,6 +198,7 @@ public class LevelTests : IDisposable
 		map.petCount = 3;
 		map.data = new PMapData.E_TYPE[] { PMapData.E_TYPE.BLOCK, PMapData.E_TYPE.BLOCK, PMapData.E_TYPE.BLOCK };
 		map.createItem = new bool[3];
+		map.missionType = new EMission[3];
 		GSingletonMono<PBlockManager>.Inst.LoadSlot();
 		PBlockSlot[] slots = GSingletonMono<PBlockManager>.Inst.slots;
 		for (int i = 0; i < slots.Length; ++i)

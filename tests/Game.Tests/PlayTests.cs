@@ -26,13 +26,13 @@ public class PlayTests : IDisposable
 		Debug.output = m_log;
 		UnityEngine.Random.InitState(1);
 		// PMapData reads level files with BinaryFormatter (the game's build allows it; the test host is another program)
-		AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
 	}
 
 	public void Dispose()
 	{
 		EngineLoop.Reset();
 		EngineLoop.sceneBuilder = null;
+		Player.output = Console.Out;
 		Debug.output = Console.Error;
 		try { Directory.Delete(m_dir, true); } catch (IOException) { }
 	}
@@ -115,7 +115,6 @@ public class PlayTests : IDisposable
 		events.CheckStrawBerryLevel = false;
 		events.HeratEvent = new InfinityHeart { StartDate = "2000-01-01", EndDate = "2000-01-31" };	// no infinity-heart day
 		events.HeratEvent.TargetDays.AddRange(new[] { 1, 2, 3 });
-		WorldMap.enabled = false;		// no world map in this scene
 		WorldMap.playStageIndex = 0;
 		WorldMap.nowStageIndex = 0;
 		int stageID = WorldMap.GetStageID(WorldMap.playStageIndex);

@@ -29,7 +29,6 @@ public class SceneTests : IDisposable
 		EngineLoop.Reset();
 		Debug.output = m_log;
 		Player.output = TextWriter.Null;
-		AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
 		NewProcess();
 	}
 
@@ -129,5 +128,28 @@ public class SceneTests : IDisposable
 		IntroToMap();
 		Assert.Equal(hearts - 1, User.Heart);
 		Assert.Equal("[b]" + (hearts - 1) + "[/b]", Shown(HUD + "Heart/Label (Count)"));
+	}
+
+	// the map's options: save to the cloud, change the berries, load from the cloud: the saved berries come back
+	[Fact]
+	public void MapOptions_SaveCloudThenLoadCloud_BringsBackTheSavedValues()
+	{
+		IntroToMap();
+		VoxelBusters.NativePlugins.LocalUser.SetSignedIn(true);
+		try
+		{
+			PUIPopupAppOption option = GSingletonMono<PWorldMapUIManager>.Inst.uiPopupAppOption;
+			option.gameObject.SetActive(true);
+			User.Berry = 77;
+			option.SaveCloud();
+			EngineLoop.Frames(2);
+
+			User.Berry = 5;
+			option.LoadCloud();
+			EngineLoop.Frames(2);
+			Assert.Equal(77, User.Berry);
+			Assert.DoesNotContain("Exception:", m_log.ToString());
+		}
+		finally { VoxelBusters.NativePlugins.LocalUser.SetSignedIn(false); }
 	}
 }

@@ -109,28 +109,6 @@ public class ServiceTests : IDisposable
 		Assert.Equal(bombs, GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb));
 	}
 
-	[Fact(Skip = "PWorldMapManager.Load(true) rebuilds the world map: needs the Map scene's views (Prefabs/Worldmap/Map-1, WorldmapData), not in the project yet")]
-	public void CloudSave_LoadCloudBringsBackTheSavedValues()
-	{
-		PStorage storage = GSingletonMono<PStorage>.Inst;
-		storage.Load();
-		LocalUser.SetSignedIn(true);
-		User.Berry = 77;
-
-		bool? saved = null;
-		Assert.True(storage.SaveCloud(ok => saved = ok));
-		EngineLoop.Frames(2);
-		Assert.True(saved);
-
-		User.Berry = 5;
-		bool? loaded = null;
-		Assert.True(storage.LoadCloud(ok => loaded = ok));
-		EngineLoop.Frames(2);
-		Assert.True(loaded);
-		Assert.Equal(77, User.Berry);
-		Assert.False(GSingletonMono<VELROBEXCloudServiceManager>.Inst.isEnabledCloudService);
-	}
-
 	[Fact]
 	public void TapJoy_BalanceFollowsAwardAndSpend()
 	{
