@@ -152,4 +152,23 @@ public class SceneTests : IDisposable
 		}
 		finally { VoxelBusters.NativePlugins.LocalUser.SetSignedIn(false); }
 	}
+
+	// the map's events: a detail shows that event's rewards (the scene's PGameEventManager data); infinity heart has none
+	[Fact]
+	public void EventList_DetailShowsTheEventsRewards_InfinityHeartShowsNone()
+	{
+		IntroToMap();
+		PWorldMapUIManager ui = GSingletonMono<PWorldMapUIManager>.Inst;
+		ui.uiPopupEventList.gameObject.SetActive(true);
+		ui.uiPopupEventList.OnClickDetail("GameEvent (Level Clear)");
+		PUIPopupEventDetails details = ui.uiPopupEventDetails;
+		Assert.True(details.gameObject.activeSelf);
+		Assert.True(details.goRewardList.activeSelf);
+		EventReward first = GSingletonMono<PGameEventManager>.Inst.EL[0].reward[0];
+		Assert.Equal(first.rewardCount.ToString(), details.lbRewardCounts[0].text);
+
+		ui.uiPopupEventList.OnClickDetail("GameEvent (Infinity Heart)");
+		Assert.False(details.goRewardList.activeSelf);
+		Assert.DoesNotContain("Exception:", m_log.ToString());
+	}
 }
