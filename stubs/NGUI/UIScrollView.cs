@@ -7,12 +7,10 @@ public class UIPanel : MonoBehaviour
 {
 	public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
 
-	[SerializeField] float mAlpha = 1f;
 	[SerializeField] Clipping mClipping = Clipping.None;
 	[SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
 
-	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
 
 	public GameObject cachedGameObject { get { return gameObject; } }

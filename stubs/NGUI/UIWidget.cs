@@ -6,12 +6,10 @@ public class UIWidget : MonoBehaviour
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
-	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected Pivot mPivot = Pivot.Center;
 	[SerializeField] protected int mWidth = 100;
 	[SerializeField] protected int mHeight = 100;
 
-	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public int height { get { return mHeight; } set { mHeight = Math.Max(0, value); } }
 
 	// Where the pivot sits inside the widget's rectangle: (0,0) bottom left, (1,1) top right.

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Vector2/3/4, Quaternion, Color, Bounds and Mathf as Unity defines them.
+// Stand-in for the Unity engine: Vector2/3/4, Quaternion, Bounds and Mathf as Unity defines them.
 using System;
 
 namespace UnityEngine
@@ -57,14 +57,6 @@ namespace UnityEngine
 		public static Quaternion identity { get { return new Quaternion(); } }
 	}
 
-	[Serializable]
-	public struct Color
-	{
-		public float r, g, b, a;
-		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
-	}
-
 	public struct Bounds
 	{
 		public Vector3 center, size;
@@ -73,7 +65,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
 		public const float Epsilon = float.Epsilon;
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
@@ -84,10 +75,7 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f); }
 	}
 }
