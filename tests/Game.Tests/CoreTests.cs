@@ -5,24 +5,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
-public class CoreTests : IDisposable
+public class CoreTests : GameTest
 {
-	readonly string m_dir;
-
-	public CoreTests()
-	{
-		m_dir = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_dir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(m_dir, "prefs"));
-		PlayerPrefs.Reload();
-	}
-
-	public void Dispose()
-	{
-		try { Directory.Delete(m_dir, true); } catch (IOException) { }
-	}
-
 	[Fact]
 	public void CryptPrefs_ListsAndDictionariesSurviveSaveAndReload()
 	{

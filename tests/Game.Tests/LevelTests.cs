@@ -7,12 +7,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
-public class LevelTests : IDisposable
+public class LevelTests : GameTest
 {
-	readonly string m_dir;
-	readonly StringWriter m_log = new StringWriter();
-
 	const string HUD =
 		"Camera : Camera, UICamera\n" +
 		"Panel (Popup)/Popup :\n" +
@@ -26,22 +22,9 @@ public class LevelTests : IDisposable
 
 	public LevelTests()
 	{
-		m_dir = Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_dir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", m_dir);
-		PlayerPrefs.Reload();
-		EngineLoop.Reset();
-		Debug.output = m_log;		// the engine logs what a handler or an animation event throws
 		// what the Level scene holds for these classes: the popup parents, the moves HUD and the booster slots
 		PrefabView.Spawn(PrefabView.Build(HUD, "UI Root (2D)"));
 		UI.hudMoves = GameObject.Find("UI Root (2D)/Panel (HUD)/Anchor (Top)/Moves").GetComponent<PHudMoves>();
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		Debug.output = Console.Error;
-		try { Directory.Delete(m_dir, true); } catch (IOException) { }
 	}
 
 	void AssertNothingThrown()

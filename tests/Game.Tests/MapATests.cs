@@ -2,24 +2,14 @@
 // (the methods their buttons call) to what they change in the managers.
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-[Collection("Engine")]
-public class MapATests : IDisposable
+public class MapATests : GameTest
 {
-	readonly string m_dir;
-
 	public MapATests()
 	{
-		m_dir = Path.Combine(Path.GetTempPath(), "mapa-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_dir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", m_dir);
-		PlayerPrefs.Reload();
-		Resources.Root = ResourcesDir();
-		EngineLoop.Reset();
 		EngineLoop.sceneBuilder = null;		// scenes are not built here: a load only names the scene
 		SceneManager.LoadNow("Map");
 		// what the Map (and Intro) scene holds for the popups: their two parents
@@ -29,17 +19,6 @@ public class MapATests : IDisposable
 		Events.HeratEvent.TargetDays.AddRange(new[] { 1, 2, 3 });
 		Events.StrawberryClearList = new StraweberryClear[0];
 		GSingletonMono<PWorldMapManager>.Inst.enabled = false;	// no map loaded in these tests
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		try { Directory.Delete(m_dir, true); } catch (IOException) { }
-	}
-
-	static string ResourcesDir([CallerFilePath] string src = "")
-	{
-		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "002_Assets", "Resources"));
 	}
 
 	static PWorldMapUIManager UI { get { return GSingletonMono<PWorldMapUIManager>.Inst; } }

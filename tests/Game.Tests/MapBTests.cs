@@ -6,26 +6,12 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
-public class MapBTests : IDisposable
+public class MapBTests : GameTest
 {
-	readonly string m_dir;
-
 	public MapBTests()
 	{
-		m_dir = Path.Combine(Path.GetTempPath(), "mapb-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_dir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", m_dir);
-		PlayerPrefs.Reload();
-		EngineLoop.Reset();
 		// what the Map scene holds for the popups: their two parents
 		PrefabView.Spawn(PrefabView.Build("Panel (Popup)/Popup :\nPanel (Popup upper)/Popup :", "UI Root (2D)"));
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		try { Directory.Delete(m_dir, true); } catch (IOException) { }
 	}
 
 	static PWorldMapUIManager UI { get { return GSingletonMono<PWorldMapUIManager>.Inst; } }

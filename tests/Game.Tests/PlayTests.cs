@@ -4,42 +4,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-[Collection("Engine")]
-public class PlayTests : IDisposable
+public class PlayTests : GameTest
 {
-	readonly string m_dir;
-	readonly StringWriter m_log = new StringWriter();
-
 	public PlayTests()
 	{
-		m_dir = Path.Combine(Path.GetTempPath(), "play-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_dir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", m_dir);
-		PlayerPrefs.Reload();
-		Resources.Root = ResourcesDir();
-		EngineLoop.Reset();
-		Debug.output = m_log;
 		UnityEngine.Random.InitState(1);
-		// PMapData reads level files with BinaryFormatter (the game's build allows it; the test host is another program)
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		EngineLoop.sceneBuilder = null;
-		Player.output = Console.Out;
-		Debug.output = Console.Error;
-		try { Directory.Delete(m_dir, true); } catch (IOException) { }
-	}
-
-	static string ResourcesDir([CallerFilePath] string src = "")
-	{
-		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "002_Assets", "Resources"));
 	}
 
 	static PPlayManager Play { get { return GSingletonMono<PPlayManager>.Inst; } }

@@ -4,46 +4,20 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-[Collection("Engine")]
-public class SceneTests : IDisposable
+public class SceneTests : GameTest
 {
-	readonly string m_dir;
-	readonly StringWriter m_log = new StringWriter();
-
 	const string START = "UI Root (2D)/Panel (Intro)/Buttons/Start";
 	const string HUD = "UI Root (2D)/Panel (HUD)/HUD/Top/";
 	const string LEVEL1 = "UI Root (2D)/Map-1(Clone)/Panel_LevelNode/Location/Theme1/Level-1";
 
 	public SceneTests()
 	{
-		m_dir = Path.Combine(Path.GetTempPath(), "scene-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_dir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", m_dir);
-		PlayerPrefs.Reload();
-		Resources.Root = ResourcesDir();
-		EngineLoop.Reset();
-		Debug.output = m_log;
 		Player.output = TextWriter.Null;
 		NewProcess();
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		EngineLoop.sceneBuilder = null;
-		Debug.output = Console.Error;
-		Player.output = Console.Out;
-		try { Directory.Delete(m_dir, true); } catch (IOException) { }
-	}
-
-	static string ResourcesDir([CallerFilePath] string src = "")
-	{
-		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "002_Assets", "Resources"));
 	}
 
 	// as a new run of the game: the intro loads the tables and the saved data again

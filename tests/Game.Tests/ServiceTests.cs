@@ -2,41 +2,25 @@
 // saving to and loading from the cloud file, the Tapjoy currency balance, kept notifications and achievements.
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using TapjoyUnity;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Xunit;
 
-[Collection("Engine")]
-public class ServiceTests : IDisposable
+public class ServiceTests : GameTest
 {
-	readonly string m_dir;
-
 	public ServiceTests()
 	{
-		m_dir = Path.Combine(Path.GetTempPath(), "service-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_dir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", m_dir);
-		PlayerPrefs.Reload();
-		Resources.Root = ResourcesDir();
-		EngineLoop.Reset();
 		// what the Map scene holds for the popups: their two parents; the scene's event manager with no strawberry levels
 		PrefabView.Spawn(PrefabView.Build("Panel (Popup)/Popup :\nPanel (Popup upper)/Popup :", "UI Root (2D)"));
 		GSingletonMono<PGameEventManager>.Inst.StrawberryClearList = new StraweberryClear[0];
 	}
 
-	static string ResourcesDir([CallerFilePath] string src = "")
-	{
-		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "002_Assets", "Resources"));
-	}
-
-	public void Dispose()
+	public override void Dispose()
 	{
 		Billing.AnswerPaid = false;
 		LocalUser.SetSignedIn(false);
-		EngineLoop.Reset();
-		try { Directory.Delete(m_dir, true); } catch (IOException) { }
+		base.Dispose();
 	}
 
 	static PUserManager User { get { return GSingletonMono<PUserManager>.Inst; } }
