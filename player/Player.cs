@@ -169,9 +169,10 @@ public static class Player
 		foreach (Transform c in t) if (c.gameObject.activeSelf) Print(c, depth + 1);
 	}
 
-	// What a widget shows: label text, sprite name, progress value.
+	// What a widget shows: label text, sprite name, progress value; an animator's last trigger.
 	static string Shown(Component c)
 	{
+		if (c is Animator anim) return anim.state != null ? "\"" + anim.state + "\"" : null;
 		string member = c is UILabel ? "text" : c is UISprite ? "spriteName" : c is UIProgressBar ? "value" : null;
 		if (member == null) return null;
 		object v = c.GetType().GetProperty(member)?.GetValue(c) ?? c.GetType().GetField(member)?.GetValue(c);

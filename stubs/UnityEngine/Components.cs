@@ -21,8 +21,12 @@ namespace UnityEngine
 
 		internal void AddEvent(string trigger, string message) { m_events.Add(trigger + "->" + message); }
 
+		// the last trigger, integer or state played (the player's tree shows it)
+		internal string state { get; private set; }
+
 		void Fire(string trigger)
 		{
+			state = trigger;
 			m_stateFrame = Time.frameCount;
 			foreach (string e in m_events)
 			{
