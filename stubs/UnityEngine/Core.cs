@@ -62,11 +62,10 @@ namespace UnityEngine
 		public static string identifier { get; set; } = "com.petzombie.game";
 		public static int targetFrameRate { get; set; } = -1;
 		public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
-		public static bool isQuitting { get; private set; }
 		// Opening an address is the device's part: the stand-in records the last one.
 		public static string lastOpenedURL { get; private set; }
 		public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
-		public static void Quit() { isQuitting = true; EngineLoop.QuitApplication(); }
+		public static void Quit() { EngineLoop.QuitApplication(); }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }

@@ -218,11 +218,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in ActiveBehaviours()) Call(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
 		}
-
-		internal static void PauseApplication(bool pause)
-		{
-			foreach (MonoBehaviour mb in ActiveBehaviours()) Call(mb, "OnApplicationPause", pause);
-		}
 	}
 
 	public class YieldInstruction { }

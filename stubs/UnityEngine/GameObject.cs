@@ -128,8 +128,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
-		// Hooks for a stand-in component that holds state outside its serialized fields.
-		internal virtual void OnBeforeClone() { }
+		// Hook for a stand-in component that holds references outside its serialized fields.
 		internal virtual void OnAfterClone(Component source, Dictionary<object, object> map) { }
 	}
 

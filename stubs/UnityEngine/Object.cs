@@ -130,7 +130,6 @@ namespace UnityEngine
 
 		static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
 		{
-			src.OnBeforeClone();
 			foreach (FieldInfo f in SerializedFields(src.GetType()))
 			{
 				object v = CopyValue(f.GetValue(src), map);
