@@ -1,6 +1,6 @@
 // Stand-in for NGUI: Localization. Reads Resources "Localization" (002_Assets/Resources/Localization.csv): the first row
 // is KEY and one column per language name, each further row a key and its texts (quoted fields may hold commas,
-// quotes doubled, and line breaks). `language` picks the column; Get(key) gives that text, else the English text,
+// quotes doubled, and line breaks). `language` (kept in PlayerPrefs) picks the column; Get(key) gives that text, else the English text,
 // else the key itself.
 using System;
 using System.Collections.Generic;
@@ -15,12 +15,11 @@ public static class Localization
 	static string[] s_languages = new string[0];
 	static readonly Dictionary<string, string[]> s_table = new Dictionary<string, string[]>();
 	static readonly HashSet<string> s_warned = new HashSet<string>();
-	static string s_language = Fallback;
-
+	// kept in PlayerPrefs ("Language"), so the next start has the chosen language from its first use
 	public static string language
 	{
-		get { return s_language; }
-		set { s_language = string.IsNullOrEmpty(value) ? Fallback : value; }
+		get { return PlayerPrefs.GetString("Language", Fallback); }
+		set { PlayerPrefs.SetString("Language", string.IsNullOrEmpty(value) ? Fallback : value); }
 	}
 
 	public static string Get(string key) { return Get(key, true); }
@@ -32,7 +31,7 @@ public static class Localization
 		string[] row;
 		if (s_table.TryGetValue(key, out row))
 		{
-			string v = Column(row, s_language);
+			string v = Column(row, language);
 			if (string.IsNullOrEmpty(v)) v = Column(row, Fallback);
 			if (!string.IsNullOrEmpty(v)) return v;
 		}

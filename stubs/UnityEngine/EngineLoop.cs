@@ -79,18 +79,21 @@ namespace UnityEngine
 			if (b is MonoBehaviour mb && !mb.m_awoken) { mb.m_awoken = true; Call(b, "Awake"); }
 			Call(b, "OnEnable");
 		}
+		// OnDisable for the components of the object and of the children that were active in the hierarchy with it
+		// (an inactive child had its OnDisable when it was turned off).
 		internal static void Deactivate(GameObject go)
 		{
-			foreach (Transform t in go.transform.SelfAndDescendants(true))
-				foreach (Component c in t.gameObject.m_components.ToArray())
+			foreach (Component c in go.m_components.ToArray())
+			{
+				if (c is MonoBehaviour mb)
 				{
-					if (c is MonoBehaviour mb)
-					{
-						foreach (Coroutine co in mb.m_coroutines) co.done = true;
-						mb.m_coroutines.Clear();
-					}
-					if (c is Behaviour b && b.m_enabled && (c is MonoBehaviour m2 ? m2.m_awoken : true)) Call(c, "OnDisable");
+					foreach (Coroutine co in mb.m_coroutines) co.done = true;
+					mb.m_coroutines.Clear();
 				}
+				if (c is Behaviour b && b.m_enabled && (c is MonoBehaviour m2 ? m2.m_awoken : true)) Call(c, "OnDisable");
+			}
+			foreach (Transform child in go.transform.m_children.ToArray())
+				if (child.gameObject.m_activeSelf) Deactivate(child.gameObject);
 		}
 
 		internal static void SendMessage(GameObject go, string method, object value, SendMessageOptions options)
