@@ -8,52 +8,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class SceneTests : GameTest
+public class SceneTests : SceneTest
 {
-	const string START = "UI Root (2D)/Panel (Intro)/Buttons/Start";
 	const string HUD = "UI Root (2D)/Panel (HUD)/HUD/Top/";
-	const string LEVEL1 = "UI Root (2D)/Map-1(Clone)/Panel_LevelNode/Location/Theme1/Level-1";
-
-	public SceneTests()
-	{
-		Player.output = TextWriter.Null;
-		NewProcess();
-	}
-
-	// as a new run of the game: the intro loads the tables and the saved data again
-	static void NewProcess()
-	{
-		typeof(PSceneIntro).GetField("g_IsLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-	}
 
 	static PUserManager User { get { return GSingletonMono<PUserManager>.Inst; } }
-
-	static GameObject Active(string path) { return GameObject.Find(path); }
-
-	static string Shown(string path) { return Active(path).GetComponent<UILabel>().text; }
-
-	// runs frames until the object shows (or the frames run out)
-	static GameObject RunUntilShown(string path, int maxFrames = 600)
-	{
-		for (int i = 0; i < maxFrames && null == Active(path); i++)
-			EngineLoop.Frame();
-		return Active(path);
-	}
-
-	// Intro → (Start) → Map; the user's values as given before the map opens
-	void IntroToMap(Action beforeStart = null)
-	{
-		Player.Start("Intro");
-		GameObject start = RunUntilShown(START);
-		Assert.NotNull(start);		// the intro's loading is done: its buttons show
-		Assert.Equal(1f, Active("UI Root (2D)/Panel (Intro)/Loading/Bar").GetComponent<UIProgressBar>().value);
-		if (null != beforeStart) beforeStart();
-
-		Assert.True(UICamera.Tap(start));
-		Assert.NotNull(RunUntilShown(LEVEL1, 10));
-		Assert.Equal("Map", SceneManager.GetActiveScene().name);
-		EngineLoop.Frames(5);
-	}
 
 	[Fact]
 	public void Intro_Start_OpensTheMapWithTheUsersCounters_AndLevel1OpensItsPopup()
