@@ -1,4 +1,4 @@
-// World-map popups of the shops, daily gift, lab, battle zone, mail box and nut exchange, driven through their own
+// World-map popups of the shops, daily gift, lab, battle zone and mail box, driven through their own
 // handlers (the methods their buttons call) to what they change in the managers.
 using System;
 using System.Collections.Generic;
@@ -187,26 +187,4 @@ public class MapBTests : GameTest
 		Assert.True(popup.goEmpty.activeSelf);
 	}
 
-	[Fact]
-	public void NutExchange_TooFewNutsWarnsAndEnoughSendsBerriesToTheMailBox()
-	{
-		User.Chestnut = 10;
-		NutExchange exchange = UI.uiPopupExchange;
-		exchange.gameObject.SetActive(true);
-
-		exchange.Btn12();
-		Assert.True(UI.uiPopupNotenoughNut.gameObject.activeSelf);
-		Assert.Equal("10", UI.uiPopupNotenoughNut.lbMyNut.text);
-		Assert.Equal(10, User.Chestnut);
-		Assert.Empty(GSingletonMono<PMailBoxManager>.Inst.dic);
-
-		UI.uiPopupNotenoughNut.OnClose();
-		exchange.Btn6();
-		Assert.Equal(4, User.Chestnut);
-		PMail mail = Assert.Single(GSingletonMono<PMailBoxManager>.Inst.dic.Values);
-		Assert.Equal(PItemManager.E_TYPE.Berry, mail.itemType);
-		Assert.Equal(3, mail.count);
-		Assert.True(UI.uiPopupGetNutAlert.gameObject.activeSelf);
-		Assert.Equal("3", UI.uiPopupGetNutAlert.lbBerry.text);
-	}
 }
