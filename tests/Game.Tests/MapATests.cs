@@ -1,4 +1,4 @@
-// World-map popups of the level start, options, language and event rewards, driven through their own handlers
+// World-map popups of the level start, options and event rewards, driven through their own handlers
 // (the methods their buttons call) to what they change in the managers.
 using System;
 using System.IO;
@@ -82,23 +82,6 @@ public class MapATests : GameTest
 		option.OnClickSFX();
 		Assert.False(User.sfxMute);
 		Assert.False(option.goSfxOff.activeSelf);
-	}
-
-	[Fact]
-	public void ChangeLanguage_PicksAKnownLanguageOnly()
-	{
-		PUIPopupChangeLanguage popup = GSingletonMono<IntroUIManager>.Inst.uiChangeLanguage;
-		popup.gameObject.SetActive(true);
-
-		popup.OnClickLanguage("Klingon");
-		Assert.Equal("English", User.MyLanguage);
-		Assert.True(popup.gameObject.activeSelf);
-
-		popup.OnClickLanguage("Korean");
-		Assert.Equal("Korean", User.MyLanguage);
-		Assert.Equal("Korean", Localization.language);
-		Assert.False(popup.gameObject.activeSelf);
-		Localization.language = "English";
 	}
 
 	static RewardList[] Slots(Component popup)

@@ -104,4 +104,54 @@ public class SceneTests : SceneTest
 		Assert.False(details.goRewardList.activeSelf);
 		Assert.DoesNotContain("Exception:", m_log.ToString());
 	}
+
+	// the intro's language buttons: the texts follow the choice, and the next start reads the quests in that language
+	[Fact]
+	public void Language_ChosenInTheIntro_ChangesTheTextsAndTheNextStartReadsItsQuests()
+	{
+		Player.Start("Intro");
+		Assert.NotNull(RunUntilShown(START));
+		Assert.Equal("pets of kind 1", GSingletonMono<PCsvManager>.Inst.csvQuest.Get(0).desc);
+		Click("UI Root (2D)/Panel (Intro)/Buttons/Language");
+		Click("UI Root (2D)/Panel (Popup upper)/Popup/ChangeLanguage(Clone)/Languages/Japanese");
+		Assert.Null(Active("UI Root (2D)/Panel (Popup upper)/Popup/ChangeLanguage(Clone)"));
+		Assert.Equal("Japanese", User.MyLanguage);
+		Assert.Equal("ペットを1匹選んでね。", Localization.Get("BC_onepet"));
+
+		Application.Quit();			// saves
+		EngineLoop.Reset();
+		PlayerPrefs.Reload();
+		NewProcess();
+
+		Player.Start("Intro");
+		Assert.NotNull(RunUntilShown(START));
+		Assert.Equal("ペット1", GSingletonMono<PCsvManager>.Inst.csvQuest.Get(0).desc);
+		Assert.Equal("ペットを1匹選んでね。", Localization.Get("BC_onepet"));
+	}
+
+	// the back key: in a level it opens the pause menu and closes it again; a map → level → map trip pops the
+	// back-key stack in turn (what a scene change destroys pops only what was open)
+	[Fact]
+	public void Escape_OpensAndClosesThePauseMenu_AndARoundTripPopsTheBackStackInTurn()
+	{
+		IntroToMap();
+		Click(LEVEL1);
+		Click("UI Root (2D)/Panel (Popup)/Popup/Level(Clone)/Button (Play)");
+		Assert.NotNull(RunUntilShown("UI Root (2D)/Panel (HUD)/Anchor (Top)/Moves", 60));
+		EngineLoop.Frames(60);
+
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frames(2);
+		PUIPopupOption pause = GSingletonMono<PUIManager>.Inst.uiPopupOption;
+		Assert.True(pause.gameObject.activeInHierarchy);
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frames(2);
+		Assert.False(pause.gameObject.activeInHierarchy);
+
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frames(2);
+		pause.OnGotoMap();
+		Assert.NotNull(RunUntilShown(LEVEL1, 120));
+		Assert.DoesNotContain("Esc:Pop() ERR", m_log.ToString());
+	}
 }
