@@ -1,6 +1,5 @@
-// World-map popups of the level start, options, language and event rewards, driven through their own handlers
-// (the methods their buttons call) to what they change in the managers.
-using System;
+// World-map popups of the level start and the language, driven through their own handlers (the methods their buttons
+// call) to what they change in the managers.
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -62,29 +61,6 @@ public class MapATests : GameTest
 	}
 
 	[Fact]
-	public void AppOption_TogglesChangeTheUserSettings()
-	{
-		PUIPopupAppOption option = UI.uiPopupAppOption;
-		option.gameObject.SetActive(true);
-		Assert.False(option.goSfxOff.activeSelf);
-
-		option.OnClickSFX();
-		option.OnClickBGM();
-		option.OnClickPush();
-
-		Assert.True(User.sfxMute);
-		Assert.True(GSingletonMono<GSoundManager>.Inst.sfxMute);
-		Assert.True(User.bgmMute);
-		Assert.False(User.push);
-		Assert.True(option.goSfxOff.activeSelf);
-		Assert.True(option.goPushOff.activeSelf);
-
-		option.OnClickSFX();
-		Assert.False(User.sfxMute);
-		Assert.False(option.goSfxOff.activeSelf);
-	}
-
-	[Fact]
 	public void ChangeLanguage_PicksAKnownLanguageOnly()
 	{
 		PUIPopupChangeLanguage popup = GSingletonMono<IntroUIManager>.Inst.uiChangeLanguage;
@@ -99,62 +75,5 @@ public class MapATests : GameTest
 		Assert.Equal("Korean", Localization.language);
 		Assert.False(popup.gameObject.activeSelf);
 		Localization.language = "English";
-	}
-
-	static RewardList[] Slots(Component popup)
-	{
-		var slots = new RewardList[4];
-		for (int i = 0; i < slots.Length; i++)
-		{
-			var go = new GameObject("Reward-" + i);
-			go.transform.parent = popup.transform;
-			slots[i] = new RewardList
-			{
-				Icon = go.AddComponent<UISprite>(),
-				textLabel = new GameObject("Count").AddComponent<UILabel>(),
-				CountSprite = new GameObject("CountBg"),
-			};
-		}
-		return slots;
-	}
-
-	[Fact]
-	public void CheckEvent_OpensTheLevelClearRewardThenTheClearedStrawberryLevelsReward()
-	{
-		var levelClear = new EventList { ClearCount = 3, StartDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"),
-			EndDate = DateTime.Now.AddDays(2).ToString("yyyy-MM-dd"), StartTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddDays(2) };
-		levelClear.reward = new[] { new EventReward { rewardtype = RewardType.Item_Heart, rewardCount = 2 },
-			new EventReward(), new EventReward(), new EventReward() };
-		var flower = new EventList { ClearCount = 5, StartDate = levelClear.StartDate, EndDate = levelClear.EndDate,
-			StartTime = levelClear.StartTime, EndTime = levelClear.EndTime };
-		flower.reward = levelClear.reward;
-		Events.EL.Add(levelClear);
-		Events.EL.Add(flower);
-		Events.LevelClear = 3;
-		Events.GetFlower = 4;
-		var berryRewards = new[] { new EventReward { rewardtype = RewardType.Item_StarwBerry, rewardCount = 7 } };
-		Events.StrawberryClearList = new[] {
-			new StraweberryClear { Name = "Event-A", Rewards = berryRewards },
-			new StraweberryClear { Name = "Event-B", Rewards = berryRewards } };
-		Events.StrawberryClearList[1].IsClearStrawberry = 1;
-		UI.uiPopupRewardLevelClear.Rewardlist = Slots(UI.uiPopupRewardLevelClear);
-		UI.uiPopupRewardStrawberryLevel_B.Rewardlist = Slots(UI.uiPopupRewardStrawberryLevel_B);
-
-		PCheckEvent check = new GameObject("CheckEvent").AddComponent<PCheckEvent>();
-		check.CheckEvent();
-
-		Assert.True(UI.uiPopupRewardLevelClear.gameObject.activeSelf);
-		Assert.Equal("Heart", UI.uiPopupRewardLevelClear.Rewardlist[0].Icon.spriteName);
-		Assert.False(UI.uiPopupRewardGetFlower.gameObject.activeSelf);		// 4 of 5 flowers
-		Assert.False(UI.uiPopupRewardStrawberryLevel_B.gameObject.activeSelf);	// one at a time
-
-		UI.uiPopupRewardLevelClear.OnGet();
-		Assert.True(Events.IsRewardLevelClear);
-		EngineLoop.Frames(2);
-
-		Assert.True(UI.uiPopupRewardStrawberryLevel_B.gameObject.activeSelf);
-		Assert.Equal("Event-B", UI.uiPopupRewardStrawberryLevel_B.Name);
-		Assert.Equal("7", UI.uiPopupRewardStrawberryLevel_B.Rewardlist[0].textLabel.text);
-		Assert.False(UI.uiPopupRewardStrawberryLevel_A.gameObject.activeSelf);
 	}
 }

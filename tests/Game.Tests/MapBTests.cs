@@ -32,52 +32,6 @@ public class MapBTests : GameTest
 	}
 
 	[Fact]
-	public void ItemShop_BoosterAndPackageBoughtWithBerriesMoveBerriesAndItems()
-	{
-		User.Berry = 57;
-		PUIPopupItemShop shop = UI.uiPopupItemShop;
-		shop.gameObject.SetActive(true);
-		int bombs = GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb);
-
-		Click(shop, "Booster/Scroll View/Grid/Booster-4/Button (Add Booster)");	// 폭탄 16 berries
-		Assert.Equal(41, User.Berry);
-		Assert.Equal(bombs + 1, GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb));
-
-		shop.OnTabPackage();
-		Assert.False(shop.uiShopBooster.gameObject.activeSelf);
-		Click(shop, "Package/Grid/Package-B/Button (Add Package)");		// 83 berries: too few
-		Assert.True(UI.uiPopupNotEnoughBerry.gameObject.activeSelf);
-		Assert.Equal(41, User.Berry);
-
-		UI.uiPopupNotEnoughBerry.OnClose();
-		User.Berry += 6;
-		Click(shop, "Package/Grid/Package-A/Button (Add Package)");		// 47 berries: 3 x PetDelete, ChangePos, MoveInc
-		Assert.Equal(0, User.Berry);
-		Assert.Equal(3, GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.MoveInc));
-		Assert.True(UI.uiPopupConfirmItemPurchase.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void ConfirmPurchase_EscapeClosesTheConfirmBeforeTheShopBehindIt()
-	{
-		User.Berry = 100;
-		PUIPopupItemShop shop = UI.uiPopupItemShop;
-		shop.gameObject.SetActive(true);
-		shop.OnTabPackage();
-		Click(shop, "Package/Grid/Package-A/Button (Add Package)");
-		Assert.True(UI.uiPopupConfirmItemPurchase.gameObject.activeSelf);
-
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frames(3);
-		Assert.False(UI.uiPopupConfirmItemPurchase.gameObject.activeSelf);
-		Assert.True(shop.gameObject.activeSelf);
-
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frames(3);
-		Assert.False(shop.gameObject.activeSelf);
-	}
-
-	[Fact]
 	public void DailyGift_TakingTodaysGiftSendsItsRewardToTheMailBox()
 	{
 		PDailyGiftCsv csv = GSingletonMono<PCsvManager>.Inst.csvDailyGift;

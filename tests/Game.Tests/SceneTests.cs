@@ -63,45 +63,87 @@ public class SceneTests : SceneTest
 		Assert.Equal("[b]" + (hearts - 1) + "[/b]", Shown(HUD + "Heart/Label (Count)"));
 	}
 
-	// the map's options: save to the cloud, change the berries, load from the cloud: the saved berries come back
+	// the map's options: music, sound and push go off (kept by the next start) and on; not signed in, Save to the cloud fails;
+	// signed in, Save, then with the saved data wiped, Load and its OK bring the saved values back
 	[Fact]
 	public void MapOptions_SaveCloudThenLoadCloud_BringsBackTheSavedValues()
 	{
-		IntroToMap();
+		const string OPTION = "Option (Map)(Clone)/";
+		IntroToMap(() => User.Berry = 77);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/Option");
+		Click(OPTION + "Button (BGM)");
+		Click(OPTION + "Button (SFX)");
+		Click(OPTION + "Button (Push)");
+		Assert.True(User.bgmMute && User.sfxMute && !User.push);
+		Click(OPTION + "Button (Save Cloud)");
+		Assert.NotNull(Active("Cloud Save_Load(Clone)/Fail/Button (Retry)"));
+		Click("Cloud Save_Load(Clone)/Button (OK)");
+
+		Restart(false);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/Option");
+		foreach (string button in new[] { "BGM", "SFX", "Push" })
+			Assert.NotNull(Active(OPTION + "Button (" + button + ")/Off"));
+		Click(OPTION + "Button (SFX)");
+		Assert.Null(Active(OPTION + "Button (SFX)/Off"));
+		Assert.False(User.sfxMute);
+
 		VoxelBusters.NativePlugins.LocalUser.SetSignedIn(true);
 		try
 		{
-			PUIPopupAppOption option = GSingletonMono<PWorldMapUIManager>.Inst.uiPopupAppOption;
-			option.gameObject.SetActive(true);
-			User.Berry = 77;
-			option.SaveCloud();
+			int bombs = GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb);
+			Click(OPTION + "Button (Save Cloud)");
 			EngineLoop.Frames(2);
+			Assert.NotNull(Active("Cloud Save_Load(Clone)/goCloudSuccess"));
+			var cloud = PlayerPrefs.ReadFile(Path.Combine(m_dir, "cloud.txt"));
+			foreach (string key in new[] { "pvz_usr_berry", "pvz_usr_m_nWorldmapID", "pvz_btz_activity", "pvz_item_m_nAmount", "pvz_lab_listStatus",
+				"pvz_quest_dic", "pvz_shop_listVipStatus", "pvz_mail_seq", "pvz_tutorial" })
+				Assert.True(cloud.ContainsKey(key), key);
 
-			User.Berry = 5;
-			option.LoadCloud();
+			Restart(true);
+			Assert.Equal(50, User.Berry);
+			GSingletonMono<PItemManager>.Inst.Add(PItemManager.E_TYPE.Bomb, 1);
+			Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/Option");
+			Click(OPTION + "Button (Load Cloud)");
+			EngineLoop.Frames(2);
+			Click("Cloud Save_Load(Clone)/Button (OK)");			// reloads the map
 			EngineLoop.Frames(2);
 			Assert.Equal(77, User.Berry);
+			Assert.Equal(bombs, GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb));
+			Assert.NotNull(Active(LEVEL1));
 			Assert.DoesNotContain("Exception:", m_log.ToString());
 		}
 		finally { VoxelBusters.NativePlugins.LocalUser.SetSignedIn(false); }
 	}
 
-	// the map's events: a detail shows that event's rewards (the scene's PGameEventManager data); infinity heart has none
+	// the game stopped and started again (its saved data wiped first, or kept)
+	void Restart(bool wipe)
+	{
+		Application.Quit();			// saves
+		EngineLoop.Reset();
+		if (wipe) File.Delete(Path.Combine(m_dir, "playerprefs.txt"));
+		PlayerPrefs.Reload();
+		NewProcess();
+		IntroToMap();
+	}
+
+	// the map's notice closes; an event entry shows that event's rewards (the scene's PGameEventManager data), infinity heart none
 	[Fact]
-	public void EventList_DetailShowsTheEventsRewards_InfinityHeartShowsNone()
+	public void MapNoticeCloses_EventListDetailShowsTheEventsRewards_InfinityHeartShowsNone()
 	{
 		IntroToMap();
-		PWorldMapUIManager ui = GSingletonMono<PWorldMapUIManager>.Inst;
-		ui.uiPopupEventList.gameObject.SetActive(true);
-		ui.uiPopupEventList.OnClickDetail("GameEvent (Level Clear)");
-		PUIPopupEventDetails details = ui.uiPopupEventDetails;
-		Assert.True(details.gameObject.activeSelf);
-		Assert.True(details.goRewardList.activeSelf);
-		EventReward first = GSingletonMono<PGameEventManager>.Inst.EL[0].reward[0];
-		Assert.Equal(first.rewardCount.ToString(), details.lbRewardCounts[0].text);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/GameNotice");
+		Click("GameNotice(Clone)/Button (Close)");
+		Assert.Null(Active("GameNotice(Clone)"));
 
-		ui.uiPopupEventList.OnClickDetail("GameEvent (Infinity Heart)");
-		Assert.False(details.goRewardList.activeSelf);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Right/Grid/Events");
+		Click("Events(Clone)/Grid/GameEvent (Level Clear)");
+		EventReward first = GSingletonMono<PGameEventManager>.Inst.EL[0].reward[0];
+		Assert.Equal(first.rewardCount.ToString(), Shown("Events (Detail)(Clone)/Rewards/Reward-0/Count"));
+
+		Click("Events (Detail)(Clone)/Button (Close)");
+		Click("Events(Clone)/Grid/GameEvent (Infinity Heart)");
+		Assert.NotNull(Active("Events (Detail)(Clone)"));
+		Assert.Null(Active("Events (Detail)(Clone)/Rewards"));
 		Assert.DoesNotContain("Exception:", m_log.ToString());
 	}
 }

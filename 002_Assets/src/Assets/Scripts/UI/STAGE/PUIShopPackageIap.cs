@@ -49,6 +49,8 @@ public class PUIShopPackageIap : PUIBase {
 
     void AssignPackageToControl(PPackage pack)
     {
+        UIEventTrigger evtTrigger = transform.Find(string.Format("Grid/{0}/Button (Add Package)", pack.prefabName)).GetComponent<UIEventTrigger>();
+        GSingletonMono<PWorldMapUIManager>.Inst.SetClickEvent(evtTrigger, new EventDelegate(this, "OnPackage"), pack);
         for (int i = 0; i < pack.items.Count; ++i) {
             string path = string.Format("Grid/{0}/Grid (Slot)/{1}/Label (Booter Qty)", pack.prefabName, pack.items[i].prefabName);
             UILabel lbCount = transform.Find(path).GetComponent<UILabel>();
