@@ -1,6 +1,7 @@
-// In-level purchases and effects: moves bought when they run out, boosters bought from an empty item slot, and the
-// bonus popout that closes on its animation's event. The level's board and map come from another task: the tests set
-// PPlayManager / PUserManager / PItemManager state directly and hold only the HUD objects the level classes find.
+// In a level: the bonus popout and the effects that act on their animation's event (LevelTests: only the HUD objects
+// the level classes find, a board set up in place); the level's buttons tapped as the player's `click`, from the intro
+// through the map into the level (LevelButtonTests): booster slots and their purchase, Out Of Moves, Level Fail,
+// the pause menu, level 2's tutorial.
 using System;
 using System.IO;
 using System.Reflection;
@@ -13,18 +14,13 @@ public class LevelTests : GameTest
 		"Camera : Camera, UICamera\n" +
 		"Panel (Popup)/Popup :\n" +
 		"Panel (Popup upper)/Popup :\n" +
-		"Panel (HUD)/Anchor (Top)/Moves : PHudMoves\n" +
-		"Panel (HUD)/Anchor (Bottom)/Item : PHudItemSlots\n" +
-		"Panel (HUD)/Anchor (Bottom)/Item/Item-4 : PUIItemSlot\n" +
-		"Panel (HUD)/Anchor (Bottom)/Item/PHudItemSlots.uiItemSlot = [1]\n" +
-		"Panel (HUD)/Anchor (Bottom)/Item/PHudItemSlots.uiItemSlot[0] = Panel (HUD)/Anchor (Bottom)/Item/Item-4\n" +
+		"Panel (HUD) :\n" +
 		"Panel (Slot) :\n";
 
 	public LevelTests()
 	{
-		// what the Level scene holds for these classes: the popup parents, the moves HUD and the booster slots
+		// what the Level scene holds for these classes: the popup parents, the HUD, the board's parent
 		PrefabView.Spawn(PrefabView.Build(HUD, "UI Root (2D)"));
-		UI.hudMoves = GameObject.Find("UI Root (2D)/Panel (HUD)/Anchor (Top)/Moves").GetComponent<PHudMoves>();
 	}
 
 	void AssertNothingThrown()
@@ -33,127 +29,6 @@ public class LevelTests : GameTest
 	}
 
 	static PUIManager UI { get { return GSingletonMono<PUIManager>.Inst; } }
-	static PPlayManager Play { get { return GSingletonMono<PPlayManager>.Inst; } }
-	static PUserManager User { get { return GSingletonMono<PUserManager>.Inst; } }
-	static PItemManager Items { get { return GSingletonMono<PItemManager>.Inst; } }
-
-	// the level has just used its last move: PPlayManager enters its failure state, which offers more moves
-	static PUIPopupOutOfMoves RunOutOfMoves()
-	{
-		Play.moveLimit = 1;
-		Play.moveLimit = 0;
-		Play.state = PPlayManager.E_STATE.Failure;
-		typeof(PPlayManager).GetMethod("_NextState", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Play, null);
-		EngineLoop.Frames(2);
-		PUIPopupOutOfMoves popup = UI.uiPopupOutOfMoves;
-		Assert.True(popup.gameObject.activeSelf);
-		return popup;
-	}
-
-	[Fact]
-	public void OutOfMoves_BuyingExtraMovesAddsThemAndTakesTheBerries()
-	{
-		User.Berry = PConfig.ADD_MOVE_BERRY + 3;
-		Play.isMovesAds = false;
-		PUIPopupOutOfMoves popup = RunOutOfMoves();
-		Assert.False(popup.goFree.activeSelf);		// the free moves were used already
-
-		popup.OnBuy();
-
-		Assert.Equal(PConfig.ADD_MOVE, Play.moveLimit);
-		Assert.Equal(PConfig.ADD_MOVE.ToString(), UI.hudMoves.lbMoves.text);
-		Assert.Equal(3, User.Berry);
-		Assert.False(popup.gameObject.activeSelf);
-		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);		// play goes on instead of failing
-		AssertNothingThrown();
-	}
-
-	[Fact]
-	public void OutOfMoves_TooFewBerriesBuyNothingAndClosingFailsTheLevel()
-	{
-		User.Berry = PConfig.ADD_MOVE_BERRY - 1;
-		Play.isMovesAds = false;
-		PUIPopupOutOfMoves popup = RunOutOfMoves();
-
-		popup.OnBuy();
-
-		Assert.Equal(0, Play.moveLimit);
-		Assert.Equal(PConfig.ADD_MOVE_BERRY - 1, User.Berry);
-		Assert.True(popup.gameObject.activeSelf);
-		PUIPopupNotEnoughBerryForShop notEnough = UI.uiPopupNotEnoughBerryForShop;
-		Assert.True(notEnough.gameObject.activeSelf);
-		Assert.Equal((PConfig.ADD_MOVE_BERRY - 1).ToString(), notEnough.uiLabelBerry.text);
-		Assert.Equal("1", notEnough.uiLabelNeed.text);
-
-		notEnough.OnClose();
-		popup.OnClose();
-		Assert.False(popup.gameObject.activeSelf);
-		Assert.Equal(PPlayManager.E_STATE.Failure, Play.state);
-		Assert.Equal(0, Play.moveLimit);
-		AssertNothingThrown();
-	}
-
-	[Fact]
-	public void OutOfMoves_FreeMovesAreGivenOncePerLevel()
-	{
-		User.Berry = 0;
-		Play.isMovesAds = true;
-		PUIPopupOutOfMoves popup = RunOutOfMoves();
-		Assert.True(popup.goFree.activeSelf);
-
-		popup.OnFree();
-		Assert.Equal(PConfig.ADD_MOVE_FREE, Play.moveLimit);
-		Assert.Equal(0, User.Berry);
-		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
-
-		popup = RunOutOfMoves();
-		Assert.False(popup.goFree.activeSelf);
-		popup.OnFree();
-		Assert.Equal(0, Play.moveLimit);
-		Assert.True(popup.gameObject.activeSelf);
-		AssertNothingThrown();
-	}
-
-	[Fact]
-	public void BoosterBoughtInLevel_LandsInTheSlotAndTakesItsPrice()
-	{
-		PBooster bomb = GSingletonMono<PCsvManager>.Inst.csvBooster.Get(PItemManager.E_TYPE.Bomb);
-		if (null == bomb)
-		{
-			// Booster.csv not written yet: the bomb's row as the table gives it
-			GSingletonMono<PCsvManager>.Inst.csvBooster.Parse("item,itemQty,berryQty,name\nBooster-4,3,16,Bomb\n");
-			bomb = GSingletonMono<PCsvManager>.Inst.csvBooster.Get(PItemManager.E_TYPE.Bomb);
-		}
-		Assert.True(0 < bomb.price && 0 < bomb.count);
-
-		PUIItemSlot slot = UI.hudItemSlots.uiItemSlot[0];
-		slot.type = PItemManager.E_TYPE.Bomb;
-		Assert.True(slot.goBuy.activeSelf);		// none left: the slot offers to buy
-
-		// what the slot's click opens when it is empty
-		PUIPopupBossterPurchase popup = UI.uiPopupBossterPurchase;
-		popup.uiItemSlot = slot;
-		popup.type = PItemManager.E_TYPE.Bomb;
-		popup.gameObject.SetActive(true);
-		Assert.Equal(bomb.price.ToString(), popup.uiLabelBerry.text);
-
-		User.Berry = bomb.price - 1;
-		popup.OnBuy();
-		Assert.Equal(0, Items.GetAmount(PItemManager.E_TYPE.Bomb));
-		Assert.Equal(bomb.price - 1, User.Berry);
-		Assert.True(UI.uiPopupNotEnoughBerryForShop.gameObject.activeSelf);
-		UI.uiPopupNotEnoughBerryForShop.OnClose();
-
-		User.Berry = bomb.price + 5;
-		popup.OnBuy();
-		Assert.Equal(5, User.Berry);
-		Assert.Equal(bomb.count, Items.GetAmount(PItemManager.E_TYPE.Bomb));
-		Assert.Equal(bomb.count.ToString(), slot.uiLabelAmount.text);
-		Assert.True(slot.goAmount.activeSelf);
-		Assert.False(slot.goBuy.activeSelf);
-		Assert.False(popup.gameObject.activeSelf);
-		AssertNothingThrown();
-	}
 
 	[Fact]
 	public void BonusPopout_ClosesWhenItsAnimationEventComes()
@@ -222,6 +97,194 @@ public class LevelTests : GameTest
 		EngineLoop.Wait(1f);
 		Assert.False(GSingletonMono<PBlockManager>.Inst.IsSlotWait());
 		Assert.False(thunder.gameObject.activeInHierarchy);
+		AssertNothingThrown();
+	}
+}
+
+public class LevelButtonTests : SceneTest
+{
+	const string ITEM = "UI Root (2D)/Panel (HUD)/Anchor (Bottom)/Item/Item-";
+	const string OPTION = "UI Root (2D)/Panel (HUD)/Anchor (Top)/Option";
+	const string MOVES = "UI Root (2D)/Panel (HUD)/Anchor (Top)/Moves/lbMoves";
+	const string PURCHASE = "Bosster Purchase (InGame)(Clone)/";
+	const string NOT_ENOUGH = "NotEnough (BerryForShop)(Clone)/";
+	const string OUT_OF_MOVES = "Out Of Moves(Clone)/";
+	const string TUTORIAL = "Tutorial-2(Clone)/";
+
+	public LevelButtonTests()
+	{
+		UnityEngine.Random.InitState(1);
+	}
+
+	static PPlayManager Play { get { return GSingletonMono<PPlayManager>.Inst; } }
+	static PUserManager User { get { return GSingletonMono<PUserManager>.Inst; } }
+
+	// from the intro through the map (the stages before it cleared) into the level, until its board waits for a swap
+	void EnterLevel(int stageID)
+	{
+		IntroToMap(() => GSingletonMono<PWorldMapManager>.Inst.nowStageIndex = stageID - 1);
+		PlayTests.EnterLevel(stageID);
+		PlayTests.RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+	}
+
+	// the last move is played: PPlayManager's failure state offers more moves
+	static void RunOutOfMoves()
+	{
+		Play.moveLimit = 1;
+		PlayTests.Swap();
+		Assert.NotNull(RunUntilShown(OUT_OF_MOVES + "Button (Close)"));
+		Assert.Equal(0, Play.moveLimit);
+	}
+
+	void AssertNothingThrown()
+	{
+		Assert.DoesNotContain("Exception:", m_log.ToString());
+	}
+
+	[Fact]
+	public void BoosterSlot_EmptyOpensThePurchase_BerriesFillIt_TooFewSayNotEnough_OwnedOpensTheGuide()
+	{
+		EnterLevel(3);		// Map/3.txt: its first slot holds the 911 helicopter (removes a pet)
+		PBooster booster = GSingletonMono<PCsvManager>.Inst.csvBooster.Get(PItemManager.E_TYPE.PetDelete);
+		Assert.Equal("0", Shown(ITEM + "0/uiLabelAmount"));
+
+		Click(ITEM + "0");
+		Assert.Equal(booster.price.ToString(), Shown(PURCHASE + "uiLabelBerry"));
+		Click(PURCHASE + "Button (Close)");
+		Assert.Null(Active(PURCHASE + "Button (Close)"));
+
+		User.Berry = booster.price - 1;
+		Click(ITEM + "0");
+		Click(PURCHASE + "Button (Buy)");
+		Assert.Equal("1", Shown(NOT_ENOUGH + "uiLabelNeed"));
+		Assert.Equal(booster.price - 1, User.Berry);
+		Click(NOT_ENOUGH + "Button (Close)");
+
+		User.Berry = booster.price + 5;
+		Click(PURCHASE + "Button (Buy)");
+		Assert.Equal(5, User.Berry);
+		Assert.Equal(booster.count.ToString(), Shown(ITEM + "0/uiLabelAmount"));
+		Assert.Null(Active(PURCHASE + "Button (Buy)"));
+
+		// owned: the slot's tap opens the booster guide (choose the pet it works on)
+		Click(ITEM + "0");
+		Assert.True(GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.gameObject.activeSelf);
+		AssertNothingThrown();
+	}
+
+	[Fact]
+	public void OutOfMoves_BuyingAddsMovesForBerries_TooFewSayNotEnough()
+	{
+		EnterLevel(1);
+		User.Berry = PConfig.ADD_MOVE_BERRY - 1;
+		RunOutOfMoves();
+
+		Click(OUT_OF_MOVES + "Button (Buy)");
+		Assert.Equal((PConfig.ADD_MOVE_BERRY - 1).ToString(), Shown(NOT_ENOUGH + "uiLabelBerry"));
+		Assert.Equal("1", Shown(NOT_ENOUGH + "uiLabelNeed"));
+		Assert.Equal(0, Play.moveLimit);
+		Click(NOT_ENOUGH + "Button (Close)");
+
+		User.Berry = PConfig.ADD_MOVE_BERRY + 3;
+		Click(OUT_OF_MOVES + "Button (Buy)");
+		Assert.Equal(3, User.Berry);
+		Assert.Equal(PConfig.ADD_MOVE.ToString(), Shown(MOVES));
+		Assert.Null(Active(OUT_OF_MOVES + "Button (Buy)"));
+		PlayTests.RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);		// play goes on instead of failing
+		AssertNothingThrown();
+	}
+
+	[Fact]
+	public void OutOfMoves_FreeMovesAreGivenOncePerLevel()
+	{
+		EnterLevel(1);
+		RunOutOfMoves();
+		Click(OUT_OF_MOVES + "Button (Free)");
+		Assert.Equal(PConfig.ADD_MOVE_FREE, Play.moveLimit);
+		PlayTests.RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+
+		RunOutOfMoves();
+		Assert.Null(Active(OUT_OF_MOVES + "Button (Free)"));
+		AssertNothingThrown();
+	}
+
+	[Fact]
+	public void OutOfMoves_GivingUpFailsTheLevel_RetryPlaysItAgainForAHeart_CloseGoesToTheMap()
+	{
+		EnterLevel(1);
+		int hearts = User.Heart;
+		RunOutOfMoves();
+		Click(OUT_OF_MOVES + "Button (Close)");
+		Assert.NotNull(RunUntilShown("Level Fail(Clone)/Button (Retry)", 5));
+
+		Click("Level Fail(Clone)/Button (Retry)");
+		Assert.Null(Active("Level Fail(Clone)"));
+		Assert.Equal(hearts - 1, User.Heart);
+		PlayTests.RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+		Assert.Equal(20, Play.moveLimit);
+
+		RunOutOfMoves();
+		Click(OUT_OF_MOVES + "Button (Close)");
+		Assert.NotNull(RunUntilShown("Level Fail(Clone)/Button (Close)", 5));
+		Click("Level Fail(Clone)/Button (Close)");
+		Assert.NotNull(RunUntilShown(LEVEL1));
+		Assert.True(User.StageFailed);
+		AssertNothingThrown();
+	}
+
+	[Fact]
+	public void PauseMenu_ContinuesTheLevel_RestartsItForAHeart_LeavesForTheMap()
+	{
+		EnterLevel(1);
+		Click(OPTION);
+		Assert.Equal(0f, Time.timeScale);
+		Click("Option(Clone)/Button (Continue)");
+		Assert.Null(Active("Option(Clone)"));
+		Assert.Equal(1f, Time.timeScale);
+
+		PlayTests.Swap();
+		Assert.Equal(19, Play.moveLimit);
+		int hearts = User.Heart;
+		Click(OPTION);
+		Click("Option(Clone)/Button (Restart)");
+		Assert.Equal(hearts - 1, User.Heart);
+		PlayTests.RunUntilSettled();
+		Assert.Equal(20, Play.moveLimit);
+
+		Click(OPTION);
+		Click("Option(Clone)/Button (Map)");
+		Assert.NotNull(RunUntilShown(LEVEL1));
+		Assert.Equal(1f, Time.timeScale);
+		AssertNothingThrown();
+	}
+
+	// Map/2.txt sets its tutorial: Prefabs/Tutorial/Tutorial-2 shows at the start, once
+	[Fact]
+	public void Tutorial_Level2ShowsItsStepsAtTheStart_ConfirmPlaysOn_ItDoesNotShowAgain()
+	{
+		IntroToMap(() => GSingletonMono<PWorldMapManager>.Inst.nowStageIndex = 1);
+		PlayTests.EnterLevel(2);
+		Assert.NotNull(RunUntilShown(TUTORIAL + "Step-1", 5));
+		Click(TUTORIAL + "Button (Next)");
+		Assert.Null(Active(TUTORIAL + "Step-1"));
+		Assert.NotNull(Active(TUTORIAL + "Step-2"));
+		Assert.Null(Active(TUTORIAL + "Button (Confirm)"));
+		Click(TUTORIAL + "Button (Next)");
+		Click(TUTORIAL + "Button (Confirm)");
+		Assert.Null(Active("Tutorial-2(Clone)"));
+		PlayTests.RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+
+		// seen: the level played again starts without it
+		Click(OPTION);
+		Click("Option(Clone)/Button (Restart)");
+		PlayTests.RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+		Assert.Null(Active("Tutorial-2(Clone)"));
 		AssertNothingThrown();
 	}
 }

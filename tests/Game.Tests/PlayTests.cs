@@ -1,6 +1,6 @@
-// A level played from its map file to clear: scene Level built by the player, level 1 (Map/1.txt) loaded by
-// PScenePlay/PBlockManager, swaps made as the player's `drag` makes them (OnPress/OnDrag/OnPress on a block),
-// through PPlayManager's states to Level Clear and the progress kept in PWorldMapManager/PUserManager.
+// A level played from its map file to clear: from the intro and the map, level 1 (Map/1.txt) loaded by
+// PScenePlay/PBlockManager, swaps made as the player's `drag` makes them, through PPlayManager's states to Level Clear,
+// the progress kept in PWorldMapManager/PUserManager, and Level Clear's buttons tapped as the player's `click`.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,8 +8,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class PlayTests : GameTest
+public class PlayTests : SceneTest
 {
+	const string CLEAR = "Level Clear(Clone)/";
+
 	public PlayTests()
 	{
 		UnityEngine.Random.InitState(1);
@@ -20,7 +22,7 @@ public class PlayTests : GameTest
 	static PWorldMapManager WorldMap { get { return GSingletonMono<PWorldMapManager>.Inst; } }
 
 	// runs frames until the play waits for a swap (Idle) or has ended
-	static void RunUntilSettled(int maxFrames = 3000)
+	internal static void RunUntilSettled(int maxFrames = 3000)
 	{
 		for (int i = 0; i < maxFrames; i++)
 		{
@@ -80,23 +82,50 @@ public class PlayTests : GameTest
 		return found;
 	}
 
-	[Fact]
-	public void Level1_PlayedFromItsMapFileToClear_StoresTheClearedStageAndItsStars()
+	// from the map: the level's node, then its popup's Play; the Level scene starts
+	internal static void EnterLevel(int stageID)
 	{
-		// the world map's level popup has chosen the first stage (PUIPopupLevel.ChangeLevelScene)
-		PGameEventManager events = GSingletonMono<PGameEventManager>.Inst;
-		events.CheckStrawBerryLevel = false;
-		events.HeratEvent = new InfinityHeart { StartDate = "2000-01-01", EndDate = "2000-01-31" };	// no infinity-heart day
-		events.HeratEvent.TargetDays.AddRange(new[] { 1, 2, 3 });
-		WorldMap.playStageIndex = 0;
-		WorldMap.nowStageIndex = 0;
+		Click(LEVEL1.Substring(0, LEVEL1.Length - 1) + stageID);
+		Click("Level(Clone)/Button (Play)");
+		EngineLoop.Frame();
+	}
+
+	// the player's `drag` of a swap that makes a line (pets of kind `wanted` first), then frames until the play settles
+	internal static void Swap(int wanted = 0)
+	{
+		PBlockSlot from;
+		Vector2 drag;
+		Assert.True(FindSwap(wanted, out from, out drag), "no swap on the board");
+		UICamera.Drag(from.item.gameObject, drag);
+		RunUntilSettled();
+	}
+
+	// the level entered is played by swaps (pets of kind 1 first) to Level Clear; the swaps it took
+	static int PlayToClear()
+	{
+		RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+		int swaps = 0;
+		for (; PPlayManager.E_STATE.Idle == Play.state && swaps < 20; swaps++)
+		{
+			int moves = Play.moveLimit;
+			Swap(1);
+			if (PPlayManager.E_STATE.Idle == Play.state)
+				Assert.Equal(moves - 1, Play.moveLimit);		// a swap that matched used a move
+		}
+		Assert.True(GSingletonMono<PUIManager>.Inst.uiPopupLevelClear.gameObject.activeSelf, "Level Clear did not show after " + swaps + " swaps, state " + Play.state);
+		return swaps;
+	}
+
+	[Fact]
+	public void Level1_PlayedFromTheMapToClear_StoresTheClearedStageAndItsStars_NextGoesBackToTheMap()
+	{
+		IntroToMap();
+		int clover = GSingletonMono<PUserManager>.Inst.Clover;
+		EnterLevel(1);
+		Assert.Equal("Level", SceneManager.GetActiveScene().name);
 		int stageID = WorldMap.GetStageID(WorldMap.playStageIndex);
 		Assert.Equal(1, stageID);
-		int clover = GSingletonMono<PUserManager>.Inst.Clover;
-
-		Player.output = TextWriter.Null;
-		Player.Start("Level");
-		Assert.Equal("Level", SceneManager.GetActiveScene().name);
 
 		// the board is built from Map/1.txt: a 7x7 board of 5 pets, 20 moves, 10 pets of kind 1 to clear
 		Assert.Equal(7, Board.map.width);
@@ -106,37 +135,12 @@ public class PlayTests : GameTest
 		Assert.Equal("20", GSingletonMono<PUIManager>.Inst.hudMoves.lbMoves.text);
 		Assert.Equal("10", GSingletonMono<PUIManager>.Inst.hudMission.lbCount[0].text);
 
-		RunUntilSettled();
-		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
-
-		int swaps = 0;
-		while (PPlayManager.E_STATE.Idle == Play.state && swaps < 20)
-		{
-			PBlockSlot from;
-			Vector2 drag;
-			Assert.True(FindSwap(1, out from, out drag), "no swap on the board");
-			GameObject block = from.item.gameObject;
-			int moves = Play.moveLimit;
-
-			// the player's `drag`: press, drag, release on the block
-			block.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			EngineLoop.Frame();
-			block.SendMessage("OnDrag", drag, SendMessageOptions.DontRequireReceiver);
-			EngineLoop.Frame();
-			block.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			RunUntilSettled();
-			swaps++;
-
-			if (PPlayManager.E_STATE.Idle == Play.state)
-				Assert.Equal(moves - 1, Play.moveLimit);		// a swap that matched used a move
-		}
+		int swaps = PlayToClear();
 
 		// the mission is done (its HUD count checked off): the bonus ran and Level Clear shows the score and its stars
 		Assert.True(GSingletonMono<PUIManager>.Inst.hudMission.isClearAll());
 		Assert.False(GSingletonMono<PUIManager>.Inst.hudMission.lbCount[0].enabled);
 		Assert.Equal(0, Play.moveLimit);		// the moves left became bonus blocks
-		PUIPopupLevelClear clear = GSingletonMono<PUIManager>.Inst.uiPopupLevelClear;
-		Assert.True(clear.gameObject.activeSelf, "Level Clear did not show after " + swaps + " swaps, state " + Play.state);
 		Assert.True(swaps < 20);
 		Assert.True(Play.score >= Board.map.score * Board.map.step[0] / 100);
 		int grade = PUserManager.GetGrade(Play.score, Board.map.header.score, Board.map.header.step);
@@ -147,6 +151,52 @@ public class PlayTests : GameTest
 		Assert.Equal(1, WorldMap.GetStageClearCount(stageID));
 		Assert.Equal(1, WorldMap.nowStageIndex);
 		Assert.Equal(clover + grade - 1, GSingletonMono<PUserManager>.Inst.Clover);
+
+		// Next: back on the map, the level's node shows its stars
+		Click(CLEAR + "Button (Next)");
+		Assert.NotNull(RunUntilShown(LEVEL1 + "/Level Rating on Map-" + grade + "(Clone)"));
+		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+		Assert.DoesNotContain("Exception", m_log.ToString());
+	}
+
+	// Level Clear's other buttons: the package offers sell for berries (or say there are too few), Share asks to
+	// connect Facebook, Restart plays the level again for a heart
+	[Fact]
+	public void LevelClear_PackageOffersSellForBerries_ShareAsksForFacebook_RestartPlaysAgain()
+	{
+		IntroToMap();
+		EnterLevel(1);
+		PlayToClear();
+		PUserManager user = GSingletonMono<PUserManager>.Inst;
+
+		user.Berry = 29;
+		Click(CLEAR + "Button (Package-1)");
+		Assert.Equal("1", Shown("NotEnough (BerryForShop)(Clone)/uiLabelNeed"));
+		Click("NotEnough (BerryForShop)(Clone)/Button (Close)");
+		Assert.Null(Active("Package Purchase (InGame)(Clone)"));
+
+		user.Berry = 60;
+		int bombs = GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb);
+		Click(CLEAR + "Button (Package-2)");
+		Assert.Equal("54", Shown("Package Purchase (InGame)(Clone)/uiLabelBerry"));
+		Click("Package Purchase (InGame)(Clone)/Button (Buy)");
+		Assert.Equal(6, user.Berry);
+		Assert.Equal(bombs + 3, GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb));	// package B: 3 bombs among its boosters
+		Assert.Null(Active("Package Purchase (InGame)(Clone)"));
+		Click("Confirm (ItemPurchase)(Clone)/Button (OK)");
+		Assert.Null(Active("Confirm (ItemPurchase)(Clone)"));
+
+		Click(CLEAR + "Button (Share)");
+		Assert.NotNull(Active("FB Need Connection(Clone)"));
+		Click("FB Need Connection(Clone)/Button (Cancel)");
+
+		int hearts = user.Heart;
+		Click(CLEAR + "Button (Restart)");
+		Assert.Null(Active(CLEAR.TrimEnd('/')));
+		Assert.Equal(hearts - 1, user.Heart);
+		RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+		Assert.Equal(20, Play.moveLimit);
 		Assert.DoesNotContain("Exception", m_log.ToString());
 	}
 }
