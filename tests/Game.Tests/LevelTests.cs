@@ -3,8 +3,6 @@
 // through the map into the level (LevelButtonTests): booster slots and their purchase, Out Of Moves, Level Fail,
 // the pause menu, level 2's tutorial.
 using System;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 

@@ -2,8 +2,6 @@
 // PScenePlay/PBlockManager, swaps made as the player's `drag` makes them, through PPlayManager's states to Level Clear,
 // the progress kept in PWorldMapManager/PUserManager, and Level Clear's buttons tapped as the player's `click`.
 using System;
-using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
