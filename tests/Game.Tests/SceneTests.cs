@@ -192,7 +192,7 @@ public class SceneTests : SceneTest
 
 		Input.PressKey(KeyCode.Escape);
 		EngineLoop.Frames(2);
-		pause.OnGotoMap();
+		Click("UI Root (2D)/Panel (Popup)/Popup/Option(Clone)/Button (Map)");
 		Assert.NotNull(RunUntilShown(LEVEL1, 120));
 		Assert.DoesNotContain("Esc:Pop() ERR", m_log.ToString());
 	}
