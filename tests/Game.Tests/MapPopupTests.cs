@@ -55,8 +55,7 @@ public class MapPopupTests : SceneTest
 		IntroToMap(() => User.Clover = 20);
 		Click(HUD + "Right/Grid/Roulette");
 		Click("Tutorial-1-Roulette(Clone)/Button (Skip)");
-		UnityEngine.Random.InitState(5);								// a prize, then nothing
-
+		UnityEngine.Random.InitState(5);								// a prize
 		Click("Roulette(Clone)/Button (Spin)");
 		Assert.Equal(10, User.Clover);
 		Assert.NotNull(RunUntilShown(RESULT + "Get Item/Label (Msg)"));
@@ -64,6 +63,7 @@ public class MapPopupTests : SceneTest
 		Assert.Equal(PMailBoxManager.E_TYPE.E_ROULETTE, Assert.Single(Mails.dic.Values).rewardType);
 		Click(RESULT + "Button (Close)");
 
+		UnityEngine.Random.InitState(1);								// nothing
 		Click("Roulette(Clone)/Button (Spin)");
 		Assert.NotNull(RunUntilShown(RESULT + "Empty Item"));
 		Assert.Null(Active(RESULT + "Get Item"));
