@@ -81,25 +81,26 @@ public class MapActivityTests : SceneTest
 	[Fact]
 	public void Lab_ALockedSlotAsksBeforeItsRelease_GetNowAsksForClovers_TheFinishedResearchGoesToTheMailBox()
 	{
-		const string SLOT = "Lab(Clone)/Grid/Lab (0)/";
+		const string SLOT = "Lab(Clone)/Grid/Lab (2)/";		// the first two slots are open from level 4
 		PLabManager lab = GSingletonMono<PLabManager>.Inst;
 		IntroToMap(() => { User.Berry = PConfig.LAB_UNLOCK_BERRY; User.Clover = 10; });
+		ReachStage(4);
 		Click(HUD + "Top/BoosterBag");
-		Click(BAG + "Lab");
+		Click(BAG + "Lab/sub");
 
 		Click(SLOT + "Lock/Button (LabRelease)");
 		Click("Confirm (Lab) Slot Release(Clone)/Button (No)");
-		Assert.Equal(PLabStatus.E_TYPE.LOCK, lab.Get(0).type);
+		Assert.Equal(PLabStatus.E_TYPE.LOCK, lab.Get(2).type);
 		Click(SLOT + "Lock/Button (LabRelease)");
 		Click("Confirm (Lab) Slot Release(Clone)/Button (Yes)");
-		Assert.Equal(PLabStatus.E_TYPE.PENDING, lab.Get(0).type);
+		Assert.Equal(PLabStatus.E_TYPE.PENDING, lab.Get(2).type);
 		Assert.Equal(0, User.Berry);
 
-		PLab csv = GSingletonMono<PCsvManager>.Inst.csvLab.Get(0);
+		PLab csv = GSingletonMono<PCsvManager>.Inst.csvLab.Get(2);
 		Click(SLOT + "Release/Laboratory (Pending)/Button (GetNow)");
 		Assert.Equal(string.Format(Localization.Get("PopLab_needclover"), csv.descEn), Shown("Confirm (Lab)(Clone)/Label (Msg)"));
 		Click("Confirm (Lab)(Clone)/Button (Yes)");
-		Assert.Equal(PLabStatus.E_TYPE.FINISH, lab.Get(0).type);
+		Assert.Equal(PLabStatus.E_TYPE.FINISH, lab.Get(2).type);
 		Assert.Equal(10 - csv.clover, User.Clover);
 
 		EngineLoop.Frame();
@@ -108,7 +109,7 @@ public class MapActivityTests : SceneTest
 		Assert.Equal(PMailBoxManager.E_TYPE.E_LAB, mail.rewardType);
 		Assert.Equal(PItemManager.GetTypeByPrefabName(csv.prefab), mail.itemType);
 		Assert.NotNull(Active("Check MailBox(Clone)"));
-		Assert.Equal(PLabStatus.E_TYPE.PENDING, lab.Get(0).type);		// the next research starts
+		Assert.Equal(PLabStatus.E_TYPE.PENDING, lab.Get(2).type);		// the next research starts
 
 		lab.SetStatus(1, PLabStatus.E_TYPE.FAIL);
 		EngineLoop.Frame();
@@ -126,8 +127,9 @@ public class MapActivityTests : SceneTest
 		// the saved results of earlier battles: one won (20 berries), one lost
 		GCryptPlayerPrefs.SetList("pvz_btz_list", new List<string> { "True&True&0&Berry&20", "True&False&0&Heart&0" });
 		IntroToMap(() => User.Clover = PConfig.BATTLEZONE_START_BY_CLOVER - 1);
+		ReachStage(21);
 		Click(HUD + "Top/BoosterBag");
-		Click(BAG + "BattleZone");
+		Click(BAG + "BattleZone/sub");
 
 		Click(ZONE + "Button (Start)");
 		Assert.False(bz.IsPlay);
@@ -230,9 +232,9 @@ public class MapActivityTests : SceneTest
 		ReachStage(2);
 		ShowsItsStepsOnce("Tutorial-2-Quest", 2, BAG + "Quest");
 		ReachStage(6);
-		ShowsItsStepsOnce("Tutorial-6-Lab", 1, BAG + "Lab");
+		ShowsItsStepsOnce("Tutorial-6-Lab", 1, BAG + "Lab/sub");
 		ReachStage(21);
-		ShowsItsStepsOnce("Tutorial-21-BattleZone", 3, BAG + "BattleZone");
+		ShowsItsStepsOnce("Tutorial-21-BattleZone", 3, BAG + "BattleZone/sub");
 		Assert.DoesNotContain("Exception", m_log.ToString());
 	}
 }
