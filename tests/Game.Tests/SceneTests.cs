@@ -63,45 +63,137 @@ public class SceneTests : SceneTest
 		Assert.Equal("[b]" + (hearts - 1) + "[/b]", Shown(HUD + "Heart/Label (Count)"));
 	}
 
-	// the map's options: save to the cloud, change the berries, load from the cloud: the saved berries come back
+	// the map's options: music, sound and push go off (kept by the next start) and on; not signed in, Save to the cloud fails;
+	// signed in, Save, then with the saved data wiped, Load and its OK bring the saved values back
 	[Fact]
 	public void MapOptions_SaveCloudThenLoadCloud_BringsBackTheSavedValues()
 	{
-		IntroToMap();
+		const string OPTION = "Option (Map)(Clone)/";
+		IntroToMap(() => User.Berry = 77);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/Option");
+		Click(OPTION + "Button (BGM)");
+		Click(OPTION + "Button (SFX)");
+		Click(OPTION + "Button (Push)");
+		Assert.True(User.bgmMute && User.sfxMute && !User.push);
+		Click(OPTION + "Button (Save Cloud)");
+		Assert.NotNull(Active("Cloud Save_Load(Clone)/Fail/Button (Retry)"));
+		Click("Cloud Save_Load(Clone)/Button (OK)");
+
+		Restart(false);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/Option");
+		foreach (string button in new[] { "BGM", "SFX", "Push" })
+			Assert.NotNull(Active(OPTION + "Button (" + button + ")/Off"));
+		Click(OPTION + "Button (SFX)");
+		Assert.Null(Active(OPTION + "Button (SFX)/Off"));
+		Assert.False(User.sfxMute);
+
 		VoxelBusters.NativePlugins.LocalUser.SetSignedIn(true);
 		try
 		{
-			PUIPopupAppOption option = GSingletonMono<PWorldMapUIManager>.Inst.uiPopupAppOption;
-			option.gameObject.SetActive(true);
-			User.Berry = 77;
-			option.SaveCloud();
+			int bombs = GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb);
+			Click(OPTION + "Button (Save Cloud)");
 			EngineLoop.Frames(2);
+			Assert.NotNull(Active("Cloud Save_Load(Clone)/goCloudSuccess"));
+			var cloud = PlayerPrefs.ReadFile(Path.Combine(m_dir, "cloud.txt"));
+			foreach (string key in new[] { "pvz_usr_berry", "pvz_usr_m_nWorldmapID", "pvz_btz_activity", "pvz_item_m_nAmount", "pvz_lab_listStatus",
+				"pvz_quest_dic", "pvz_shop_listVipStatus", "pvz_mail_seq", "pvz_tutorial" })
+				Assert.True(cloud.ContainsKey(key), key);
 
-			User.Berry = 5;
-			option.LoadCloud();
+			Restart(true);
+			Assert.Equal(50, User.Berry);
+			GSingletonMono<PItemManager>.Inst.Add(PItemManager.E_TYPE.Bomb, 1);
+			Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/Option");
+			Click(OPTION + "Button (Load Cloud)");
+			EngineLoop.Frames(2);
+			Click("Cloud Save_Load(Clone)/Button (OK)");			// reloads the map
 			EngineLoop.Frames(2);
 			Assert.Equal(77, User.Berry);
+			Assert.Equal(bombs, GSingletonMono<PItemManager>.Inst.GetAmount(PItemManager.E_TYPE.Bomb));
+			Assert.NotNull(Active(LEVEL1));
 			Assert.DoesNotContain("Exception:", m_log.ToString());
 		}
 		finally { VoxelBusters.NativePlugins.LocalUser.SetSignedIn(false); }
 	}
 
-	// the map's events: a detail shows that event's rewards (the scene's PGameEventManager data); infinity heart has none
+	// the game stopped and started again (its saved data wiped first, or kept)
+	void Restart(bool wipe)
+	{
+		Application.Quit();			// saves
+		EngineLoop.Reset();
+		if (wipe) File.Delete(Path.Combine(m_dir, "playerprefs.txt"));
+		PlayerPrefs.Reload();
+		NewProcess();
+		IntroToMap();
+	}
+
+	// the map's notice closes; an event entry shows that event's rewards (the scene's PGameEventManager data), infinity heart none
 	[Fact]
-	public void EventList_DetailShowsTheEventsRewards_InfinityHeartShowsNone()
+	public void MapNoticeCloses_EventListDetailShowsTheEventsRewards_InfinityHeartShowsNone()
 	{
 		IntroToMap();
-		PWorldMapUIManager ui = GSingletonMono<PWorldMapUIManager>.Inst;
-		ui.uiPopupEventList.gameObject.SetActive(true);
-		ui.uiPopupEventList.OnClickDetail("GameEvent (Level Clear)");
-		PUIPopupEventDetails details = ui.uiPopupEventDetails;
-		Assert.True(details.gameObject.activeSelf);
-		Assert.True(details.goRewardList.activeSelf);
-		EventReward first = GSingletonMono<PGameEventManager>.Inst.EL[0].reward[0];
-		Assert.Equal(first.rewardCount.ToString(), details.lbRewardCounts[0].text);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/GameNotice");
+		Click("GameNotice(Clone)/Button (Close)");
+		Assert.Null(Active("GameNotice(Clone)"));
 
-		ui.uiPopupEventList.OnClickDetail("GameEvent (Infinity Heart)");
-		Assert.False(details.goRewardList.activeSelf);
+		Click("UI Root (2D)/Panel (HUD)/HUD/Right/Grid/Events");
+		Click("Events(Clone)/Grid/GameEvent (Level Clear)");
+		EventReward first = GSingletonMono<PGameEventManager>.Inst.EL[0].reward[0];
+		Assert.Equal(first.rewardCount.ToString(), Shown("Events (Detail)(Clone)/Rewards/Reward-0/Count"));
+
+		Click("Events (Detail)(Clone)/Button (Close)");
+		Click("Events(Clone)/Grid/GameEvent (Infinity Heart)");
+		Assert.NotNull(Active("Events (Detail)(Clone)"));
+		Assert.Null(Active("Events (Detail)(Clone)/Rewards"));
 		Assert.DoesNotContain("Exception:", m_log.ToString());
+	}
+
+	// the intro's language buttons: the texts follow the choice, and the next start reads the quests in that language
+	[Fact]
+	public void Language_ChosenInTheIntro_ChangesTheTextsAndTheNextStartReadsItsQuests()
+	{
+		Player.Start("Intro");
+		Assert.NotNull(RunUntilShown(START));
+		Assert.Equal("pets of kind 1", GSingletonMono<PCsvManager>.Inst.csvQuest.Get(0).desc);
+		Click("UI Root (2D)/Panel (Intro)/Buttons/Language");
+		Click("UI Root (2D)/Panel (Popup upper)/Popup/ChangeLanguage(Clone)/Languages/Japanese");
+		Assert.Null(Active("UI Root (2D)/Panel (Popup upper)/Popup/ChangeLanguage(Clone)"));
+		Assert.Equal("Japanese", User.MyLanguage);
+		Assert.Equal("ペットを1匹選んでね。", Localization.Get("BC_onepet"));
+
+		Application.Quit();			// saves
+		EngineLoop.Reset();
+		PlayerPrefs.Reload();
+		NewProcess();
+
+		Player.Start("Intro");
+		Assert.NotNull(RunUntilShown(START));
+		Assert.Equal("ペット1", GSingletonMono<PCsvManager>.Inst.csvQuest.Get(0).desc);
+		Assert.Equal("ペットを1匹選んでね。", Localization.Get("BC_onepet"));
+	}
+
+	// the back key: in a level it opens the pause menu and closes it again; a map → level → map trip pops the
+	// back-key stack in turn (what a scene change destroys pops only what was open)
+	[Fact]
+	public void Escape_OpensAndClosesThePauseMenu_AndARoundTripPopsTheBackStackInTurn()
+	{
+		IntroToMap();
+		Click(LEVEL1);
+		Click("UI Root (2D)/Panel (Popup)/Popup/Level(Clone)/Button (Play)");
+		Assert.NotNull(RunUntilShown("UI Root (2D)/Panel (HUD)/Anchor (Top)/Moves", 60));
+		EngineLoop.Frames(60);
+
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frames(2);
+		PUIPopupOption pause = GSingletonMono<PUIManager>.Inst.uiPopupOption;
+		Assert.True(pause.gameObject.activeInHierarchy);
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frames(2);
+		Assert.False(pause.gameObject.activeInHierarchy);
+
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frames(2);
+		Click("UI Root (2D)/Panel (Popup)/Popup/Option(Clone)/Button (Map)");
+		Assert.NotNull(RunUntilShown(LEVEL1, 120));
+		Assert.DoesNotContain("Esc:Pop() ERR", m_log.ToString());
 	}
 }

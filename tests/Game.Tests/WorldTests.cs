@@ -8,15 +8,15 @@ using Xunit;
 
 public class WorldTests : SceneTest
 {
-	const string NODE = "UI Root (2D)/Map-{0}(Clone)/Panel_LevelNode/Location/Theme{0}/Level-{1}";
-	const string NAVI = "UI Root (2D)/Panel (HUD)/HUD/Right/Grid/WorldNavi";
-	const string TEST_PANEL = "UI Root (2D)/Panel (Test)/TestEditLevel/";
-
 	static PWorldMapManager WorldMap { get { return GSingletonMono<PWorldMapManager>.Inst; } }
 	static PWorldMapUIManager UI { get { return GSingletonMono<PWorldMapUIManager>.Inst; } }
 	static PUserManager User { get { return GSingletonMono<PUserManager>.Inst; } }
 	static PPlayManager Play { get { return GSingletonMono<PPlayManager>.Inst; } }
 	static PBlockManager Board { get { return GSingletonMono<PBlockManager>.Inst; } }
+
+	const string NODE = "UI Root (2D)/Map-{0}(Clone)/Panel_LevelNode/Location/Theme{0}/Level-{1}";
+	const string NAVI = "UI Root (2D)/Panel (HUD)/HUD/Right/Grid/WorldNavi";
+	const string TEST_PANEL = "UI Root (2D)/Panel (Test)/TestEditLevel/";
 
 	public WorldTests()
 	{
@@ -134,9 +134,8 @@ public class WorldTests : SceneTest
 		Assert.True(UI.uiPopupNotification.gameObject.activeSelf);
 		Assert.Equal(Localization.Get("PopBattle_open"), UI.uiPopupNotification.uiLabelMsg.text);
 		Click("HUD Activity (Notification)(Clone)/Button (Open)");
-		Assert.True(UI.uiPopupBattleZone.gameObject.activeSelf);
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frames(2);
+		Click("Tutorial-21-BattleZone(Clone)/Button (Skip)");
+		Click("BattleZone(Clone)/Button (Close)");
 
 		OpenLevel(2, 21);
 		PlayToClear();
