@@ -21,11 +21,6 @@ public class LevelTests : GameTest
 		PrefabView.Spawn(PrefabView.Build(HUD, "UI Root (2D)"));
 	}
 
-	void AssertNothingThrown()
-	{
-		Assert.DoesNotContain("Exception:", m_log.ToString());
-	}
-
 	static PUIManager UI { get { return GSingletonMono<PUIManager>.Inst; } }
 
 	[Fact]
@@ -133,11 +128,6 @@ public class LevelButtonTests : SceneTest
 		PlayTests.Swap();
 		Assert.NotNull(RunUntilShown(OUT_OF_MOVES + "Button (Close)"));
 		Assert.Equal(0, Play.moveLimit);
-	}
-
-	void AssertNothingThrown()
-	{
-		Assert.DoesNotContain("Exception:", m_log.ToString());
 	}
 
 	[Fact]

@@ -2,6 +2,8 @@
 // PScenePlay/PBlockManager, swaps made as the player's `drag` makes them, through PPlayManager's states to Level Clear,
 // the progress kept in PWorldMapManager/PUserManager, and Level Clear's buttons tapped as the player's `click`.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -30,75 +32,42 @@ public class PlayTests : SceneTest
 		}
 	}
 
-	static int ValueAt(int[,] v, int x, int y)
-	{
-		return (0 > x || 0 > y || v.GetLength(0) <= x || v.GetLength(1) <= y) ? 0 : v[x, y];
-	}
+	internal const string NODE = "UI Root (2D)/Map-{0}(Clone)/Panel_LevelNode/Location/Theme{0}/Level-{1}";
 
-	static bool MakesLine(int[,] v, int x, int y)
+	// from the map: the level's node (of world 1 unless another is named), then its popup's Play; the Level scene starts
+	internal static void EnterLevel(int stageID, int world = 1)
 	{
-		int n = v[x, y];
-		if (0 == n) return false;
-		int h = 1, w = 1;
-		for (int i = x - 1; ValueAt(v, i, y) == n; i--) h++;
-		for (int i = x + 1; ValueAt(v, i, y) == n; i++) h++;
-		for (int j = y - 1; ValueAt(v, x, j) == n; j--) w++;
-		for (int j = y + 1; ValueAt(v, x, j) == n; j++) w++;
-		return 3 <= h || 3 <= w;
-	}
-
-	// a swap of two normal pets that makes a line, read from the board's slots; pets of the mission first
-	static bool FindSwap(int wanted, out PBlockSlot from, out Vector2 drag)
-	{
-		int w = Board.map.width, h = Board.map.height;
-		var v = new int[w, h];
-		for (int y = 0; y < h; y++)
-			for (int x = 0; x < w; x++)
-			{
-				PBlockSlot s = Board.FindSlot(x, y);
-				v[x, y] = (null != s && null != s.item && PBlockItem.E_TYPE.Normal == s.item.type && s.item.enableInputMoving) ? s.item.value : 0;
-			}
-		from = null;
-		drag = Vector2.zero;
-		bool found = false;
-		for (int y = 0; y < h; y++)
-			for (int x = 0; x < w; x++)
-				foreach (var d in new[] { (1, 0), (0, 1) })
-				{
-					int dx = x + d.Item1, dy = y + d.Item2;
-					if (dx >= w || dy >= h || 0 == v[x, y] || 0 == ValueAt(v, dx, dy) || v[x, y] == v[dx, dy]) continue;
-					(v[x, y], v[dx, dy]) = (v[dx, dy], v[x, y]);
-					bool line = MakesLine(v, x, y) || MakesLine(v, dx, dy);
-					bool mission = line && ((MakesLine(v, x, y) && v[x, y] == wanted) || (MakesLine(v, dx, dy) && v[dx, dy] == wanted));
-					(v[x, y], v[dx, dy]) = (v[dx, dy], v[x, y]);
-					if (!line || (found && !mission)) continue;
-					from = Board.FindSlot(x, y);
-					drag = d.Item1 == 1 ? new Vector2(40, 0) : new Vector2(0, -40);		// right, or down (screen y up)
-					found = true;
-					if (mission) return true;
-				}
-		return found;
-	}
-
-	// from the map: the level's node, then its popup's Play; the Level scene starts
-	internal static void EnterLevel(int stageID)
-	{
-		Click(LEVEL1.Substring(0, LEVEL1.Length - 1) + stageID);
+		Click(string.Format(NODE, world, stageID));
 		Click("Level(Clone)/Button (Play)");
 		EngineLoop.Frame();
 	}
 
-	// the player's `drag` of a swap that makes a line (pets of kind `wanted` first), then frames until the play settles
-	internal static void Swap(int wanted = 0)
+	// a swap the board's hint shows (one of the mission's pets if asked), dragged as the player does: the last slot of the
+	// hint moves next to the others (into the line of the two alike, or onto the special it goes with); then frames until
+	// the play settles
+	internal static void Swap(bool mission = false)
 	{
-		PBlockSlot from;
-		Vector2 drag;
-		Assert.True(FindSwap(wanted, out from, out drag), "no swap on the board");
-		UICamera.Drag(from.item.gameObject, drag);
-		RunUntilSettled();
+		List<PBlockSlot> hint = Board.SearchHint().OrderBy(h => mission && Board.map.missionType.Contains((EMission)h[0].item.value) ? 0 : 1).First();
+		PBlockSlot from = hint[hint.Count - 1];
+		foreach (var (dx, dy) in new[] { (1, 0), (-1, 0), (0, 1), (0, -1) })
+		{
+			PBlockSlot to = Board.FindSlot(from.x + dx, from.y + dy);
+			if (null == to || (2 == hint.Count ? to != hint[0] : !InLine(hint[0], hint[1], to))) continue;
+			UICamera.Drag(from.item.gameObject, new Vector2(40 * dx, -40 * dy));		// screen y is up
+			RunUntilSettled();
+			return;
+		}
+		Assert.Fail("no swap in the hint");
 	}
 
-	// the level entered is played by swaps (pets of kind 1 first) to Level Clear; the swaps it took
+	static bool InLine(params PBlockSlot[] s)
+	{
+		var xs = s.Select(a => a.x).Distinct().ToList();
+		var ys = s.Select(a => a.y).Distinct().ToList();
+		return (1 == xs.Count && 3 == ys.Count && 2 == ys.Max() - ys.Min()) || (1 == ys.Count && 3 == xs.Count && 2 == xs.Max() - xs.Min());
+	}
+
+	// the level entered is played by swaps (pets of the mission first) to Level Clear; the swaps it took
 	static int PlayToClear()
 	{
 		RunUntilSettled();
@@ -107,7 +76,7 @@ public class PlayTests : SceneTest
 		for (; PPlayManager.E_STATE.Idle == Play.state && swaps < 20; swaps++)
 		{
 			int moves = Play.moveLimit;
-			Swap(1);
+			Swap(true);
 			if (PPlayManager.E_STATE.Idle == Play.state)
 				Assert.Equal(moves - 1, Play.moveLimit);		// a swap that matched used a move
 		}

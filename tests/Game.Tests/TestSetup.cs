@@ -35,6 +35,12 @@ public abstract class GameTest : IDisposable
 		try { Directory.Delete(m_dir, true); } catch (IOException) { }
 	}
 
+	// nothing the engine ran (a handler, an animation event, a coroutine) threw
+	protected void AssertNothingThrown()
+	{
+		Assert.DoesNotContain("Exception:", m_log.ToString());
+	}
+
 	static string ResourcesDir([CallerFilePath] string src = "")
 	{
 		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "002_Assets", "Resources"));

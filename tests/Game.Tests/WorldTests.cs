@@ -14,7 +14,7 @@ public class WorldTests : SceneTest
 	static PPlayManager Play { get { return GSingletonMono<PPlayManager>.Inst; } }
 	static PBlockManager Board { get { return GSingletonMono<PBlockManager>.Inst; } }
 
-	const string NODE = "UI Root (2D)/Map-{0}(Clone)/Panel_LevelNode/Location/Theme{0}/Level-{1}";
+	const string NODE = PlayTests.NODE;
 	const string NAVI = "UI Root (2D)/Panel (HUD)/HUD/Right/Grid/WorldNavi";
 	const string TEST_PANEL = "UI Root (2D)/Panel (Test)/TestEditLevel/";
 
@@ -26,50 +26,15 @@ public class WorldTests : SceneTest
 	// the level's node on the map, then its popup's Play; the board settles
 	static void OpenLevel(int world, int level)
 	{
-		Click(string.Format(NODE, world, level));
-		Click("Level(Clone)/Button (Play)");
-		Settle();
-	}
-
-	// runs the play until it waits for a swap, fails, or shows Level Clear
-	static void Settle()
-	{
-		for (int i = 0; i < 3000 && Play.state != PPlayManager.E_STATE.Idle && Play.state != PPlayManager.E_STATE.Failure; i++)
-		{
-			EngineLoop.Frame();
-			if (null != Active("Level Clear(Clone)")) return;
-		}
-	}
-
-	// a swap the board's hint shows (one of the mission's pets if asked), dragged as the player does: the last slot of the
-	// hint moves next to the others (into the line of the two alike, or onto the special it goes with)
-	static void Swap(bool mission = false)
-	{
-		List<PBlockSlot> hint = Board.SearchHint().OrderBy(h => mission && Board.map.missionType.Contains((EMission)h[0].item.value) ? 0 : 1).First();
-		PBlockSlot from = hint[hint.Count - 1];
-		foreach (var (dx, dy) in new[] { (1, 0), (-1, 0), (0, 1), (0, -1) })
-		{
-			PBlockSlot to = Board.FindSlot(from.x + dx, from.y + dy);
-			if (null == to || (2 == hint.Count ? to != hint[0] : !InLine(hint[0], hint[1], to))) continue;
-			UICamera.Drag(from.item.gameObject, new Vector2(40 * dx, -40 * dy));		// screen y is up
-			Settle();
-			return;
-		}
-		Assert.Fail("no swap in the hint");
-	}
-
-	static bool InLine(params PBlockSlot[] s)
-	{
-		var xs = s.Select(a => a.x).Distinct().ToList();
-		var ys = s.Select(a => a.y).Distinct().ToList();
-		return (1 == xs.Count && 3 == ys.Count && 2 == ys.Max() - ys.Min()) || (1 == ys.Count && 3 == xs.Count && 2 == xs.Max() - xs.Min());
+		PlayTests.EnterLevel(level, world);
+		PlayTests.RunUntilSettled();
 	}
 
 	// swaps for the mission until Level Clear, then its Close back to the map
 	static void PlayToClear()
 	{
 		for (int swaps = 0; PPlayManager.E_STATE.Idle == Play.state && swaps < 30; swaps++)
-			Swap(true);
+			PlayTests.Swap(true);
 		Assert.NotNull(Active("Level Clear(Clone)"));
 		Click("Level Clear(Clone)/Button (Close)");
 		EngineLoop.Frames(5);
@@ -88,7 +53,7 @@ public class WorldTests : SceneTest
 		Dictionary<PBlockTimeBomb, int> counts = TimeBombs().ToDictionary(b => b, b => int.Parse(b.uiLabelCount.text));
 		Assert.NotEmpty(counts);
 
-		Swap();
+		PlayTests.Swap();
 		PBlockTimeBomb bomb = TimeBombs().First(counts.ContainsKey);
 		Assert.Equal((counts[bomb] - 1).ToString(), bomb.uiLabelCount.text);
 
@@ -105,7 +70,7 @@ public class WorldTests : SceneTest
 		IntroToMap(() => WorldMap.nowStageIndex = 11);
 		OpenLevel(1, 12);
 		for (int swaps = 0; swaps < 10 && !Board.slots.Any(s => null != s && null != s.item && null != s.item.changeProgress); swaps++)
-			Swap();
+			PlayTests.Swap();
 		Assert.Contains(Board.slots, s => null != s && null != s.item && null != s.item.changeProgress);
 
 		PlayToClear();
