@@ -160,9 +160,9 @@ public class PStorage: GSingletonMono< PStorage >
             if (m_IsReload)
             {
                 _LoadCloud();
-                m_IsReload = false;
             }
         }
+        m_IsReload = false;
 
         // 콜백
         if (m_callbackCloud != null)

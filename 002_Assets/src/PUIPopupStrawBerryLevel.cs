@@ -77,7 +77,7 @@ public class PUIPopupStrawBerryLevel : MonoBehaviour
             GSingletonMono<PGameEventManager>.Inst.CheckStrawBerryLevel = true;
             string stageIndex = string.Format("Map/{0}", BerryLevel.Level);
 
-            if (GSingletonMono<PUserManager>.Inst.Heart <= 0)
+            if (GSingletonMono<PUserManager>.Inst.Heart <= 0 && !GSingletonMono<PGameEventManager>.Inst.HeratEvent.OnHeart)
             {
                 GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.gameObject.SetActive(true);
                 GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.Init(() =>

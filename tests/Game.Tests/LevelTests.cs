@@ -250,6 +250,24 @@ public class LevelButtonTests : SceneTest
 		AssertNothingThrown();
 	}
 
+	// on an infinity-heart day a player without hearts plays: the level starts and restarts with no heart
+	[Fact]
+	public void InfinityHeartDay_WithoutHearts_TheLevelStartsAndRestarts()
+	{
+		IntroToMap(() => User.Heart = 0);
+		GSingletonMono<PGameEventManager>.Inst.HeratEvent.OnHeart = true;
+		PlayTests.EnterLevel(1);
+		PlayTests.RunUntilSettled();
+		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
+		PlayTests.Swap();
+		Click(OPTION);
+		Click("Option(Clone)/Button (Restart)");
+		PlayTests.RunUntilSettled();
+		Assert.Equal(20, Play.moveLimit);
+		Assert.Equal(0, User.Heart);
+		AssertNothingThrown();
+	}
+
 	// Map/2.txt sets its tutorial: Prefabs/Tutorial/Tutorial-2 shows at the start, once
 	[Fact]
 	public void Tutorial_Level2ShowsItsStepsAtTheStart_ConfirmPlaysOn_ItDoesNotShowAgain()
@@ -257,6 +275,7 @@ public class LevelButtonTests : SceneTest
 		IntroToMap(() => GSingletonMono<PWorldMapManager>.Inst.nowStageIndex = 1);
 		PlayTests.EnterLevel(2);
 		Assert.NotNull(RunUntilShown(TUTORIAL + "Step-1", 5));
+		Assert.Null(Active(TUTORIAL + "Step-2"));
 		Click(TUTORIAL + "Button (Next)");
 		Assert.Null(Active(TUTORIAL + "Step-1"));
 		Assert.NotNull(Active(TUTORIAL + "Step-2"));

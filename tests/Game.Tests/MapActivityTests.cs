@@ -207,6 +207,7 @@ public class MapActivityTests : SceneTest
 		{
 			Assert.NotNull(Active(t + "Step-" + i));
 			Assert.Null(Active(t + "Step-" + (i - 1)));
+			Assert.Null(Active(t + "Step-" + (i + 1)));
 			Assert.Null(Active(t + "Confirm"));
 			Click(t + "Button (Next)");
 		}

@@ -20,6 +20,7 @@ public class PlayTests : SceneTest
 	static PPlayManager Play { get { return GSingletonMono<PPlayManager>.Inst; } }
 	static PBlockManager Board { get { return GSingletonMono<PBlockManager>.Inst; } }
 	static PWorldMapManager WorldMap { get { return GSingletonMono<PWorldMapManager>.Inst; } }
+	static PGameEventManager Events { get { return GSingletonMono<PGameEventManager>.Inst; } }
 
 	// runs frames until the play waits for a swap (Idle) or has ended
 	internal static void RunUntilSettled(int maxFrames = 3000)
@@ -102,7 +103,9 @@ public class PlayTests : SceneTest
 		Assert.Equal("20", GSingletonMono<PUIManager>.Inst.hudMoves.lbMoves.text);
 		Assert.Equal("10", GSingletonMono<PUIManager>.Inst.hudMission.lbCount[0].text);
 
+		int clears = Events.LevelClear;
 		int swaps = PlayToClear();
+		Assert.Equal(clears + 1, Events.LevelClear);		// the level-clear event counts the first clear
 
 		// the mission is done (its HUD count checked off): the bonus ran and Level Clear shows the score and its stars
 		Assert.True(GSingletonMono<PUIManager>.Inst.hudMission.isClearAll());
@@ -123,6 +126,9 @@ public class PlayTests : SceneTest
 		Click(CLEAR + "Button (Next)");
 		Assert.NotNull(RunUntilShown(LEVEL1 + "/Level Rating on Map-" + grade + "(Clone)"));
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+		// the navi walks on to level 2 once the green land has grown by the next stage's rise (Map-1: nodes 150 apart)
+		Assert.NotNull(RunUntilShown(string.Format(NODE, 1, 2) + "/Navi(Clone)"));
+		Assert.Equal(200 + 2 * 150, Active("UI Root (2D)/Map-1(Clone)/Panel_BG/Bg/Ground (Green)/Sprite (Green Land)").GetComponent<UISprite>().height);
 		Assert.DoesNotContain("Exception", m_log.ToString());
 	}
 
@@ -164,6 +170,10 @@ public class PlayTests : SceneTest
 		RunUntilSettled();
 		Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
 		Assert.Equal(20, Play.moveLimit);
+
+		int clears = Events.LevelClear;
+		PlayToClear();
+		Assert.Equal(clears, Events.LevelClear);		// a second clear of the stage is not counted again
 		Assert.DoesNotContain("Exception", m_log.ToString());
 	}
 }

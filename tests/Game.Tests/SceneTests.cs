@@ -2,6 +2,7 @@
 // showing the user's hearts, strawberries and clovers, level 1's node opens its popup, whose play loads the Level scene;
 // what was spent is saved and read back by the next start.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -63,6 +64,38 @@ public class SceneTests : SceneTest
 		Assert.Equal("[b]" + (hearts - 1) + "[/b]", Shown(HUD + "Heart/Label (Count)"));
 	}
 
+	// a heart comes back each 30 minutes: a start after the saved timer ran out gives the heart due, then waits 30 minutes
+	[Fact]
+	public void Hearts_AStartAfterTheTimerRanOut_GivesTheHeartDue_AndWaitsForTheNext()
+	{
+		PRemainTime expired = new PRemainTime();
+		expired.Reset(0, 0, -60);
+		GCryptPlayerPrefs.SetInt("pvz_usr_heart", 2);
+		GCryptPlayerPrefs.SetString("pvz_usr_strHeartExpiredTime", expired.ToString());
+		IntroToMap();
+		Assert.Equal(3, User.Heart);
+		EngineLoop.Frames(10);
+		Assert.Equal(3, User.Heart);
+		Assert.InRange(User.HeartExpireSec, 1700, 1800);
+	}
+
+	// the event dates are given month first: read so under a day-first culture, with the map's event buttons shown for them
+	[Fact]
+	public void EventDates_AreReadMonthFirst_UnderADayFirstCulture()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+		try
+		{
+			IntroToMap();
+			Assert.Equal(new DateTime(2027, 12, 31), GSingletonMono<PGameEventManager>.Inst.HeratEvent.EndTime);
+			foreach (string button in new[] { "Events", "EventLevel", "Exchange" })
+				Assert.NotNull(Active("UI Root (2D)/Panel (HUD)/HUD/Right/Grid/" + button));
+			AssertNothingThrown();
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+	}
+
 	// the map's options: music, sound and push go off (kept by the next start) and on; not signed in, Save to the cloud fails;
 	// signed in, Save, then with the saved data wiped, Load and its OK bring the saved values back
 	[Fact]
@@ -103,7 +136,14 @@ public class SceneTests : SceneTest
 			Assert.Equal(50, User.Berry);
 			GSingletonMono<PItemManager>.Inst.Add(PItemManager.E_TYPE.Bomb, 1);
 			Click("UI Root (2D)/Panel (HUD)/HUD/Bottom/Option");
+			string file = Path.Combine(m_dir, "cloud.txt");
+			File.Move(file, file + ".kept");
+			Directory.CreateDirectory(file);						// the cloud is not reached: the load fails
 			Click(OPTION + "Button (Load Cloud)");
+			EngineLoop.Frames(2);
+			Directory.Delete(file);
+			File.Move(file + ".kept", file);
+			Click("Cloud Save_Load(Clone)/Fail/Button (Retry)");	// asks the cloud again
 			EngineLoop.Frames(2);
 			Click("Cloud Save_Load(Clone)/Button (OK)");			// reloads the map
 			EngineLoop.Frames(2);

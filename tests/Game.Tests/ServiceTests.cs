@@ -45,8 +45,9 @@ public class ServiceTests : GameTest
 		LocalUser.SetSignedIn(true);
 		services.ReportProgressWithGlobalID("test_achievement", 1, null);
 		services.ReportScoreWithGlobalID("Leardboard", 1234, null);
-		services.LoadAchievements(null);
-		Assert.Equal(100.0, services.FindAchievement("test_achievement").PercentageCompleted);
+		Achievement found = null;
+		services.LoadAchievements(error => found = services.FindAchievement("test_achievement"));	// what its callback finds
+		Assert.Equal(100.0, found.PercentageCompleted);
 		Assert.Contains("test_achievement 100%", GameServices.Describe());
 		Assert.Contains("Leardboard 1234", GameServices.Describe());
 	}

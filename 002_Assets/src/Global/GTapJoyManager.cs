@@ -135,7 +135,9 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager> {
 			if (stPlacement.IsReady) {
 				stPlacement.placement.ShowContent();
 			}
-			else {
+			else if (stPlacement.IsWaiting == false) {
+				stPlacement.IsWaiting = true;
+				stPlacement.placement.RequestContent();
 				StartCoroutine(OnWaitPlacement(stPlacement));
 			}
 		}
@@ -182,6 +184,7 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager> {
 	}
 
 	public void OnPlacementRequestFailure(TJPlacement placement, string error) {
+		OnPlacementNoContent(placement);
 	}
 
 	public void OnPlacementContentReady(TJPlacement placement) {
@@ -192,6 +195,18 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager> {
 			}
 		}else{
 			Debug.Log("C#: no content");
+			OnPlacementNoContent(placement);
+		}
+	}
+
+	// a placement waiting to be shown has no content: the wait ends, as an error
+	void OnPlacementNoContent(TJPlacement placement) {
+		S_Placement stPlacement = null;
+		if (m_hashPlacement.TryGetValue(placement.GetName(), out stPlacement) && stPlacement.IsWaiting) {
+			stPlacement.IsWaiting = false;
+			if (m_onVideoCB != null) {
+				m_onVideoCB(true);
+			}
 		}
 	}
 
@@ -302,9 +317,13 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager> {
 	// ==========================================================
 	IEnumerator OnWaitPlacement(S_Placement stPlacement) {
 		while (stPlacement.IsReady == false) {
+			if (stPlacement.IsWaiting == false) {
+				yield break;
+			}
 			yield return null;
 		}
 
+		stPlacement.IsWaiting = false;
 		stPlacement.placement.ShowContent();
 	}
 
@@ -317,5 +336,6 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager> {
 	class S_Placement {
 		public TJPlacement placement = null;
 		public bool IsReady = false;
+		public bool IsWaiting = false;
 	};
 }

@@ -51,8 +51,9 @@ public class PUIPopupLevel : PUIBase {
 	//--------------------------------------------------------
 	// event handlers
 	public void OnPlay() {
-		// 하트가 없으면 하트 상점
-		if (0 >= GSingletonMono<PUserManager>.Inst.Heart) {
+		// 하트가 없으면 하트 상점 (무한 하트 이벤트 날은 하트 없이 플레이)
+		PGameEventManager eventMgr = GSingletonMono<PGameEventManager>.Inst;
+		if (0 >= GSingletonMono<PUserManager>.Inst.Heart && (null == eventMgr.HeratEvent || !eventMgr.HeratEvent.OnHeart)) {
 			GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.gameObject.SetActive(true);
 			GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.Init(ChangeLevelScene);
 			return;

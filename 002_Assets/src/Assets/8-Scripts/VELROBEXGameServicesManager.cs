@@ -289,14 +289,24 @@ public class VELROBEXGameServicesManager : GSingletonMono<VELROBEXGameServicesMa
     {
         CancelInvoke("OnLoginTimeOut");
 
-        if (null != m_onLoginCallback)
+        LocalUser.AuthenticationCompletion onLoginCallback = m_onLoginCallback;
+        m_onLoginCallback = null;
+        if (null != onLoginCallback)
         {
-            m_onLoginCallback.Invoke(success, error);
+            onLoginCallback.Invoke(success, error);
         }
     }
 
     void OnLoadAchievementDescriptionsCB(AchievementDescription[] _descriptions, string _error)
     {
+        if (string.IsNullOrEmpty(_error) && null != _descriptions)
+        {
+            for (int i = 0; i < _descriptions.Length; ++i)
+            {
+                m_hashAchievementDesc[_descriptions[i].Identifier] = _descriptions[i];
+            }
+        }
+
         if (null != m_onAchievementDesc)
         {
             m_onAchievementDesc.Invoke(false == string.IsNullOrEmpty(_error));
@@ -305,20 +315,19 @@ public class VELROBEXGameServicesManager : GSingletonMono<VELROBEXGameServicesMa
         if (false == string.IsNullOrEmpty(_error))
         {
             Debug.LogError(_error);
-            return;
-        }
-
-        if (null != _descriptions)
-        {
-            for (int i = 0; i < _descriptions.Length; ++i)
-            {
-                m_hashAchievementDesc[_descriptions[i].Identifier] = _descriptions[i];
-            }
         }
     }
 
     void OnLoadAchievementsCB(Achievement[] _achievements, string _error)
     {
+        if (string.IsNullOrEmpty(_error) && null != _achievements)
+        {
+            for (int i = 0; i < _achievements.Length; ++i)
+            {
+                m_hashAchievement[_achievements[i].GlobalIdentifier] = _achievements[i];
+            }
+        }
+
         if (null != m_onAchievement)
         {
             m_onAchievement.Invoke(false == string.IsNullOrEmpty(_error));
@@ -327,15 +336,6 @@ public class VELROBEXGameServicesManager : GSingletonMono<VELROBEXGameServicesMa
         if (false == string.IsNullOrEmpty(_error))
         {
             Debug.LogError(_error);
-            return;
-        }
-
-        if (null != _achievements)
-        {
-            for (int i = 0; i < _achievements.Length; ++i)
-            {
-                m_hashAchievement[_achievements[i].GlobalIdentifier] = _achievements[i];
-            }
         }
     }
 

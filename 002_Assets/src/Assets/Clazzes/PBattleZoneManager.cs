@@ -289,6 +289,7 @@ public class PBattleZoneManager : GSingletonMono<PBattleZoneManager> {
 		if (!GSingletonMono<PUserManager>.Inst.push) {
 			return;
 		}
+		_RemoveNotification();
 		string idNoti = GSingletonMono<VELROBEXNotificationManager>.Inst.Add(
 			string.Empty,
 			string.Empty,

@@ -66,9 +66,9 @@ public class PWorldMapData : MonoBehaviour
     public int
     GetNaviMapID(int index)
     {
-        for(int i = 0, cnt = this.m_listStartIndex.Count - 1; i < cnt; i++)
+        for(int i = 0, cnt = this.m_listStartIndex.Count; i < cnt; i++)
         {
-            if(this.m_listStartIndex[i] <= index && this.m_listStartIndex[i+1] > index)
+            if(this.m_listStartIndex[i] <= index && (i + 1 == cnt || this.m_listStartIndex[i+1] > index))
             {
                 return i+1;
             }

@@ -136,7 +136,7 @@ public class PBoosterItem {
 		this.desc = desc;
 	}
 
-	public string ToString() {
+	public override string ToString() {
 		return string.Format("{0} cnt={1} berry={2}", itemName, count, berry);
 	}
 }

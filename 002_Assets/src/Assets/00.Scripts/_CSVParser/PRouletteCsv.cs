@@ -219,7 +219,7 @@ public class PRouletteCsv : GCSVParser {
 	public void OnCallback(Dictionary<string, string> hashValue)
 	{
 		PRoulette data = new PRoulette();
-		data.seq = seq;
+		data.seq = seq++;
 		data.desc      = GetItem_Str(hashValue, "Goods");
 		data.count     = GetItem_Int(hashValue, "Qty");		float ratio     = GetItem_Float(hashValue, "Prob");
 		accRatio = accRatio+ratio;
@@ -236,12 +236,12 @@ public class PRouletteCsv : GCSVParser {
 	}
 
 	public PRoulette GetRandom() {
-		float random = Mathf.Round(Random.Range(0f, 100f));
+		float random = Random.Range(0f, 100f);
 		for (int i=0; i<list.Count; ++i) {
 			if (random <= list[i].ratio) {
 				return list[i];
 			}
 		}
-		return list[0];
+		return list[list.Count-1];
 	}
 }

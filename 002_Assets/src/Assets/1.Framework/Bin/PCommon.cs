@@ -36,7 +36,7 @@ public class PCommon
 	}
 
 	// value dic to crypt dic
-	public static void Value2Crypt<TKey, TValue>(Dictionary<TKey, TValue> list, Dictionary<TKey, GCryptValue<TValue>> result)
+	public static void Value2Crypt<TKey, TValue>(Dictionary<TKey, TValue> list, ref Dictionary<TKey, GCryptValue<TValue>> result)
 	{
 		if (result == null)
 			result = new Dictionary<TKey, GCryptValue<TValue>>();
@@ -53,7 +53,7 @@ public class PCommon
 	}
 
 	// value list to crypt list
-	public static void Value2Crypt<TValue>(List<TValue> list, List<GCryptValue<TValue>> result)
+	public static void Value2Crypt<TValue>(List<TValue> list, ref List<GCryptValue<TValue>> result)
 	{
 		if (result == null)
 			result = new List<GCryptValue<TValue>>();

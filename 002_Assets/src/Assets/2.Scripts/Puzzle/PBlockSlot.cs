@@ -90,6 +90,7 @@ public class PBlockSlot : MonoBehaviour
 		{
 			if (value)
 			{
+				GSingletonMono<GPoolManager>.Inst.Delete(m_goBoard);
 				m_goBoard = GSingletonMono<GPoolManager>.Inst.Add("Prefabs/Puzzle/Obstacles/Obstacle (Board)", tmCache);
 				Transform transform = m_goBoard.transform;
 				transform.parent = tmCache;
@@ -113,6 +114,7 @@ public class PBlockSlot : MonoBehaviour
 		{
 			if (value)
 			{
+                GSingletonMono<GPoolManager>.Inst.Delete(m_goWater);
                 m_goWater = GSingletonMono<GPoolManager>.Inst.Add("Prefabs/Puzzle/Obstacles/Obstacle (Bubble)", tmCache);
 				Transform transform = m_goWater.transform;
 				transform.parent = tmCache;

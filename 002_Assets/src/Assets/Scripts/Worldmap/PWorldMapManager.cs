@@ -344,7 +344,7 @@ public class PWorldMapManager : GSingletonMono<PWorldMapManager>
 					{
 						m_uiWorldmap.uiSpriteGround.height += nHeight;
 					}
-					else if (nowStageIndex >= nStageIndex)
+					else if (nowStageIndex + 1 == nStageIndex)
 					{
 						m_nGroundHeight += nHeight;
 					}
@@ -624,6 +624,7 @@ public class PWorldMapManager : GSingletonMono<PWorldMapManager>
 
 	public void Load(bool cloud)
 	{
+		m_nFlowerCache = -1;
 		if (cloud)
 		{
 			PCommon.String2Dic(m_hashClearGrade, GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_usr_m_hashClearGrade", string.Empty));
@@ -667,7 +668,7 @@ public class PWorldMapManager : GSingletonMono<PWorldMapManager>
     {
         Debug.Log("nEventStageID 1 : " + nEventStageIndex);
         string nLoadStageID = "0";
-        if (m_hashEventStageID.TryGetValue(nLoadStageID, out nLoadStageID))
+        if (m_hashEventStageID.TryGetValue(nEventStageIndex, out nLoadStageID))
         {
             return nLoadStageID;
         }

@@ -102,6 +102,7 @@ public class PUIPopupQuestNode : PUIBase
 
 	void Update()
 	{
+#if UNITY_EDITOR
 		if (Input.GetKeyUp(KeyCode.Alpha1))
 		{
 			GSingletonMono<PQuestManager>.Inst.AddCount("Level", "Flower", 1);
@@ -110,6 +111,7 @@ public class PUIPopupQuestNode : PUIBase
 		{
 			GSingletonMono<PQuestManager>.Inst.AddCount("Pet", "1", 10);
 		}
+#endif
 	}
 #endregion
 }

@@ -178,7 +178,7 @@ public class PUIStage : PUIBase
 	#region UI Event Listener
 	public void OnClickStage()
 	{
-		if (0 >= GSingletonMono<PUserManager>.Inst.Heart)
+		if (0 >= GSingletonMono<PUserManager>.Inst.Heart && !GSingletonMono<PGameEventManager>.Inst.HeratEvent.OnHeart)
 		{
 			GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.gameObject.SetActive(true);
 			return;

@@ -326,6 +326,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 						if(null == listHint[i].item)
 						{
 							listHints.RemoveAt(nSel);
+							nSel = Random.Range(0, listHints.Count);
 							break;
 						}
 						else	{ listHint[i].item.motion = PBlockItem.E_MOTION.Hint; }
@@ -586,7 +587,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		for(int i=nBegin; i<nEnd; i++)
 		{
-			m_listCheck[i].DeleteItem(nValue, false, false);
+			if(true == m_listCheck[i].DeleteItem(nValue, false, false))	{ listAniItem.Add(m_listCheck[i].item); }
 			if(0 == i%3)																		{ yield return new WaitForSeconds(0.05f); }
 		}
 

@@ -427,7 +427,10 @@ public class PBlockManager : GSingletonMono<PBlockManager>
     public void Release()
     {
         // Block 초기화
-        Reset();
+        if (null != m_slots)
+        {
+            Reset();
+        }
 
         // Create
         if (null != m_goCreateBG)
@@ -450,7 +453,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
             {
                 if (null != m_slots[i])
                 {
-                    Destroy(m_slots[i]);
+                    Destroy(m_slots[i].gameObject);
                     m_slots[i] = null;
                 }
             }

@@ -30,7 +30,7 @@ public class PUIPopupLevelFail : PUIBase
 
 	public void OnRestart()
 	{
-		if (0 >= GSingletonMono<PUserManager>.Inst.Heart)
+		if (0 >= GSingletonMono<PUserManager>.Inst.Heart && !GSingletonMono<PGameEventManager>.Inst.HeratEvent.OnHeart)
 		{
 			GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.inGameContinue = true;
 			GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.gameObject.SetActive(true);

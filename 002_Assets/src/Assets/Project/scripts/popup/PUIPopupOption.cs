@@ -22,7 +22,7 @@ public class PUIPopupOption : PUIBase
 
 	public void OnRestart()
 	{
-		if (0 >= GSingletonMono<PUserManager>.Inst.Heart)
+		if (0 >= GSingletonMono<PUserManager>.Inst.Heart && !GSingletonMono<PGameEventManager>.Inst.HeratEvent.OnHeart)
 		{
 			gameObject.SetActive(false);
 			GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.inGameContinue = true;

@@ -16,12 +16,12 @@ public class PUIPopupTutorial : PUIBase
 		{
 			if (m_nStep != value)
 			{
-				if (0 <= m_nStep && goStep.Length - 1 > m_nStep)
+				if (0 <= m_nStep && goStep.Length > m_nStep)
 				{
 					goStep[m_nStep].SetActive(false);
 				}
 				m_nStep = value;
-				if (0 <= m_nStep && goStep.Length - 1 > m_nStep)
+				if (0 <= m_nStep && goStep.Length > m_nStep)
 				{
 					goStep[m_nStep].SetActive(true);
 				}				

@@ -91,16 +91,16 @@ public class PGameEventManager : GSingletonMono<PGameEventManager> {
 		if (this != GSingletonMono<PGameEventManager>.Inst) { Destroy(gameObject); return; } DontDestroyOnLoad(gameObject);	// 씬의 이벤트 데이터는 처음 것 하나만 씬을 넘어 유지
 		for(int i = 0; i < EL.Count; i++)
 		{
-			EL[i].StartTime = Convert.ToDateTime(EL[i].StartDate);
-			EL[i].EndTime = Convert.ToDateTime(EL[i].EndDate);
+			EL[i].StartTime = Convert.ToDateTime(EL[i].StartDate, System.Globalization.CultureInfo.InvariantCulture);
+			EL[i].EndTime = Convert.ToDateTime(EL[i].EndDate, System.Globalization.CultureInfo.InvariantCulture);
 
 			Debug.Log("Start Date " + EL[i].StartTime.ToString());
 			Debug.Log("End Date " + EL[i].EndTime.ToString());
 		}
 
 		// 윈터 하트 이벤트
-		HeratEvent.StartTime = Convert.ToDateTime(HeratEvent.StartDate);
-		HeratEvent.EndTime = Convert.ToDateTime(HeratEvent.EndDate);
+		HeratEvent.StartTime = Convert.ToDateTime(HeratEvent.StartDate, System.Globalization.CultureInfo.InvariantCulture);
+		HeratEvent.EndTime = Convert.ToDateTime(HeratEvent.EndDate, System.Globalization.CultureInfo.InvariantCulture);
 		Debug.Log("Day : " + HeratEvent.StartTime.Day);
 		Debug.Log("Start Date " + HeratEvent.StartTime.ToString());
 		Debug.Log("End Date " + HeratEvent.EndTime.ToString());

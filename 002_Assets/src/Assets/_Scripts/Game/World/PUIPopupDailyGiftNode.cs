@@ -89,11 +89,13 @@ public class PUIPopupDailyGiftNode : PUIBase
     public void Init( int pos )
     {
         this.pos = pos;
+        this.timeout = false;
 
         tmLock.SetActive( false );
         tmRelease.SetActive( true );
         tmRecved.SetActive( false );
         btnFree.SetActive( false );
+        btnClover.SetActive( false );
 
         if( pos >= GSingletonMono<PUserManager>.Inst.listDailyGiftStatus.Count )
         {

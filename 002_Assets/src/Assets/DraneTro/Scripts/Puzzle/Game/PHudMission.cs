@@ -44,9 +44,11 @@ public class PHudMission : PUIBase {
 		for (int i = 0; i < 3; i++) {
 			if (null != sprMissions [i])
 				GSingletonMono<GPoolManager>.Inst.Delete (sprMissions [i]);
+			sprMissions [i] = null;
 
 			if (null != sprCheck [i])
 				GSingletonMono<GPoolManager>.Inst.Delete (sprCheck [i]);
+			sprCheck [i] = null;
 
 			missionComplete [i] = false;
 		}
@@ -192,9 +194,11 @@ public class PHudMission : PUIBase {
 
 	void Update()
 	{
+#if UNITY_EDITOR
 		if (Input.GetKeyDown (KeyCode.Alpha6)) {
 			Complete (0, --tmpCnt);
 		}
+#endif
 	}
 
 

@@ -22,6 +22,8 @@ public class PHudMoves : PUIBase
 	public void Init()
 	{
 		prevGrade = 0;
+		if (null != goGrade)
+			Destroy(goGrade);
 		mapScore = GSingletonMono<PBlockManager>.Inst.map.score;
 
 		step = GSingletonMono<PBlockManager>.Inst.map.step;

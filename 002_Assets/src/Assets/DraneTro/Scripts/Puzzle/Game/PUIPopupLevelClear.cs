@@ -41,7 +41,7 @@ public class PUIPopupLevelClear : PUIBase
 
 		ShowGrade(grade);
 
-		bool firstClear = (1 >= GSingletonMono<PWorldMapManager>.Inst.GetStageClearCount (level));
+		bool firstClear = (0 >= GSingletonMono<PWorldMapManager>.Inst.GetStageClearCount (level));
 		if (firstClear)
 			GSingletonMono<PGameEventManager>.Inst.LevelClear++;
 
@@ -202,7 +202,7 @@ public class PUIPopupLevelClear : PUIBase
     // 다시하기
     public void OnRestart()
 	{
-        if (0 >= GSingletonMono<PUserManager>.Inst.Heart)
+        if (0 >= GSingletonMono<PUserManager>.Inst.Heart && !GSingletonMono<PGameEventManager>.Inst.HeratEvent.OnHeart)
         {
             GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.inGameContinue = true;
             GSingletonMono<PWorldMapUIManager>.Inst.uiPopupHeartShop.gameObject.SetActive(true);

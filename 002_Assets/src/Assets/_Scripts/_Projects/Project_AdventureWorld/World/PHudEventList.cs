@@ -25,8 +25,8 @@ public class PHudEventList : MonoBehaviour
 
     private void CheckDate()
     {
-        StartDate = Convert.ToDateTime(StartTime);
-        EndDate = Convert.ToDateTime(EndTime);
+        StartDate = Convert.ToDateTime(StartTime, System.Globalization.CultureInfo.InvariantCulture);
+        EndDate = Convert.ToDateTime(EndTime, System.Globalization.CultureInfo.InvariantCulture);
 
         DateTime current = System.DateTime.Now;
 

@@ -48,14 +48,14 @@ public class PHudQuest : PUIBase
 	{
 		if (cacheLv == PWorldMapManager.Inst.Lv)
 			return false;
+
+		if (PWorldMapUIManager.Inst.uiPopupNotification.gameObject.activeSelf)
+			return false;
 		cacheLv = PWorldMapManager.Inst.Lv;
 
 		if (0 >= PQuestManager.Inst.CheckNewQuest())
 			return false;
 		
-
-		if (PWorldMapUIManager.Inst.uiPopupNotification.gameObject.activeSelf)
-			return false;
 
         PWorldMapUIManager.Inst.uiPopupLevel.gameObject.SetActive(false);
         PLabManager.Inst.ClearNewNode();
