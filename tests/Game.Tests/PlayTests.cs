@@ -126,9 +126,12 @@ public class PlayTests : SceneTest
 		Click(CLEAR + "Button (Next)");
 		Assert.NotNull(RunUntilShown(LEVEL1 + "/Level Rating on Map-" + grade + "(Clone)"));
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
-		// the navi walks on to level 2 once the green land has grown by the next stage's rise (Map-1: nodes 150 apart)
+		// the green land is drawn up to the navi's level 1 (200), grows by level 2's rise (Map-1: nodes 150 apart), then the
+		// navi walks on to level 2: the land a new start draws
+		UISprite land = Active("UI Root (2D)/Map-1(Clone)/Panel_BG/Bg/Ground (Green)/Sprite (Green Land)").GetComponent<UISprite>();
+		Assert.InRange(land.height, 200, 200 + 150 - 1);
 		Assert.NotNull(RunUntilShown(string.Format(NODE, 1, 2) + "/Navi(Clone)"));
-		Assert.Equal(200 + 2 * 150, Active("UI Root (2D)/Map-1(Clone)/Panel_BG/Bg/Ground (Green)/Sprite (Green Land)").GetComponent<UISprite>().height);
+		Assert.Equal(200 + 150, land.height);
 		Assert.DoesNotContain("Exception", m_log.ToString());
 	}
 

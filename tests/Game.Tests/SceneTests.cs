@@ -64,18 +64,21 @@ public class SceneTests : SceneTest
 		Assert.Equal("[b]" + (hearts - 1) + "[/b]", Shown(HUD + "Heart/Label (Count)"));
 	}
 
-	// a heart comes back each 30 minutes: a start after the saved timer ran out gives the heart due, then waits 30 minutes
-	[Fact]
-	public void Hearts_AStartAfterTheTimerRanOut_GivesTheHeartDue_AndWaitsForTheNext()
+	// a heart comes back each 30 minutes: a start after the saved timer ran out gives the heart due at the expiry and one
+	// for each whole 30 minutes past it, then waits 30 minutes
+	[Theory]
+	[InlineData(2, 1, 3)]
+	[InlineData(1, 70, 4)]
+	public void Hearts_AStartAfterTheTimerRanOut_GivesTheHeartsDue_AndWaitsForTheNext(int saved, int minutesAgo, int hearts)
 	{
 		PRemainTime expired = new PRemainTime();
-		expired.Reset(0, 0, -60);
-		GCryptPlayerPrefs.SetInt("pvz_usr_heart", 2);
+		expired.Reset(0, -minutesAgo, 0);
+		GCryptPlayerPrefs.SetInt("pvz_usr_heart", saved);
 		GCryptPlayerPrefs.SetString("pvz_usr_strHeartExpiredTime", expired.ToString());
 		IntroToMap();
-		Assert.Equal(3, User.Heart);
+		Assert.Equal(hearts, User.Heart);
 		EngineLoop.Frames(10);
-		Assert.Equal(3, User.Heart);
+		Assert.Equal("[b]" + hearts + "[/b]", Shown(HUD + "Heart/Label (Count)"));
 		Assert.InRange(User.HeartExpireSec, 1700, 1800);
 	}
 

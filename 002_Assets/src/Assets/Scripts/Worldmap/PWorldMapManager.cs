@@ -340,11 +340,11 @@ public class PWorldMapManager : GSingletonMono<PWorldMapManager>
 				if (worldMapData.GetStartIdex(worldMapID) < nStageIndex)
 				{
 					int nHeight = (int)(uiStage.pos.y - prePos.y);
-					if (nowStageIndex >= nStageIndex)
+					if ((nowStageIndex >= nStageIndex) && ((-1 == m_nNowStageIndex) || (m_nNowStageIndex >= nStageIndex)))
 					{
 						m_uiWorldmap.uiSpriteGround.height += nHeight;
 					}
-					else if (nowStageIndex + 1 == nStageIndex)
+					else if (nowStageIndex >= nStageIndex)
 					{
 						m_nGroundHeight += nHeight;
 					}

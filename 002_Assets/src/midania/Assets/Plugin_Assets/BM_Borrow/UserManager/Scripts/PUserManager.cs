@@ -178,7 +178,7 @@ public class PUserManager : GSingletonMono<PUserManager>
 			}
 
 			// 마지막 체크 시각으로부터 30분 이상 지났다면 하트 1개 회복
-			int nHeartAdded = Mathf.Max(1, Mathf.Max(1, m_remainTime.GetPastSeconds()) / 1800);
+			int nHeartAdded = 1 + m_remainTime.GetPastSeconds() / 1800;
 			m_remainTime.Reset(0, 0, 1800);		// 30 min.
 			if(5 > Heart)
 			{
