@@ -430,12 +430,12 @@ public class PWorldMapManager : GSingletonMono<PWorldMapManager>
 		{
 			while (0 < m_nGroundHeight)
 			{
-				int nValue = Mathf.Min(m_nGroundHeight, 5);
+				int nValue = Mathf.Min(m_nGroundHeight, PConfig.WORLDMAP_GROUND_INC);
 
 				m_uiWorldmap.uiSpriteGround.height += nValue;
 				m_nGroundHeight -= nValue;
 
-                yield return new WaitForSeconds(0.02f);
+                yield return new WaitForSeconds(PConfig.WORLDMAP_GROUND_DELAY);
 			}
 
 			yield return StartCoroutine(m_uiObjectPanel.OnClear(uiStageNow.id, true, true));
@@ -463,7 +463,7 @@ public class PWorldMapManager : GSingletonMono<PWorldMapManager>
 				colliderDrag.enabled = false;
 				while (0f < fDistance)
 				{
-					float fMovement = Time.deltaTime * 100f;
+					float fMovement = Time.deltaTime * PConfig.NAVI_MOVING_SPEED;
 					if (fDistance < fMovement)
 					{
 						fMovement = fDistance;
