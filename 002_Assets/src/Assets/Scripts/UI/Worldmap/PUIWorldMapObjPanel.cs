@@ -47,7 +47,7 @@ public class PUIWorldMapObjPanel : PUIBase {
         if (m_hashObject.TryGetValue(id, out listObject)) {
             for (int a = 0, b = listObject.Count; a < b; ++a) {
                 listObject[a].SetClear(IsClear, IsAnimation);
-                yield return new WaitForSeconds(0.3f);
+                yield return new WaitForSeconds(PConfig.WORLDMAP_CLEAR_OBJECT_DELAY);
             }
         }
     }
