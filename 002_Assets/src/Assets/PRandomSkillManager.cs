@@ -302,7 +302,7 @@ public class PRandomSkillManager : GSingletonMono<PRandomSkillManager>
     {
         // 보드판에 있는 펫이 다른 펫으로 변하는 동안 매치랑을 보류한다.
         float startTime = 0f;
-        float endTime = distance / 1.5f; // 1.5 = 펫에게 날라가는 스피드
+        float endTime = distance / PConfig.RANDOM_SKILL_REWARD_RND_PET_SPEED; // 펫에게 날라가는 스피드
         wait = true;
         Debug.Log("this.wait=" + wait);
         while (true)
