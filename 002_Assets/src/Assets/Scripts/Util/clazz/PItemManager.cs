@@ -24,7 +24,7 @@ public class PItemManager : GSingletonMono<PItemManager> {
 	public bool changed { get { return m_changed; } set { m_changed = value; } }
 
 	List<GCryptValue<int>> listAmount {get {
-		while(10 > m_listAmount.Count)
+		while((int)E_TYPE.Total > m_listAmount.Count)
 			m_listAmount.Add(new GCryptValue<int>());
 		return m_listAmount;
 	}}
