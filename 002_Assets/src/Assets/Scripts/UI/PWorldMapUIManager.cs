@@ -1171,7 +1171,6 @@ public class PWorldMapUIManager : GSingletonMono<PWorldMapUIManager>
 		tmGo.localPosition = Vector3.zero;
 		tmGo.localScale = Vector3.one;
 		goTutorial.SetActive(true);
-		PUIPopupTutorial uiPopupTutorial = goTutorial.GetComponent<PUIPopupTutorial>();
-		return uiPopupTutorial;
+		return goTutorial.GetComponent<PUIPopupTutorial>();
 	}
 }
