@@ -17,7 +17,7 @@ public class PUINavi : PUIBase {
 	public Animator animator {
 		get {
 			if(null == m_animator)
-				m_animator = (Animator)GetComponentInChildren<Animator>();
+				m_animator = GetComponentInChildren<Animator>();
 			return m_animator;
 		}
 	}
@@ -46,9 +46,6 @@ public class PUINavi : PUIBase {
 	//---
 	public static PUINavi Create() {
 		GameObject goNavi = Object.Instantiate(Resources.Load("Prefabs/Worldmap/Navi")) as GameObject;
-		PUINavi navi = goNavi.AddComponent<PUINavi>();
-
-
-		return navi;
+		return goNavi.AddComponent<PUINavi>();
 	}
 }
