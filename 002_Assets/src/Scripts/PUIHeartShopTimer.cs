@@ -9,10 +9,8 @@ public class PUIHeartShopTimer : PUIBase {
 
 	//internal methods
 	void UpdateHeartSprite() {
-		int secExpire = GSingletonMono<PUserManager>.Inst.HeartExpireSec;
-		
-		int secBar = (int)(60.0f * 30.0f / (float)spr.Length);
-		int iBar = (int)((float)(60.0f * 30.0f - GSingletonMono<PUserManager>.Inst.HeartExpireSec) / (float)secBar);
+		int secBar = (int)(PConfig.HEART_REFILL_TIME_SEC / (float)spr.Length);
+		int iBar = (int)((float)(PConfig.HEART_REFILL_TIME_SEC - GSingletonMono<PUserManager>.Inst.HeartExpireSec) / (float)secBar);
 		for(int i = 0; i < spr.Length; i++) {
 			if(i < iBar) {
 				spr[i].spriteName = "Heart-Small";
