@@ -17,6 +17,6 @@ public class PHudTCoin : PUIBase {
 
 	// event handlers
 	public void OnClickTapjoyAd() {
-		GSingletonMono<GTapJoyManager>.Inst.ShowPlacement("OfferWall", null);
+		GSingletonMono<GTapJoyManager>.Inst.ShowPlacement(PConfig.TAPJOY_OFFERWALL, null);
 	}
 }
