@@ -319,7 +319,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			while(PPlayManager.E_STATE.Idle == m_eState)
 			{
 				fTime = fTime + Time.deltaTime;
-				if(5f		<= fTime)
+				if(PConfig.HINT_START_DELAY		<= fTime)
 				{
 					for(int i=0, iMax=listHint.Count; i<iMax; i++)
 					{
@@ -340,7 +340,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			while(PPlayManager.E_STATE.Idle == m_eState)
 			{
 				fTime = fTime + Time.deltaTime;
-				if(5f		<= fTime)	{ break; }
+				if(PConfig.HINT_WAIT_DELAY		<= fTime)	{ break; }
 				yield return null;
 			}
 
@@ -419,15 +419,15 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
 		for(int i=nBegin; (i<nEnd && i<m_listCheck.Count); i++)
 		{
 			if(true == m_listCheck[i].DeleteItem(nValue, false, false))	{ listAniItem.Add(m_listCheck[i].item); }
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.ROCKET_DELETE_DELAY);
 		}
 
 		while(0 < listAniItem.Count)
@@ -472,8 +472,8 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -482,7 +482,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			if(true == m_listCheck[i].DeleteItem(nValue, false, false))
 				listAniItem.Add(m_listCheck[i].item);
 			if(0 == i%3)
-				yield return new WaitForSeconds(0.05f);
+				yield return new WaitForSeconds(PConfig.ROCKET_DELETE_DELAY);
 		}
 
 		while(0 < listAniItem.Count)
@@ -525,15 +525,15 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
 		for(int i=nBegin; (i<nEnd && i<m_listCheck.Count); i++)
 		{
 			if(true == m_listCheck[i].DeleteItem(nValue, false, false))	{ listAniItem.Add(m_listCheck[i].item); }
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.ROCKET_DELETE_DELAY);
 		}
 
 		while(0 < listAniItem.Count)
@@ -580,15 +580,15 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
 		for(int i=nBegin; i<nEnd; i++)
 		{
 			if(true == m_listCheck[i].DeleteItem(nValue, false, false))	{ listAniItem.Add(m_listCheck[i].item); }
-			if(0 == i%3)																		{ yield return new WaitForSeconds(0.05f); }
+			if(0 == i%3)																		{ yield return new WaitForSeconds(PConfig.ROCKET_DELETE_DELAY); }
 		}
 
 		while(0 < listAniItem.Count)
@@ -620,8 +620,8 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -666,15 +666,15 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
 		for(int i=nBegin; i<nEnd; i++)
 		{
 			if(true == m_listCheck[i].DeleteItem(nValue, false, false))	{ listAniItem.Add(m_listCheck[i].item); }
-			if(nSelDelay == i)											{ yield return new WaitForSeconds(0.1f); }
+			if(nSelDelay == i)											{ yield return new WaitForSeconds(PConfig.BOMB_BOMB_DELAY); }
 		}
 
 		while(0 < listAniItem.Count)
@@ -707,8 +707,8 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -718,7 +718,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			m_listCheck[i].wait++;
 			if(i == nBegin)	{ PFXAnimation.Create("Prefabs/Fx/Block/Unicorn/Fx-Unicorn-0", slotSrc.tmCache, m_listCheck[i]); }
 			else			{ PFXBullet.Create("Prefabs/Fx/Block/Unicorn/Fx-Unicorn-1", slotSrc.tmCache, m_listCheck[i]); }
-			yield return new WaitForSeconds(0.02f);
+			yield return new WaitForSeconds(PConfig.UNICORN_DELETE_ALL_DELAY);
 		}
 
 		while(GSingletonMono<PBlockManager>.Inst.IsSlotWait())	{ yield return null; }
@@ -743,8 +743,8 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (this.combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 		this.score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -754,7 +754,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			m_listCheck[i].wait++;
 			if(i == nBegin)	{ PFXAnimation.Create("Prefabs/Fx/Block/Unicorn/Fx-Unicorn-0", slotSrc.tmCache, m_listCheck[i]); }
 			else			{ PFXBullet.Create("Prefabs/Fx/Block/Unicorn/Fx-Unicorn-1", slotSrc.tmCache, m_listCheck[i]); }
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.UNICORN_DELETE_BLOCK_DELAY);
 		}
 
 		while(GSingletonMono<PBlockManager>.Inst.IsSlotWait())	{ yield return null; }
@@ -776,7 +776,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			if(i == 0)	{ PFXAnimation.Create("Prefabs/Fx/Block/Unicorn_Bomb_Rocket/Fx-Unicorn_Bomb_Rocket-0", slotSrc.tmCache, listSameNormalItem[i], (int)eMapType); }
 			else		{ PFXBullet.Create("Prefabs/Fx/Block/Unicorn_Bomb_Rocket/Fx-Unicorn_Bomb_Rocket-1", slotSrc.tmCache, listSameNormalItem[i], (int)eMapType); }
 			if(false == m_listMatch.Contains(listSameNormalItem[i]))	{ m_listMatch.Add(listSameNormalItem[i]); }
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.UNICORN_CHANGE_BLOCK_DELAY);
 		}
 
 		while(GSingletonMono<PBlockManager>.Inst.IsSlotWait())	{ yield return null; }
@@ -828,9 +828,9 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			if(true == GSingletonMono<PBlockManager>.Inst.IsEnableResetAllItem())
 			{
 				GSingletonMono<PUIManager>.Inst.popupNoMoreMatch.SetActive(true);
-				yield return new WaitForSeconds(0.5f);
+				yield return new WaitForSeconds(PConfig.POPUP_NO_MORE_MATCH_RESET_DELAY);
 				GSingletonMono<PBlockManager>.Inst.ResetAllItem();
-				yield return new WaitForSeconds(1.0f);
+				yield return new WaitForSeconds(PConfig.POPUP_NO_MORE_MATCH_CLOSE_TIME);
 				GSingletonMono<PUIManager>.Inst.popupNoMoreMatch.SetActive(false);
 				IsReset = true;
 			}
@@ -881,7 +881,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 	private System.Collections.IEnumerator OnBlockDragEndState()
 	{
-		yield return new WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(PConfig.BLOCK_DRAG_RETURN_DELAY);
 
 		GSingletonMono<GSoundManager>.Inst.Add("Sounds/PetMatch (Fail)");
 		this.m_slotSelect.item.swiching				= true;
@@ -944,7 +944,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 						m_listMatch.Add(slotSpecial);
 						yield return base.StartCoroutine(OnUnicornChangeBlock(slotSpecial, slotNormal.item.value, slotNormal.item.mapType));
 
-						m_fDeleteDelay = 0.1f;
+						m_fDeleteDelay = PConfig.DELETE_SPECIAL_BLOCK_DELAY;
 						this.m_slotSelect = null;
 						this.m_slotDrag = null;
 						IsCheck = false;
@@ -1046,14 +1046,14 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 						switch(eSpecial)
 						{
-						case PBlockItem.E_SPECIAL.Horz:		nScore = 30;	break;
-						case PBlockItem.E_SPECIAL.Vert:		nScore = 30;	break;
-						case PBlockItem.E_SPECIAL.Bomb:		nScore = 50;	break;
-						case PBlockItem.E_SPECIAL.Unicorn:	nScore = 80;	break;
+						case PBlockItem.E_SPECIAL.Horz:		nScore = PConfig.SCORE_BLOCK_SPECIAL_ROCKET;	break;
+						case PBlockItem.E_SPECIAL.Vert:		nScore = PConfig.SCORE_BLOCK_SPECIAL_ROCKET;	break;
+						case PBlockItem.E_SPECIAL.Bomb:		nScore = PConfig.SCORE_BLOCK_SPECIAL_BOMB;	break;
+						case PBlockItem.E_SPECIAL.Unicorn:	nScore = PConfig.SCORE_BLOCK_SPECIAL_UNICORN;	break;
 						}
 
-						int nMatchScore = nMatchCount * 100;
-						nMatchScore = nMatchScore + nScore + Mathf.CeilToInt(nMatchScore * (this.combo * 0.1f));
+						int nMatchScore = nMatchCount * PConfig.SCORE_BLOCK_NORMAL;
+						nMatchScore = nMatchScore + nScore + Mathf.CeilToInt(nMatchScore * (this.combo * PConfig.SCORE_COMBO_RATE));
 						this.score += nMatchScore;
 
 						// effect
@@ -1124,7 +1124,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 				if(0f < m_fDeleteDelay)
 				{
 					yield return new WaitForSeconds(m_fDeleteDelay);
-					if(2f <= i)	{ m_fDeleteDelay -= 0.01f; }
+					if(PConfig.DELETE_BLOCK_DEC_DELAY_COUNT <= i)	{ m_fDeleteDelay -= PConfig.DELETE_BLOCK_DEC_DELAY; }
 				}
 			}
 			m_listMatch.Clear();
@@ -1272,20 +1272,20 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 			while(GSingletonMono<PUIManager>.Inst.uiPopupBonus.gameObject.activeSelf)	{ yield return null; }
 			List<PFXAnimation> listFx = new List<PFXAnimation>();
 
-			float fDelay = 0.6f;
+			float fDelay = PConfig.BONUS_CHANGE_INIT_DELAY;
 			for(int i=moveLimit; i>0; i--)
 			{
 				yield return new WaitForSeconds(fDelay);
 
 				PBlockItem item = GSingletonMono<PBlockManager>.Inst.GetRandomItemNormal(true);
 				if(null == item)	{ break; }
-				listFx.Add(PFXAnimation.Create("Prefabs/Fx/Bonus/Fx BonusBlock Show", item.slot.tmCache, item.slot, Random.Range(71, 74)));
+				listFx.Add(PFXAnimation.Create("Prefabs/Fx/Bonus/Fx BonusBlock Show", item.slot.tmCache, item.slot, Random.Range((int)PMapData.E_TYPE.Special_Horz, (int)PMapData.E_TYPE.Special_Unicorn)));
 				m_listSuccess.Add(item.slot);
 				GSingletonMono<GSoundManager>.Inst.Add("Sounds/Pet (BonusBlock Show)");
 
 				moveLimit--;
-				fDelay = fDelay - 0.2f;
-				fDelay = Mathf.Max(fDelay, 0.1f);
+				fDelay = fDelay - PConfig.BONUS_CHANGE_DEC_DELAY;
+				fDelay = Mathf.Max(fDelay, PConfig.BONUS_CHANGE_MIN_DELAY);
 			}
 
 			while(0 < listFx.Count)
@@ -1361,7 +1361,7 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		case PItemManager.E_TYPE.ChangePos:
 			GSingletonMono<GSoundManager>.Inst.Add("Sounds/Booster-1 (Switch)");
-			yield return new WaitForSeconds(0.5f);
+			yield return new WaitForSeconds(PConfig.BOOSTER_CHANGE_FX_DELAY);
 			GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.slotSelect.fxWarp = false;
 			GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.slotChange.fxWarp = false;
 			m_listCheck.Add(GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.slotSelect);
