@@ -450,20 +450,20 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		for(int i=0; i<GSingletonMono<PBlockManager>.Inst.map.width; i++)
 		{
-			for(int beforePos = -1; beforePos <= 1; beforePos++)
+			for(int nOffset = -1; nOffset <= 1; nOffset++)
 			{
 				int x1 = x + i;
 				int x2 = x - i;
 
 				if(GSingletonMono<PBlockManager>.Inst.map.width > x1)
 				{
-					PBlockSlot slot1 = GSingletonMono<PBlockManager>.Inst.FindSlot(x1, slotSrc.y + beforePos);
+					PBlockSlot slot1 = GSingletonMono<PBlockManager>.Inst.FindSlot(x1, slotSrc.y + nOffset);
 					if(null != slot1 && false == m_listCheck.Contains(slot1))	 { m_listCheck.Add(slot1); }
 				}
 
 				if(0 <= x2)
 				{
-					PBlockSlot slot2 = GSingletonMono<PBlockManager>.Inst.FindSlot(x2, slotSrc.y + beforePos);
+					PBlockSlot slot2 = GSingletonMono<PBlockManager>.Inst.FindSlot(x2, slotSrc.y + nOffset);
 					if(null != slot2 && false == m_listCheck.Contains(slot2))	 { m_listCheck.Add(slot2); }
 				}
 			}
@@ -556,22 +556,20 @@ public class PPlayManager : GSingletonMono<PPlayManager>
 
 		for(int i=0; i<GSingletonMono<PBlockManager>.Inst.map.height; i++)
 		{
-			int before = m_listCheck.Count;
-
-			for(int beforePos = -1; beforePos <= 1; beforePos++)
+			for(int nOffset = -1; nOffset <= 1; nOffset++)
 			{
 				int y1 = y + i;
 				int y2 = y - i;
 
 				if(GSingletonMono<PBlockManager>.Inst.map.height > y1)
 				{
-					PBlockSlot slot1 = GSingletonMono<PBlockManager>.Inst.FindSlot(slotSrc.x + beforePos, y1);
+					PBlockSlot slot1 = GSingletonMono<PBlockManager>.Inst.FindSlot(slotSrc.x + nOffset, y1);
 					if(null != slot1 && false == m_listCheck.Contains(slot1))	 { m_listCheck.Add(slot1); }
 				}
 
 				if(0 <= y2)
 				{
-					PBlockSlot slot2 = GSingletonMono<PBlockManager>.Inst.FindSlot(slotSrc.x + beforePos, y2);
+					PBlockSlot slot2 = GSingletonMono<PBlockManager>.Inst.FindSlot(slotSrc.x + nOffset, y2);
 					if(null != slot2 && false == m_listCheck.Contains(slot2))	 { m_listCheck.Add(slot2); }
 				}
 			}
