@@ -251,7 +251,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
             GameObject goPiece = Instantiate(Resources.Load("Prefabs/Puzzle/Tile/Tile_Wall_Horizon")) as GameObject;
             Transform tm = goPiece.transform;
             tm.parent = tmTileParent;
-            tm.localPosition = new Vector3(35.0f + m_map.wallHori[i].x * 70.0f, -(70.0f + m_map.wallHori[i].y * 70.0f));
+            tm.localPosition = new Vector3(35.0f + m_map.wallHori[i].x * PConfig.BLOCK_WIDTH, -(PConfig.BLOCK_HEIGHT + m_map.wallHori[i].y * PConfig.BLOCK_HEIGHT));
             tm.localScale = Vector3.one;
 
             m_listTile.Add(goPiece);
@@ -268,7 +268,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
             GameObject goPiece = Instantiate(Resources.Load("Prefabs/Puzzle/Tile/Tile_Wall_Vertical")) as GameObject;
             Transform tm = goPiece.transform;
             tm.parent = tmTileParent;
-            tm.localPosition = new Vector3(70.0f + m_map.wallVert[i].x * 70.0f, -(35.0f + m_map.wallVert[i].y * 70.0f));
+            tm.localPosition = new Vector3(PConfig.BLOCK_WIDTH + m_map.wallVert[i].x * PConfig.BLOCK_WIDTH, -(35.0f + m_map.wallVert[i].y * PConfig.BLOCK_HEIGHT));
             tm.localScale = Vector3.one;
 
             m_listTile.Add(goPiece);
@@ -318,8 +318,8 @@ public class PBlockManager : GSingletonMono<PBlockManager>
         {
             if (true == m_map.header.isSpecialPet[i])
             {
-                m_hashSpecialPetCount[48 + i] = 0;
-                m_map.extSetting.counter[48 + i] = m_map.header.specialPetCnt[i];
+                m_hashSpecialPetCount[(int)PMapData.E_TYPE.SPET1 + i] = 0;
+                m_map.extSetting.counter[(int)PMapData.E_TYPE.SPET1 + i] = m_map.header.specialPetCnt[i];
             }
         }
 
@@ -360,7 +360,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
                 GameObject goPiece = Instantiate(Resources.Load("Prefabs/Puzzle/Tile/Tile_" + strTile)) as GameObject;
                 Transform tm = goPiece.transform;
                 tm.parent = tmTileParent;
-                tm.localPosition = new Vector3(x * 70.0f, -y * 70.0f);
+                tm.localPosition = new Vector3(x * PConfig.BLOCK_WIDTH, -y * PConfig.BLOCK_HEIGHT);
                 tm.localScale = Vector3.one;
 
                 m_listTile.Add(goPiece);
@@ -388,7 +388,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
                 GameObject goPiece = Instantiate(Resources.Load("Prefabs/Puzzle/Tile/Tile_Deco")) as GameObject;
                 Transform tm = goPiece.transform;
                 tm.parent = tmTileParent;
-                tm.localPosition = new Vector3(35.0f + x * 70.0f, -(35.0f + y * 70.0f));
+                tm.localPosition = new Vector3(35.0f + x * PConfig.BLOCK_WIDTH, -(35.0f + y * PConfig.BLOCK_HEIGHT));
                 tm.localScale = Vector3.one;
 
                 m_listTile.Add(goPiece);
@@ -781,7 +781,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
             }
         }
 
-        if (Mathf.CeilToInt(nTotal * 0.1f) > nNormalAll)
+        if (Mathf.CeilToInt(nTotal * PConfig.RESET_ALL_BLOCK_RATE) > nNormalAll)
         {
             return false;
         }
@@ -1387,7 +1387,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
         Vector3 pt1 = item.tmCache.localPosition + item.slot.tmCache.localPosition;
         Vector3 pt2 = m_slotsCreate[item.slot.x].tmCache.localPosition;
 
-        return 1.0f - (((pt1.y - pt2.y) / 70.0f));
+        return 1.0f - (((pt1.y - pt2.y) / PConfig.BLOCK_HEIGHT));
     }
 
     public void AddSpecialPetCount(PMapData.E_TYPE eType)
