@@ -929,9 +929,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
 
         int nRand = Random.Range(0, m_listFindMonster.Count);
 
-        PBlockItem blockItem = m_listFindMonster[nRand];
-
-        return blockItem;
+        return m_listFindMonster[nRand];
     }
 
     public bool IsInMonsterBlock()
@@ -1603,8 +1601,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
                     listDelete.Add(new List<PBlockSlot>());
                 }
 
-                List<PBlockSlot> listResult = listDelete[nStep];
-                listResult.Add(addSlot);
+                listDelete[nStep].Add(addSlot);
                 listCheck.Add(addSlot);
 
                 return true;
@@ -1632,8 +1629,7 @@ public class PBlockManager : GSingletonMono<PBlockManager>
         m_listSearchTemp.Clear();
 
         // Check Dir
-        int nHorzDirCount;
-        if (3 <= (nTotalHorz = nHorzDirCount = _GetSameItemCount(nX, nY, nSearchValue, E_SERACH_DIR.Horz, m_listSearchTemp, IsCheckSpecial)))
+        if (3 <= (nTotalHorz = _GetSameItemCount(nX, nY, nSearchValue, E_SERACH_DIR.Horz, m_listSearchTemp, IsCheckSpecial)))
         {
             eDirCheck = E_SERACH_DIR.Vert;
         }
