@@ -91,7 +91,7 @@ public class PBattleZoneManager : GSingletonMono<PBattleZoneManager> {
 			isOpenPopup	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetBool("pvz_btz_isOpenPopup", false);
 			PEventTime.String2Value( m_listEvent, GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetList ("pvz_btz_listEvent") );
 			PBattleZoneStatus.String2Value( m_listStatus, GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetList ("pvz_btz_list") );
-			activity	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_btz_activity", 5);
+			activity	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_btz_activity", PConfig.BATTLEZONE_ACTIVITY_DEFAULT);
 			IsPlay		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetBool("pvz_btz_isPlay", false);
 			string str	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_btz_startTime", null);
 			startTime.Attach(str);
@@ -103,7 +103,7 @@ public class PBattleZoneManager : GSingletonMono<PBattleZoneManager> {
 			isOpenPopup	= GCryptPlayerPrefs.GetBool("pvz_btz_isOpenPopup", false);
 			PEventTime.String2Value( m_listEvent, GCryptPlayerPrefs.GetList ("pvz_btz_listEvent") );
 			PBattleZoneStatus.String2Value( m_listStatus, GCryptPlayerPrefs.GetList ("pvz_btz_list") );
-			activity	= GCryptPlayerPrefs.GetInt("pvz_btz_activity", 5);
+			activity	= GCryptPlayerPrefs.GetInt("pvz_btz_activity", PConfig.BATTLEZONE_ACTIVITY_DEFAULT);
 			IsPlay		= GCryptPlayerPrefs.GetBool("pvz_btz_isPlay", false);
 			string str	= GCryptPlayerPrefs.GetString("pvz_btz_startTime", null);
 			startTime.Attach(str);
@@ -149,25 +149,25 @@ public class PBattleZoneManager : GSingletonMono<PBattleZoneManager> {
 		}
 		IsPlay = true;
 		m_listEvent.Clear();
-		activity = 5;
-		int endTime = 20*60+1+facebookCount*5*60;
+		activity = PConfig.BATTLEZONE_ACTIVITY_DEFAULT;
+		int endTime = PConfig.BATTLEZONE_TIME+facebookCount*PConfig.BATTLEZONE_TIME_ADD_BY_INVITE;
 		timer.Reset(0, 0, endTime);
 		startTime.Reset(0, 0, 0);
 		Debug.Log("BZ endTime=" + endTime);
 
 		_AddNotification( timer.GetRemainSeconds() );
 
-		int count1 = endTime / (4*60);
+		int count1 = endTime / PConfig.BATTLEZONE_ACTIVITY_DEC;
 		for (int i = 1; i <= count1; ++i) {
 			PEventTime o = new PEventTime();
-			o.SetActivity(4*60*i);
+			o.SetActivity(PConfig.BATTLEZONE_ACTIVITY_DEC*i);
 			m_listEvent.Add(o);
 		}
 
-		int count2 = endTime / (2*60+30);
+		int count2 = endTime / PConfig.BATTLEZONE_BATTLE_TIME;
 		for (int i = 1; i <= count2; ++i) {
 			PEventTime o = new PEventTime();
-			o.SetResult((2*60+30)*i);
+			o.SetResult(PConfig.BATTLEZONE_BATTLE_TIME*i);
 			m_listEvent.Add(o);
 		}
 
@@ -224,7 +224,7 @@ public class PBattleZoneManager : GSingletonMono<PBattleZoneManager> {
 		Debug.Log("PBattleZoneManager;EndOfPlay");
 		IsPlay = false;
 		facebookCount = 0;
-		activity = 5;
+		activity = PConfig.BATTLEZONE_ACTIVITY_DEFAULT;
 		_RemoveNotification();
 	}
 
