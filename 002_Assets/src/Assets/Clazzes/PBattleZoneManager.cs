@@ -93,10 +93,8 @@ public class PBattleZoneManager : GSingletonMono<PBattleZoneManager> {
 			PBattleZoneStatus.String2Value( m_listStatus, GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetList ("pvz_btz_list") );
 			activity	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_btz_activity", PConfig.BATTLEZONE_ACTIVITY_DEFAULT);
 			IsPlay		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetBool("pvz_btz_isPlay", false);
-			string str	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_btz_startTime", null);
-			startTime.Attach(str);
-			string str1	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_btz_timer", null);
-			timer.Attach(str1);
+			startTime.Attach(GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_btz_startTime", null));
+			timer.Attach(GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_btz_timer", null));
 			facebookCount = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_btz_facebookCount", 0);
 			changed = true;
 		} else {
@@ -105,10 +103,8 @@ public class PBattleZoneManager : GSingletonMono<PBattleZoneManager> {
 			PBattleZoneStatus.String2Value( m_listStatus, GCryptPlayerPrefs.GetList ("pvz_btz_list") );
 			activity	= GCryptPlayerPrefs.GetInt("pvz_btz_activity", PConfig.BATTLEZONE_ACTIVITY_DEFAULT);
 			IsPlay		= GCryptPlayerPrefs.GetBool("pvz_btz_isPlay", false);
-			string str	= GCryptPlayerPrefs.GetString("pvz_btz_startTime", null);
-			startTime.Attach(str);
-			string str1	= GCryptPlayerPrefs.GetString("pvz_btz_timer", null);
-			timer.Attach(str1);
+			startTime.Attach(GCryptPlayerPrefs.GetString("pvz_btz_startTime", null));
+			timer.Attach(GCryptPlayerPrefs.GetString("pvz_btz_timer", null));
 			facebookCount = GCryptPlayerPrefs.GetInt("pvz_btz_facebookCount", 0);
 			changed = false;
 		}
