@@ -66,12 +66,12 @@ public class PHudBattlezone : PUIBase
 
 	private bool isShow()
 	{
-		return PWorldMapManager.Inst.Lv >= 21;
+		return PWorldMapManager.Inst.Lv >= PConfig.BATTLEZONE_OPEN_LV;
 	}
 
 	private void CheckPopup()
 	{
-		if (PWorldMapManager.Inst.Lv < 21)
+		if (PWorldMapManager.Inst.Lv < PConfig.BATTLEZONE_OPEN_LV)
 			return;
 
 		if (PBattleZoneManager.Inst.isOpenPopup)

@@ -67,7 +67,7 @@ public class PHudLab : PUIBase
 
     private bool isShow()
     {
-        return PWorldMapManager.Inst.Lv >= 4;
+        return PWorldMapManager.Inst.Lv >= PConfig.LAB_OPEN_LV;
     }
 
     private bool CheckPopup()
