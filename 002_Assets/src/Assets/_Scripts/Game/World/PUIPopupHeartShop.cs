@@ -67,9 +67,9 @@ public class PUIPopupHeartShop : PUIBase
         }
     }
 
-    public void OnBuy( string berryQty )
+    public void OnBuy( string itemName )
     {
-        switch( berryQty )
+        switch( itemName )
         {
         case "Heart 1":
             AddHearts( 20, 1 );
