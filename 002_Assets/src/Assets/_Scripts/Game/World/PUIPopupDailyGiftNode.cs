@@ -209,7 +209,7 @@ public class PUIPopupDailyGiftNode : PUIBase
 
     private void SetRemainTime( int sec, int total )
     {
-        lbRemainTime.text = string.Format( "{0:00}:{1:00}", (int)(sec / 60), (int)(sec % 60) );
+        lbRemainTime.text = string.Format( "{0:00}:{1:00}", sec / 60, sec % 60 );
         progress.value = (float)(total - sec) / (float)total;
     }
 
