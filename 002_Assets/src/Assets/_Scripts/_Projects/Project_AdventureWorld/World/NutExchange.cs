@@ -79,11 +79,11 @@ public class NutExchange : PUIBase
 		}
 		else
 		{
-			myNutQty(PUserManager.Inst.Chestnut);
+			showNotEnoughNut(PUserManager.Inst.Chestnut);
 		}
 	}
 
-	private void myNutQty(int myNut)
+	private void showNotEnoughNut(int myNut)
 	{
 		PWorldMapUIManager.Inst.uiPopupNotenoughNut.gameObject.SetActive(true);
 		PWorldMapUIManager.Inst.uiPopupNotenoughNut.Init(myNut);
