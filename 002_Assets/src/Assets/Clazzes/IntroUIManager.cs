@@ -25,14 +25,14 @@ public class IntroUIManager : GSingletonMono<IntroUIManager> {
 		}
 	}
 
-	private PUIPopupChangeLanguage myLanguage;
+	private PUIPopupChangeLanguage m_uiChangeLanguage;
 	public PUIPopupChangeLanguage uiChangeLanguage {
 		get {
-			if (null == myLanguage) {
+			if (null == m_uiChangeLanguage) {
 				GameObject obj = CreateObj("Prefabs/Popup/Intro/ChangeLanguage", tmPopupUpper);
-				myLanguage = obj.GetComponent<PUIPopupChangeLanguage>();
+				m_uiChangeLanguage = obj.GetComponent<PUIPopupChangeLanguage>();
 			}
-			return myLanguage;
+			return m_uiChangeLanguage;
 		}
 	}
 
