@@ -495,8 +495,7 @@ public class PBlockItem : MonoBehaviour
 	/// </summary>
 	public bool isEnabled {
 		get {
-			bool bActive = true;
-			return base.enabled || (null != m_fxRigidBody && (bActive == m_fxRigidBody.enabled));
+			return base.enabled || (null != m_fxRigidBody && m_fxRigidBody.enabled);
 		}
 	}
 	#endregion
