@@ -612,7 +612,7 @@ public class PBlockItem : MonoBehaviour
 			return false;
 		}
 
-		bool bIce = false;
+		bool bMoved = false;
 		turnCount = 0;
 
 		if(E_TYPE.Monser == type) {
@@ -622,7 +622,7 @@ public class PBlockItem : MonoBehaviour
 			// 몬스터 Random Moving
 			if(rand < movingRate) {
 				GSingletonMono<PBlockManager>.Inst.MovingRandomItem(slot, listCheck);
-				bIce = true;
+				bMoved = true;
 			}
 
 			// 몬스터 공격
@@ -671,7 +671,7 @@ public class PBlockItem : MonoBehaviour
 				}
 			}
 		}
-		return bIce;
+		return bMoved;
 	}
 
 	/// <summary>
