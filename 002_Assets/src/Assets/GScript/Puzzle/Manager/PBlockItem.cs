@@ -510,7 +510,7 @@ public class PBlockItem : MonoBehaviour
 		if( false == swiching && warp && ( slot.tmCache != tmCache.parent ) )
 		{
 			ChangeParent(slot.tmCache);
-			tmCache.localPosition = new Vector3(0.0f, 70.0f, 0.0f);
+			tmCache.localPosition = new Vector3(0.0f, PConfig.BLOCK_HEIGHT, 0.0f);
 			m_vTargetPos = Vector3.zero;
 		}
 
@@ -536,7 +536,7 @@ public class PBlockItem : MonoBehaviour
 
 		tmCache.localPosition = v;
 
-		speed += 800.0f * dt;
+		speed += PConfig.ITEM_MOVING_ACC * dt;
 
 		// 목표가 되면 변경
 		if(false == enabled) {
@@ -589,7 +589,7 @@ public class PBlockItem : MonoBehaviour
 	/// 이동 가속도 초기화
 	/// </summary>
 	public void ResetMovingSpeed() {
-		speed = 500.0f;
+		speed = PConfig.ITEM_MOVING_SPEED;
 		m_fMovement = 0.0f;
 	}
 
