@@ -925,21 +925,21 @@ public class PBlockItem : MonoBehaviour
 
 		// 좀비 : 체력 변경이 가능하도록 처리
 		case PMapData.E_TYPE.ZOMBIE1 :
-			item.fxRigidBody.deleteTime = 2.0f;
+			item.fxRigidBody.deleteTime = PConfig.FX_ZOMBIE_DELETE_TIME;
 			item.fxRigidBody.enabled = false;
 			item.attackRate = 80;
 			item.movingRate = 0;
 			break;
 
 		case PMapData.E_TYPE.ZOMBIE2 :
-			item.fxRigidBody.deleteTime = 2.0f;
+			item.fxRigidBody.deleteTime = PConfig.FX_ZOMBIE_DELETE_TIME;
 			item.fxRigidBody.enabled = false;
 			item.attackRate = 60;
 			item.movingRate = 30;
 			break;
 
 		case PMapData.E_TYPE.ZOMBIE3 :
-			item.fxRigidBody.deleteTime = 2.0f;
+			item.fxRigidBody.deleteTime = PConfig.FX_ZOMBIE_DELETE_TIME;
 			item.fxRigidBody.enabled = false;
 			item.attackRate = 30;
 			item.movingRate = 30;
@@ -1001,15 +1001,15 @@ public class PBlockItem : MonoBehaviour
 			case PMapData.E_TYPE.VIRUS :
 				GSingletonMono<PQuestManager>.Inst.AddCount("Obstacle", "Virus", 1);
 				GSingletonMono<GSoundManager>.Inst.Add("Sounds/Obstacle (Virus Break)", false, null, 0.0f);
-				PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Virus", slot.tmCache, 2.0f);
+				PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Virus", slot.tmCache, PConfig.FX_VIRUS_DELETE_TIME);
 				break;
 			case PMapData.E_TYPE.VIRUS_BOTTLE :
 				GSingletonMono<GSoundManager>.Inst.Add("Sounds/Obstacle (Bottle Break)", false, null, 0.0f);
-				PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle VirusBottle", slot.tmCache, 2.0f);
+				PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle VirusBottle", slot.tmCache, PConfig.FX_VIRUS_BOTTLE_DELETE_TIME);
 				break;
 			case PMapData.E_TYPE.SEED_BOTTLE :
 				GSingletonMono<GSoundManager>.Inst.Add("Sounds/Obstacle (Bottle Break)", false, null, 0.0f);
-				PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle SeedBottle", slot.tmCache, 2.0f);
+				PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle SeedBottle", slot.tmCache, PConfig.FX_SEED_BOTTLE_DELETE_TIME);
 				break;
 			}
 			return true;
@@ -1061,7 +1061,7 @@ public class PBlockItem : MonoBehaviour
 			if(true == (mapType == PMapData.E_TYPE.BOX2 || mapType == PMapData.E_TYPE.BOARD_2BOX)) {
 				if(null != obstacleBox) {
 					obstacleBox.step = false;
-					PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Box2Step-1", slot.tmCache, 2.0f);
+					PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Box2Step-1", slot.tmCache, PConfig.FX_BOX_STEP_DELETE_TIME);
 				}
 			}
 			return false;
@@ -1089,7 +1089,7 @@ public class PBlockItem : MonoBehaviour
 				GSingletonMono<PPlayManager>.Inst.UpdateMission(EMission.BOX);
 			}
 
-			PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Box", slot.tmCache, 2.0f);
+			PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Box", slot.tmCache, PConfig.FX_BOX_DELETE_TIME);
 			return true;
 		}
 
@@ -1114,7 +1114,7 @@ public class PBlockItem : MonoBehaviour
 			GSingletonMono<PQuestManager>.Inst.AddCount("Obstacle", "Board", 1);
 			GSingletonMono<PPlayManager>.Inst.UpdateMission(EMission.BOARD);
 			slot.board = false;
-			PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Board", slot.tmCache, 2.0f);
+			PFXRigidbody.Create("Prefabs/Fx/Obstacles/Fx Obstacle Board", slot.tmCache, PConfig.FX_BOARD_DELETE_TIME);
 		}
 
 		// 물방울
