@@ -1150,16 +1150,16 @@ public class PBlockItem : MonoBehaviour
 			case PBlockItem.E_PET.Random: break;
 			default:
 				GSingletonMono<PQuestManager>.Inst.AddCount("Pet", value.ToString(), 1);
-				GSingletonMono<PPlayManager>.Inst.UpdateMission((EMission)(1 + value - 1));
+				GSingletonMono<PPlayManager>.Inst.UpdateMission(EMission.PET1 + value - 1);
 				break;
 			}
 			break;
 
 		case PBlockItem.E_TYPE.Special:
 			switch(special) {
-			case E_SPECIAL.Horz: GSingletonMono<PPlayManager>.Inst.UpdateMission((EMission)(10 + value - 1)); break;
-			case E_SPECIAL.Vert: GSingletonMono<PPlayManager>.Inst.UpdateMission((EMission)(16 + value - 1)); break;
-			case E_SPECIAL.Bomb: GSingletonMono<PPlayManager>.Inst.UpdateMission((EMission)(22 + value - 1)); break;
+			case E_SPECIAL.Horz: GSingletonMono<PPlayManager>.Inst.UpdateMission(EMission.ROCKET_PET_H1 + value - 1); break;
+			case E_SPECIAL.Vert: GSingletonMono<PPlayManager>.Inst.UpdateMission(EMission.ROCKET_PET_V1 + value - 1); break;
+			case E_SPECIAL.Bomb: GSingletonMono<PPlayManager>.Inst.UpdateMission(EMission.BOMB_PET1 + value - 1); break;
 			}
 			break;
 		}
