@@ -341,7 +341,7 @@ public class PBlockSlot : MonoBehaviour
 			// check item cerate flag
 			if (createItem)
 			{
-				item = PBlockItem.Create(this, GSingletonMono<PBlockManager>.Inst.GetCreatePetType(), new Vector3(0, 70, 0), 0);
+				item = PBlockItem.Create(this, GSingletonMono<PBlockManager>.Inst.GetCreatePetType(), new Vector3(0, PConfig.BLOCK_HEIGHT, 0), 0);
 				item.warp = m_IsWarp;
 				
 				item.targetPos = tmCache.localPosition;
@@ -647,7 +647,7 @@ public class PBlockSlot : MonoBehaviour
 		ret.y = y;
 		
 		ret.tmCache.parent = tmParent;
-		ret.tmCache.localPosition = new Vector3(x * 70, -y * 70);
+		ret.tmCache.localPosition = new Vector3(x * PConfig.BLOCK_WIDTH, -y * PConfig.BLOCK_HEIGHT);
 		ret.tmCache.localScale = Vector3.one;
 
 		ret.moving = isMoving;
