@@ -71,7 +71,7 @@ public class PHudMission : PUIBase {
 		case EMission.PET4:
 		case EMission.PET5:
 		case EMission.PET6:
-			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}", (int)mission - 1 + 1);
+			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}", (int)mission - (int)EMission.PET1 + 1);
 			break;
 		case EMission.ICE:
 			retValue = "Prefabs/Mission Icon/Mission-Object (Ice)";
@@ -88,7 +88,7 @@ public class PHudMission : PUIBase {
 		case EMission.ROCKET_PET_H4:
 		case EMission.ROCKET_PET_H5:
 		case EMission.ROCKET_PET_H6:
-			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}-Hor", (int)mission - 10 + 1);
+			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}-Hor", (int)mission - (int)EMission.ROCKET_PET_H1 + 1);
 			break;
 		case EMission.ROCKET_PET_V1:
 		case EMission.ROCKET_PET_V2:
@@ -96,7 +96,7 @@ public class PHudMission : PUIBase {
 		case EMission.ROCKET_PET_V4:
 		case EMission.ROCKET_PET_V5:
 		case EMission.ROCKET_PET_V6:
-			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}-Ver", (int)mission - 16 + 1);
+			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}-Ver", (int)mission - (int)EMission.ROCKET_PET_V1 + 1);
 			break;
 		case EMission.BOMB_PET1:
 		case EMission.BOMB_PET2:
@@ -104,7 +104,7 @@ public class PHudMission : PUIBase {
 		case EMission.BOMB_PET4:
 		case EMission.BOMB_PET5:
 		case EMission.BOMB_PET6:
-			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}-Bomb", (int)mission - 22 + 1);
+			retValue = string.Format("Prefabs/Mission Icon/Mission-{0}-Bomb", (int)mission - (int)EMission.BOMB_PET1 + 1);
 			break;
 		case EMission.ZOMBIE:
 			retValue = "Prefabs/Mission Icon/Mission-Object (Zombie)";
@@ -112,7 +112,7 @@ public class PHudMission : PUIBase {
 		case EMission.ZOMBIE1:
 		case EMission.ZOMBIE2:
 		case EMission.ZOMBIE3:
-			retValue = string.Format("Prefabs/Mission Icon/Mission-Object (Zombie)-{0}", (int)mission - 37 + 1);
+			retValue = string.Format("Prefabs/Mission Icon/Mission-Object (Zombie)-{0}", (int)mission - (int)EMission.ZOMBIE1 + 1);
 			break;
 		case EMission.BOARD:
 			retValue = "Prefabs/Mission Icon/Mission-Object (Board)";
