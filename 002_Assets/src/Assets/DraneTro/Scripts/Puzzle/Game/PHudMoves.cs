@@ -98,7 +98,7 @@ public class PHudMoves : PUIBase
 		for(int i = 0; i < nValue; i++)
 		{
 			GSingletonMono<PPlayManager>.Inst.moveLimit ++;
-			yield return new WaitForSeconds (0.1f);
+			yield return new WaitForSeconds (PConfig.BOOSTER_MOVE_INC_DELAY);
 		}
 	}
 }
