@@ -132,9 +132,9 @@ public class PUserManager : GSingletonMono<PUserManager>
 
 
 			// Update Time if heart was full
-			if(5 <= m_cvHeart.value && value < 5)
+			if(PConfig.MAX_HEART <= m_cvHeart.value && value < PConfig.MAX_HEART)
 			{
-				m_remainTime.Reset(0, 0, 1800);		// 30 min.
+				m_remainTime.Reset(0, 0, PConfig.HEART_REFILL_TIME_SEC);		// 30 min.
 				changed = true;
 			}
 
@@ -145,10 +145,10 @@ public class PUserManager : GSingletonMono<PUserManager>
 				changed = true;
 
 				_RemoveNotification();
-				if(5 > nValue)
+				if(PConfig.MAX_HEART > nValue)
 				{
-					int cnt = 5 - nValue - 1;
-					_AddNotification( m_remainTime.GetRemainSeconds() + (30 * 60 * cnt) );
+					int cnt = PConfig.MAX_HEART - nValue - 1;
+					_AddNotification( m_remainTime.GetRemainSeconds() + (PConfig.HEART_REFILL_TIME_SEC * cnt) );
 				}
 			}
 		}
@@ -157,7 +157,7 @@ public class PUserManager : GSingletonMono<PUserManager>
 	{
 		get
 		{
-			if(5 <= Heart)
+			if(PConfig.MAX_HEART <= Heart)
 				return Localization.Get("Manager_heart");
 
 			return m_remainTime.ToFormatString(false, true, true);
@@ -166,7 +166,7 @@ public class PUserManager : GSingletonMono<PUserManager>
 		{
 			if(false == m_remainTime.Attach(value))
 			{
-				m_remainTime.Reset(0, 0, 1800);		// 30 min.
+				m_remainTime.Reset(0, 0, PConfig.HEART_REFILL_TIME_SEC);		// 30 min.
 				changed = true;
 				return;
 			}
@@ -178,11 +178,11 @@ public class PUserManager : GSingletonMono<PUserManager>
 			}
 
 			// 마지막 체크 시각으로부터 30분 이상 지났다면 하트 1개 회복
-			int nHeartAdded = 1 + m_remainTime.GetPastSeconds() / 1800;
-			m_remainTime.Reset(0, 0, 1800);		// 30 min.
-			if(5 > Heart)
+			int nHeartAdded = 1 + m_remainTime.GetPastSeconds() / PConfig.HEART_REFILL_TIME_SEC;
+			m_remainTime.Reset(0, 0, PConfig.HEART_REFILL_TIME_SEC);		// 30 min.
+			if(PConfig.MAX_HEART > Heart)
 			{
-				Heart = Mathf.Min( 5, Heart + nHeartAdded );
+				Heart = Mathf.Min( PConfig.MAX_HEART, Heart + nHeartAdded );
 			}
 			changed = true;
 		}
@@ -191,8 +191,8 @@ public class PUserManager : GSingletonMono<PUserManager>
 	{
 		get
 		{
-			if(5 <= Heart)
-				return 1800;
+			if(PConfig.MAX_HEART <= Heart)
+				return PConfig.HEART_REFILL_TIME_SEC;
 
 			return m_remainTime.GetRemainSeconds();
 		}
@@ -282,11 +282,11 @@ public class PUserManager : GSingletonMono<PUserManager>
 	{
 		if(cloud)
 		{
-			Clover = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_clover", 20);
-			Heart = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_heart", 5);
-			Berry = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_berry", 50);
-			Chestnut = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_chestnut", 0);
-			NutPoint = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetFloat("pvz_usr_nutpoint", 0);
+			Clover = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_clover", PConfig.INIT_CLOVER);
+			Heart = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_heart", PConfig.INIT_HEART);
+			Berry = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_berry", PConfig.INIT_BERRY);
+			Chestnut = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_chestnut", PConfig.INIT_CHESTNUT);
+			NutPoint = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetFloat("pvz_usr_nutpoint", PConfig.INIT_NUTPOINT);
 			MyLanguage = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_usr_strMyLanguage", "English");
 			DailyGiftCnt = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("pvz_usr_dailyGiftCnt", 0);
 			StrDailyGift = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("pvz_usr_strDailyGift", null);
@@ -297,11 +297,11 @@ public class PUserManager : GSingletonMono<PUserManager>
 		}
 		else
 		{
-			Clover = GCryptPlayerPrefs.GetInt("pvz_usr_clover", 20);
-			Heart = GCryptPlayerPrefs.GetInt("pvz_usr_heart", 5);
-			Berry = GCryptPlayerPrefs.GetInt("pvz_usr_berry", 50);
-			Chestnut = GCryptPlayerPrefs.GetInt("pvz_usr_chestnut", 0);
-			NutPoint = GCryptPlayerPrefs.GetFloat("pvz_usr_nutpoint", 0);
+			Clover = GCryptPlayerPrefs.GetInt("pvz_usr_clover", PConfig.INIT_CLOVER);
+			Heart = GCryptPlayerPrefs.GetInt("pvz_usr_heart", PConfig.INIT_HEART);
+			Berry = GCryptPlayerPrefs.GetInt("pvz_usr_berry", PConfig.INIT_BERRY);
+			Chestnut = GCryptPlayerPrefs.GetInt("pvz_usr_chestnut", PConfig.INIT_CHESTNUT);
+			NutPoint = GCryptPlayerPrefs.GetFloat("pvz_usr_nutpoint", PConfig.INIT_NUTPOINT);
 			MyLanguage = GCryptPlayerPrefs.GetString("pvz_usr_strMyLanguage", "English");
 			DailyGiftCnt = GCryptPlayerPrefs.GetInt("pvz_usr_dailyGiftCnt", 0);
 			StrDailyGift = GCryptPlayerPrefs.GetString("pvz_usr_strDailyGift", null);
@@ -443,16 +443,16 @@ public class PUserManager : GSingletonMono<PUserManager>
 	}
 	private void InitHeartExpiredTime()
 	{
-		if(5 <= Heart)
+		if(PConfig.MAX_HEART <= Heart)
 		{
 			return;
 		}
 
-		m_remainTime.Reset(0, 0, 1800);
+		m_remainTime.Reset(0, 0, PConfig.HEART_REFILL_TIME_SEC);
 	}
 	private void UpdateHeartExpiredTime()
 	{
-		if(5 <= Heart)
+		if(PConfig.MAX_HEART <= Heart)
 			return;
 
 		if(false == m_remainTime.IsExpired())
@@ -460,7 +460,7 @@ public class PUserManager : GSingletonMono<PUserManager>
 			return;
 		}
 		// 30분 후의 시간으로 갱신
-		m_remainTime.Reset(0, 0, 1800);
+		m_remainTime.Reset(0, 0, PConfig.HEART_REFILL_TIME_SEC);
 
 		// 하트 1개 회복하기
 		Heart++;
@@ -470,7 +470,7 @@ public class PUserManager : GSingletonMono<PUserManager>
 
 	public void Notification()
 	{
-		if(5 <= Heart)
+		if(PConfig.MAX_HEART <= Heart)
 			return;
 
 		_AddNotification( m_remainTime.GetRemainSeconds() );
