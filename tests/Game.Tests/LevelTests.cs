@@ -40,7 +40,7 @@ public class LevelTests : GameTest
 		AssertNothingThrown();
 	}
 
-	// a one-row board of three pets (the level file comes from another task)
+	// a one-row board of three pets, built here rather than read from a level file
 	static PBlockSlot[] Board()
 	{
 		PMapData map = GSingletonMono<PBlockManager>.Inst.map;
