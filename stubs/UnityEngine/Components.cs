@@ -33,8 +33,7 @@ namespace UnityEngine
 				int a = e.IndexOf("->");
 				if (e.Substring(0, a) != trigger) continue;
 				string message = e.Substring(a + 2);
-				int frames = EventDelayFrames;
-				Schedule(message, frames);
+				Schedule(message, EventDelayFrames);
 			}
 		}
 
