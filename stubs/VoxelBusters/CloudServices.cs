@@ -84,8 +84,7 @@ namespace VoxelBusters.NativePlugins
 			try
 			{
 				string path = StandInFile.PathOf(FILE_NAME);
-				var values = Values;
-				StandInFile.Write(path, values);
+				StandInFile.Write(path, Values);
 				s_path = path;
 				s_values = StandInFile.Read(path);
 			}
