@@ -335,7 +335,7 @@ public class PRandomSkillManager : GSingletonMono<PRandomSkillManager>
     public void OnRewardRndPet()
     {
         Debug.LogWarning("PRandomSkillManager:OnRewardRndPet()");
-        PMapData.E_TYPE e = (PMapData.E_TYPE)UnityEngine.Random.Range((int)PMapData.E_TYPE.PetHELP, (int)PMapData.E_TYPE.PetSEX + 1);
+        PMapData.E_TYPE e = (PMapData.E_TYPE)UnityEngine.Random.Range((int)PMapData.E_TYPE.PetSpecialFirst, (int)PMapData.E_TYPE.PetSpecialLast + 1);
         rewardBlockItem.gameObject.SetActive(true);
         rewardBlockItem.slot.wait--;
         PBlockManager.Inst.ChangeItem(rewardBlockItem, e, petId);

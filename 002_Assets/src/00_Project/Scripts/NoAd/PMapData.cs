@@ -186,8 +186,8 @@ public class PMapData
         
         TOTAL,
 
-        PetHELP = Special_Horz,     // 랜덤 스킬 보상 : 해당 펫의 특수 블록 (가로, 세로, 폭탄)
-        PetSEX = Special_Bomb,
+        PetSpecialFirst = Special_Horz,     // 랜덤 스킬 보상 : 해당 펫의 특수 블록 (가로, 세로, 폭탄)
+        PetSpecialLast = Special_Bomb,
     }
 
     //  해당 게임 모드 정의
