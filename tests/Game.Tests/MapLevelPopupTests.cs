@@ -5,9 +5,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class MapATests : GameTest
+public class MapLevelPopupTests : GameTest
 {
-	public MapATests()
+	public MapLevelPopupTests()
 	{
 		EngineLoop.sceneBuilder = null;		// scenes are not built here: a load only names the scene
 		SceneManager.LoadNow("Map");
