@@ -15,8 +15,12 @@ namespace TapjoyUnity
 		public delegate void OnVideoStartHandler();
 		public delegate void OnVideoErrorHandler(string status);
 		public delegate void OnVideoCompleteHandler();
-		public delegate void OnCurrencyResponseHandler(string currencyName, int balance);
-		public delegate void OnCurrencyResponseFailureHandler(string error);
+		public delegate void OnGetCurrencyBalanceResponseHandler(string currencyName, int balance);
+		public delegate void OnGetCurrencyBalanceResponseFailureHandler(string error);
+		public delegate void OnSpendCurrencyResponseHandler(string currencyName, int balance);
+		public delegate void OnSpendCurrencyResponseFailureHandler(string error);
+		public delegate void OnAwardCurrencyResponseHandler(string currencyName, int balance);
+		public delegate void OnAwardCurrencyResponseFailureHandler(string error);
 		public delegate void OnEarnedCurrencyHandler(string currencyName, int amount);
 
 		public static event OnConnectSuccessHandler OnConnectSuccess;
@@ -24,13 +28,13 @@ namespace TapjoyUnity
 		public static event OnVideoStartHandler OnVideoStart;
 		public static event OnVideoErrorHandler OnVideoError;
 		public static event OnVideoCompleteHandler OnVideoComplete;
-		public static event OnCurrencyResponseHandler OnGetCurrencyBalanceResponse;
-		public static event OnCurrencyResponseFailureHandler OnGetCurrencyBalanceResponseFailure;
+		public static event OnGetCurrencyBalanceResponseHandler OnGetCurrencyBalanceResponse;
+		public static event OnGetCurrencyBalanceResponseFailureHandler OnGetCurrencyBalanceResponseFailure;
 		public static event OnEarnedCurrencyHandler OnEarnedCurrency;
-		public static event OnCurrencyResponseHandler OnSpendCurrencyResponse;
-		public static event OnCurrencyResponseFailureHandler OnSpendCurrencyResponseFailure;
-		public static event OnCurrencyResponseHandler OnAwardCurrencyResponse;
-		public static event OnCurrencyResponseFailureHandler OnAwardCurrencyResponseFailure;
+		public static event OnSpendCurrencyResponseHandler OnSpendCurrencyResponse;
+		public static event OnSpendCurrencyResponseFailureHandler OnSpendCurrencyResponseFailure;
+		public static event OnAwardCurrencyResponseHandler OnAwardCurrencyResponse;
+		public static event OnAwardCurrencyResponseFailureHandler OnAwardCurrencyResponseFailure;
 
 		const string CURRENCY_NAME = "T-Coin";
 		const string NOT_CONNECTED = "Tapjoy is not connected.";
@@ -109,15 +113,17 @@ namespace TapjoyUnity
 	{
 		public delegate void OnRequestSuccessHandler(TJPlacement placement);
 		public delegate void OnRequestFailureHandler(TJPlacement placement, string error);
-		public delegate void OnContentHandler(TJPlacement placement);
+		public delegate void OnContentReadyHandler(TJPlacement placement);
+		public delegate void OnContentShowHandler(TJPlacement placement);
+		public delegate void OnContentDismissHandler(TJPlacement placement);
 		public delegate void OnPurchaseRequestHandler(TJPlacement placement, TJActionRequest request, string productId);
 		public delegate void OnRewardRequestHandler(TJPlacement placement, TJActionRequest request, string itemId, int quantity);
 
 		public static event OnRequestSuccessHandler OnRequestSuccess;
 		public static event OnRequestFailureHandler OnRequestFailure;
-		public static event OnContentHandler OnContentReady;
-		public static event OnContentHandler OnContentShow;
-		public static event OnContentHandler OnContentDismiss;
+		public static event OnContentReadyHandler OnContentReady;
+		public static event OnContentShowHandler OnContentShow;
+		public static event OnContentDismissHandler OnContentDismiss;
 		public static event OnPurchaseRequestHandler OnPurchaseRequest;
 		public static event OnRewardRequestHandler OnRewardRequest;
 
